@@ -1,0 +1,167 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Vuforia;
+using System.IO;
+/// <summary>
+/// Same flow as SetTar for many targets. pre[i] pairs with trackName[i], so pre must be at least as
+/// long as trackName.
+/// </summary>
+public class SetTarList : MonoBehaviour
+{
+    [SerializeField]
+    string ulr;
+    [SerializeField]
+    string path;
+    [SerializeField]
+    string xmlName;
+    [SerializeField]
+    List<GameObject> pre;
+    [SerializeField]
+    private List<string> trackName;
+    /// <summary>
+    /// Ends in "/". An extra "/" is added when paths are joined, giving a double slash, e.g.
+    /// ".../app//path/name.dat".
+    /// </summary>
+    string DataPath
+    {
+        get
+        {
+            string game = AppConst.AppName.ToLower();
+            if (Application.isMobilePlatform)
+            {
+                return Application.persistentDataPath + "/" + game + "/";
+            }
+            if (Application.platform == RuntimePlatform.OSXEditor)
+            {
+                int i = Application.dataPath.LastIndexOf('/');
+                return Application.dataPath.Substring(0, i + 1) + game + "/";
+            }
+            // Outside mobile and the macOS editor, data goes to a fixed drive D: folder.
+            return "D:/" + game + "/";
+        }
+    }
+    /// <summary>
+    /// 取得数据存放目录
+    /// </summary>
+    private string AppContentPath()
+    {
+        string path = string.Empty;
+        switch (Application.platform)
+        {
+            case RuntimePlatform.IPhonePlayer:
+                path = Application.dataPath + "/Raw/";
+                break;
+            case RuntimePlatform.Android:
+                path = "jar:file://" + Application.dataPath + "!/assets/";
+                break;
+        }
+        return path;
+    }
+    private bool inited;
+    IEnumerator setPath()
+    {
+
+        string setPathStr = ulr + "/" + path + "/" + xmlName + ".dat";
+        string outfile = DataPath + "/" + path + "/" + xmlName + ".dat";
+
+        // The cache is judged by the .dat file alone. If the .dat exists but the .xml is missing,
+        // the .xml is never fetched.
+        if (!File.Exists(outfile))
+        {
+            //文件夹是否存在
+            string dir = Path.GetDirectoryName(outfile);
+            if (!Directory.Exists(dir)) //判断是否存在文件夹，如果不存在则创建
+            {
+                System.IO.Directory.CreateDirectory(dir);
+            }
+            var www = new WWW(setPathStr);
+            yield return www;
+            // isDone is true after yield even on failure, so an error body or empty bytes can be
+            // written and cached.
+            if (www.isDone)
+            {
+                File.WriteAllBytes(outfile, www.bytes);
+            }
+            setPathStr = ulr + "/" + path + "/" + xmlName + ".xml";
+            // Both branches end with outfile pointing at the .xml, which is the file Vuforia
+            // loads; the .dat must sit beside it.
+            outfile = DataPath + "/" + path + "/" + xmlName + ".xml";
+            www = new WWW(setPathStr);
+            yield return www;
+            if (www.isDone)
+            {
+                File.WriteAllBytes(outfile, www.bytes);
+            }
+            yield return 0;
+        }
+        else
+        {
+            outfile = DataPath + "/" + path + "/" + xmlName + ".xml";
+        }
+        ObjectTracker mtracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+        // The tracker may not exist yet at Start, so this polls once per frame until it does.
+        while (mtracker == null)
+        {
+            yield return new WaitForEndOfFrame();
+            mtracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+        }
+        DataSet dataSet = mtracker.CreateDataSet();
+        if (dataSet.Load(outfile, VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
+        {
+            mtracker.Stop();
+            mtracker.ActivateDataSet(dataSet);
+            mtracker.Start();
+        }
+        // Runs even if Load failed; then no trackable matches and nothing is attached.
+        ConfigTrackable();
+    }
+    void LoadDataSet()
+    {
+        StartCoroutine(setPath());
+    }
+    void Start()
+    {
+        
+        CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
+        LoadDataSet();
+    }
+    void ConfigTrackable()
+    {
+        var trackables = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours();
+        foreach (var trackable in trackables)
+        {
+            // Duplicate names in trackName add a second handler and a second prefab to the same
+            // trackable.
+            for (int i = 0; i < trackName.Count; i++)
+            {
+                if (trackable.TrackableName == trackName[i])
+                {
+                    trackable.gameObject.name = trackName[i];
+
+                    // showOrHide points at this manager object, not at the spawned prefab.
+                    trackable.gameObject.AddComponent<DefaultTrackableEventHandler>().showOrHide = this.gameObject;
+
+                    trackable.gameObject.AddComponent<TurnOffBehaviour>();
+                    // Index i ties the prefab to its name; throws ArgumentOutOfRange if pre is
+                    // shorter than trackName.
+                    var OBJ = Instantiate(pre[i]);
+                    OBJ.transform.parent = trackable.gameObject.transform;
+                    OBJ.transform.localPosition = Vector3.zero;
+                    OBJ.transform.localRotation = Quaternion.identity;
+                    OBJ.gameObject.SetActive(true);
+                }
+
+            }
+        }
+
+    }
+    private void Update()
+    {
+        // inited is set only here and is never read in this class.
+        if (!inited && (TrackerManager.Instance != null))
+        {
+            inited = true;
+        }
+    }
+}
