@@ -174,6 +174,7 @@ public class GameManager : Singleton<GameManager>
         {
             yield break;
         }
+        lock (downloadProgress)
         downloadProgress[url] = 1.0f/files.Length;
 
         for (int i = 0; i < files.Length; i++)
@@ -218,6 +219,7 @@ public class GameManager : Singleton<GameManager>
             }
 
             if (!isDownloadOk)
+            lock (downloadProgress)
             {
                 //download progress
                 float progress = files.Length * downloadProgress[url] + 1;   // 一次进来，  0*0.23529+1 /17   17文件数量 index 进度 像ios下载那种 哪个先安装好就先下哪个
@@ -292,6 +294,8 @@ public class GameManager : Singleton<GameManager>
             
                 long countLength = request.GetResponse().ContentLength;//以8s计算时间
                 byte[] bj = new byte[buffsize];
+                // The download threads and the main thread share downloadProgress and downloadFiles.
+                lock (getMama.downloadProgress)
                 if (getMama.downloadProgress.ContainsKey(UrlKey))
                 {
                     newCount = Count * getMama.downloadProgress[UrlKey] + 1;
@@ -308,6 +312,7 @@ public class GameManager : Singleton<GameManager>
                 Log.Debug("线程 正在接收 " + length + "/" + localfile);
                 while (length > 0)
                 {
+                    lock (getMama.downloadProgress)
                     if (getMama.downloadProgress.ContainsKey(UrlKey))
                     {
                         oldProgress += length;
@@ -333,13 +338,15 @@ public class GameManager : Singleton<GameManager>
             newCount = (float)(Count * oldCount + 1);
             newCount = (float)newCount / (float)Count;
             isDownLoading = false;
-
+            lock (getMama.downloadProgress)
+            {
             getMama.downloadProgress[UrlKey] = newCount;
             Debug.Log("线程 结束!"+UrlKey+"进度："+ newCount);
             getMama.downloadFiles.Add(localfile);
             if (getMama.downloadProgress.ContainsKey(UrlKey)&& newCount == 1)
             {
                 getMama.downloadProgress.Remove(UrlKey);
+            }
             }
         }
         public void SetCountNew() 
@@ -355,7 +362,7 @@ public class GameManager : Singleton<GameManager>
     }
     bool IsDownOK(string file)
     {
-        return downloadFiles.Contains(file);
+        lock (downloadProgress) return downloadFiles.Contains(file);
     }
 
     private static bool IsUnderFolder(string folder, string path)

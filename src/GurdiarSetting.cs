@@ -145,7 +145,7 @@ public class GurdiarSetting : UIBase, INotifier
         {
             ssdk.authHandler = OnAuthResultHandler;   // 验证授权结果
         }
-        if (ValueSet._loginMethod == LoginMethod.Phone)//手机登录
+        if (ValueSet._loginMethod == ValueSet.loginMethod.phone)//手机登录
         {
             wxBtn.gameObject.SetActive(false);//隐藏微信登录按钮
             phoneBtn.gameObject.SetActive(true);

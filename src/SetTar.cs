@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Vuforia;
 using System.IO;
+using LuaFramework;
 /// <summary>
 /// Downloads a dataset (.dat and .xml) on first run, caches it under DataPath, loads it into
 /// Vuforia, and attaches pre to the target named trackName.

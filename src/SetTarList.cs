@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Vuforia;
 using System.IO;
+using LuaFramework;
 /// <summary>
 /// Same flow as SetTar for many targets. pre[i] pairs with trackName[i], so pre must be at least as
 /// long as trackName.

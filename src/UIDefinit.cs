@@ -71,6 +71,10 @@ public class UIDefinit
     public const string _ZhiYinBookDynamic = "UI/ZhiYinBookDynamic";
     public const string _BanDuBookDynamic = "UI/BanDuBookDynamic";
     public const string _EnerBookDynamic = "UI/EnerBookDynamic";
+    // Same screens under a second spelling used by MainScene, MainScene_begin, NewLand, MessageShow and LoginSurePassLock.
+    public const string UIMainScene = _MainScene, UIMainScene_begin = _MainScene_begin, UIRegister = _Register, UILogin = _Login,
+        UILoginedMain = _LoginedMain, UIChooseUser = _ChooseUser, UIChooseUserTwoChild = _ChooseUserTwoChild, UIChooseUserGuest = _ChooseUserGuest,
+        UIFamilyInterface = _FamilyInterface, UIInfoFamilyGurdiar = _InfoFamilyGurdiar, UILoginSurePassLock = _LoginSurePassLock;
 
     /// <summary>
     /// Names of the screens currently shown, kept by UIBase.OnShow and OnHide with no duplicates.

@@ -54,7 +54,7 @@ public class ValueSet : MonoBehaviour
 
     public enum headKind
     {
-        child, guaid, family
+        child, guaid, family, member = child
     }
     #region 预设
     public static loginMethod _loginMethod;
@@ -593,7 +593,7 @@ public class ValueSet : MonoBehaviour
         return 0;
     }
 
-    public static int getSelect(DynaMode getMode, ImgMode selcetMode)
+    public static int getSelect(DynaMode getMode, ImgMode selcetMode = ImgMode.serial)
     {
         if (selcetMode == ImgMode.serial)
         {
