@@ -24,8 +24,7 @@ public sealed class App : IDisposable
     {
         if (data != null) Data = data;
         FrameDriver.Reset();
-        foreach (var asm in new[] { typeof(ValueSet).Assembly, typeof(LuaFramework.AppConst).Assembly })
-            ResetStatics(asm);
+        ResetStatics();
         Directory.CreateDirectory(Data);
         FrameDriver.PersistentDataPath = Data;
         FrameDriver.ResourcesRoot = Path.Combine(Root(), "src", "Resources");
@@ -84,14 +83,27 @@ public sealed class App : IDisposable
         return d.FullName;
     }
 
-    /// <summary>Static fields back to their first values, as in a new process.</summary>
-    static void ResetStatics(Assembly asm)
+    static System.Collections.Generic.Dictionary<FieldInfo, object> firstValues;
+
+    /// <summary>Static fields back to their first values, as in a new process (taken before any game code ran).</summary>
+    static void ResetStatics()
     {
-        foreach (var type in asm.GetTypes().Where(t => !t.ContainsGenericParameters))
+        if (firstValues == null)
         {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+            firstValues = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+            foreach (var asm in new[] { typeof(ValueSet).Assembly, typeof(LuaFramework.AppConst).Assembly })
+                foreach (var type in asm.GetTypes().Where(t => !t.ContainsGenericParameters))
+                    foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = Copy(f.GetValue(null));
         }
+        foreach (var p in firstValues) p.Key.SetValue(null, Copy(p.Value));
+    }
+
+    static object Copy(object v)
+    {
+        if (v == null || v is string || v is Delegate || v.GetType().IsValueType) return v;
+        if (v is Array a) return a.Clone();
+        if (v is System.Collections.IEnumerable) return Activator.CreateInstance(v.GetType(), v);
+        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
     }
 }
