@@ -23,7 +23,10 @@ public class NetworkTests
         Assert.Equal(app.Server.BaseUrl + "files/", LuaFramework.AppConst.WebUrl);
         // The AR series bundles and the audio series pictures land in the data folder.
         var ar = ValueSet.getAbPath(ValueSet.DynaMode.AR, 0);
-        Assert.True(app.Until(() => Singleton<GameManager>.Instance.CheckIsDowned(ar)));
+        // (CheckIsDowned deletes an empty file, so it is not polled while a file is being written.)
+        var dir = LuaFramework.Util.DataPath + ar;
+        Assert.True(app.Until(() => File.Exists(dir + "files.txt") && File.ReadAllLines(dir + "files.txt")
+            .Where(l => l.Length > 0).All(l => File.Exists(dir + l.Split('|')[0]) && new FileInfo(dir + l.Split('|')[0]).Length > 0)));
         Assert.True(app.Until(() => Directory.Exists(LuaFramework.Util.DataPath)
             && Directory.GetFiles(LuaFramework.Util.DataPath, "*.png", SearchOption.AllDirectories).Length > 0));
     }
