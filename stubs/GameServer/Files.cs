@@ -29,7 +29,7 @@ namespace GameServer
 
             // AR and energy: the series folder holds the series bundle (its pictures are assets in it, served too);
             // an item's folder holds its bundle and its scene bundle (name cut at the first dot + "scene.unity3d", as
-            // DynamicBase.MainClick asks); AR items also hold a Vuforia dataset <AbName>.xml/.dat for SetTar.
+            // DynamicBase.MainClick asks); AR items also hold a Vuforia dataset <AbName>.xml/.dat for SetTar (one target named <AbName>).
             foreach (var (kind, prefix) in new[] { ("ar", folders.Ar), ("energy", folders.Energy) })
                 foreach (var s in Read<UrlAndSerialMsg>(kind).seriales)
                 {
@@ -67,7 +67,9 @@ namespace GameServer
                 var lines = new List<string>();
                 foreach (var name in names)
                 {
-                    byte[] bytes = name.EndsWith(".png") || name.EndsWith(".jpg") ? Png : Blank;
+                    byte[] bytes = name.EndsWith(".png") || name.EndsWith(".jpg") ? Png
+                        : name.EndsWith(".xml") ? Encoding.UTF8.GetBytes("<QCARConfig><Tracking><ImageTarget name=\"" + name[..^4] + "\" size=\"1 1\" /></Tracking></QCARConfig>")
+                        : Blank;
                     Files[folder + name] = bytes;
                     lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)));
                 }
