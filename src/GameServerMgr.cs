@@ -69,6 +69,7 @@ public class GameServerMgr : MonoBehaviour
             uploadHandler = new UploadHandlerRaw(YouKe.Data.Serialization.Pack(cmdId, body)),
             downloadHandler = new DownloadHandlerBuffer()
         };
+        req.SetRequestHeader("X-Device-Id", SystemInfo.deviceUniqueIdentifier);
         yield return req.SendWebRequest();
         if (req.isNetworkError || req.isHttpError)
         {

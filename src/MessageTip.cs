@@ -117,7 +117,7 @@ public class MessageTip : Singleton<MessageTip>, IResourceListener
     public void ShowChoice_BtnUserDefine(string showTxt, Action action = null, float showTime = -1,string OkText="",string CancelText="")
     {
         Choice_SetBtn.SetActive(true);
-        txtContent.text = showTxt;
+        txtContentChoiceBtnSet.text = showTxt;
         onCompletedChoice = action;
         if (!string.IsNullOrEmpty(OkText))
         { BtnOK.text = OkText; }
