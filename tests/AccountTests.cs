@@ -319,4 +319,54 @@ public class AccountTests
         }
         finally { FrameDriver.OnQuit = was; }
     }
+
+    static User ToSettings(App app)
+    {
+        var u = Account(app, "13800000001", 1);
+        LogIn(app, "13800000001", "abc");
+        Wait(app, () => app.Shown("UI/ChooseUser"));
+        app.Click("UI/ChooseUser/Guider");
+        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+        app.Type(Tip + "Slider/mslide", "1");
+        Wait(app, () => app.Shown("UI/LoginedMain"));
+        app.Click("UI/LoginedMain/setting");
+        Wait(app, () => app.Shown("UI/GurdiarSetting"));
+        return u;
+    }
+
+    [Fact]
+    public void SettingsSwitchTheRole()
+    {
+        using var app = new App();
+        var u = ToSettings(app);
+        app.Click("UI/GurdiarSetting/changrole");
+        Wait(app, () => app.Object(Tip + "changRole").activeSelf);
+        app.Click(Tip + "changRole/ChildTxt");
+        app.Click(Tip + "changRole/OK");
+        Wait(app, () => Says(app, "切换成功"));
+        Assert.True(u.IsChild);
+        Ok(app);
+        Wait(app, () => app.Shown("UI/MainScene"));
+    }
+
+    [Fact]
+    public void SettingsChangeThePassword()
+    {
+        using var app = new App();
+        var u = ToSettings(app);
+        app.Click("UI/GurdiarSetting/changepass");
+        Wait(app, () => app.Shown("UI/ChangPass"));
+        app.Type("UI/ChangPass/passOld", "bad");
+        app.Type("UI/ChangPass/passNew", "new");
+        app.Type("UI/ChangPass/passAgain", "new");
+        app.Click("UI/ChangPass/Sure");
+        Wait(app, () => Says(app, "原密码错误"));
+        Ok(app);
+        app.Type("UI/ChangPass/passOld", "abc");
+        app.Click("UI/ChangPass/Sure");
+        Wait(app, () => Says(app, "密码修改成功"));
+        Ok(app);
+        Wait(app, () => app.Shown("UI/MainScene"));
+        Assert.Equal("new", u.Pass);
+    }
 }
