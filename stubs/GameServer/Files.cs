@@ -71,7 +71,7 @@ namespace GameServer
                     Files[folder + name] = bytes;
                     lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)));
                 }
-                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Join("\n", lines));
+                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Join("\n", lines) + "\n");  // a line each, as GameManager counts them
             }
         }
 
