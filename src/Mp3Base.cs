@@ -251,7 +251,6 @@ public class Mp3Base : UIBase, INotifier
         // The selection is stored before the count is read, because the child count and names
         // depend on the selected series.
         ValueSet.serialClicked[mMode] = id;//赋值标识
-        ClearChildSer();//将之前的片段清除
         int GetChildCount = ValueSet.getCount(mMode, ValueSet.ImgMode.child);
         if (GetChildCount > panelChildCount)
         {
@@ -276,6 +275,7 @@ public class Mp3Base : UIBase, INotifier
         }
 
         yield return new WaitForSeconds(0.1f);
+        ClearChildSer();//将之前的片段清除
         int series = ValueSet.getSelect(mMode);
         for (int i = 0; i < GetChildCount; i++)
         {

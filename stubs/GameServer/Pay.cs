@@ -38,6 +38,9 @@ namespace GameServer
             Answer(ctx, 200, Encoding.UTF8.GetBytes("orderid=" + id + "&body=" + name + "&total_fee=" + fen + "&trade_state=NOTPAY"), "text/plain; charset=utf-8");
         }
 
+        /// <summary>Also answers on this port of 127.0.0.1 (the pay URL names its own port; for a server already started).</summary>
+        public void ListenPay(int port) => listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+
         /// <summary>Pays an order (a test's call): the next unlock without a code by its user may then use it.</summary>
         public bool MarkPaid(string orderId)
         {

@@ -44,28 +44,29 @@ namespace RenderHeads.Media.AVProVideo
             return true;
         }
 
-        // 能取到才算打开; 时长按 128 kbit/s 的 MP3 由字节数算, 空文件按 60 秒
+        // 能取到才算打开; 时长按 128 kbit/s 的 MP3 由字节数算, 看不出是 MP3 (无 ID3/帧头) 的按 60 秒
         IEnumerator Open(string path, int open)
         {
-            long size = -1;
+            byte[] data = null;
             if (path.Contains("://"))
             {
                 var www = new WWW(path);
                 yield return www;
-                if (string.IsNullOrEmpty(www.error)) size = www.bytes == null ? 0 : www.bytes.Length;
+                if (string.IsNullOrEmpty(www.error)) data = www.bytes ?? new byte[0];
             }
             else
             {
                 yield return null;
-                if (File.Exists(path)) size = new FileInfo(path).Length;
+                if (File.Exists(path)) data = File.ReadAllBytes(path);
             }
             if (open != openCount) yield break;
-            if (size < 0)
+            if (data == null)
             {
                 Debug.LogError("MediaPlayer cannot open " + path);
                 yield break;
             }
-            durationMs = size > 0 ? size / 16f : 60000f;
+            bool mp3 = data.Length > 2 && (data[0] == 'I' && data[1] == 'D' && data[2] == '3' || data[0] == 0xFF && (data[1] & 0xE0) == 0xE0);
+            durationMs = mp3 ? data.Length / 16f : 60000f;
             loaded = true;
             playing = playWhenLoaded;
         }

@@ -179,6 +179,17 @@ namespace UnityEngine
                 }
                 return Resources.Load(Unquote(text), t) ?? throw Fail("no resource " + text + " of " + t.Name);
             }
+            if (t.IsClass && text.StartsWith("(") && text.EndsWith(")"))
+            {
+                // a [Serializable] class: (field=value; field=value)
+                var o = current ?? Activator.CreateInstance(t, true);
+                foreach (var kv in Split(text.Substring(1, text.Length - 2), ';'))
+                {
+                    var f = t.GetField(kv.Substring(0, kv.IndexOf('=')).Trim(), Flags) ?? throw Fail(t.Name + " has no field in " + kv);
+                    f.SetValue(o, Convert(kv.Substring(kv.IndexOf('=') + 1).Trim(), f.FieldType, f.GetValue(o)));
+                }
+                return o;
+            }
             var parse = t.GetMethod("Parse", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
             if (parse != null) return parse.Invoke(null, new object[] { text });
             if (t.IsValueType)

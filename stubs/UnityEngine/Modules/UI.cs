@@ -9,6 +9,17 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour { }
     public class BaseEventData { }
     public class PointerEventData : BaseEventData { public Vector2 position; public Vector2 delta; }
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+    // the editor's pointer events of an object; UserInput presses and releases a slider through it
+    public class EventTrigger : MonoBehaviour
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public List<Entry> triggers = new List<Entry>();
+        void Execute(EventTriggerType id, BaseEventData data) { foreach (var e in triggers) if (e.eventID == id) e.callback.Invoke(data); }
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+    }
 }
 
 namespace UnityEngine.UI

@@ -27,7 +27,11 @@ namespace UnityEngine.UI
                     return null;
                 case Slider s:
                     if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var v)) return "not a number: " + text;
+                    // a drag: press, move, release (the slider's EventTrigger hears the press and the release)
+                    var trigger = go.GetComponent<EventSystems.EventTrigger>();
+                    trigger?.OnPointerDown(new EventSystems.PointerEventData());
                     s.value = v;
+                    trigger?.OnPointerUp(new EventSystems.PointerEventData());
                     return null;
                 case Dropdown d:
                     if (!int.TryParse(text, out var i)) return "not a whole number: " + text;
