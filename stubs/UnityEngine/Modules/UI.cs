@@ -9,7 +9,7 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour { }
     public class BaseEventData { }
     public class PointerEventData : BaseEventData { public Vector2 position; public Vector2 delta; }
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
     // the editor's pointer events of an object; UserInput presses and releases a slider through it
     public class EventTrigger : MonoBehaviour
     {
