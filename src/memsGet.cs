@@ -89,7 +89,7 @@ public class memsGet :MonoBehaviour
                 if (!child1.gameObject.activeSelf)
                 {
                     child1.sprite = ResourcesManager.Instance.GetAsset("卡通头标480/小主人/卡通头像" + o.headGet) as Sprite;
-                    child1.GetComponentInChildren<Text>().text = o.PlayerName;
+                    child1.GetComponentInChildren<Text>(true).text = o.PlayerName;
                     child1.name = o.IdGet;
                     child1.gameObject.SetActive(true);
 
@@ -97,7 +97,7 @@ public class memsGet :MonoBehaviour
                 else
                 {
                     child2.sprite = ResourcesManager.Instance.GetAsset("卡通头标480/小主人/卡通头像" + o.headGet) as Sprite;
-                    child2.GetComponentInChildren<Text>().text = o.PlayerName;
+                    child2.GetComponentInChildren<Text>(true).text = o.PlayerName;
                     child2.name = o.IdGet;
                     child2.gameObject.SetActive(true);
                 }
