@@ -74,7 +74,7 @@ public class FamilyTests
     static void Center(App app)
     {
         Leave(app, "familycenter");
-        Assert.True(app.Until(() => app.Shown("UI/InfoFamilyGurdiar") && Text(app, Info + "FamilyID") != "" && ValueSet.getFamilyInfo != null), Screens.Show());
+        Assert.True(app.Until(() => app.Shown("UI/InfoFamilyGurdiar") && Text(app, Info + "FamilyID") != "" && ValueSet.getFamilyInfo != null));
         app.Step(1);
     }
 
