@@ -162,7 +162,7 @@ public class MessageTip : Singleton<MessageTip>, IResourceListener
     }
     public void ShowInputLockPass(Action action=null)
     {
-        InputLockPass.GetComponentInChildren<passInputSet>().ClearInput();
+        InputLockPass.GetComponentInChildren<passInputSet>(true).ClearInput();
         InputLockPass.gameObject.SetActive(true);
         onCompletedChoice = action;
     }

@@ -69,9 +69,10 @@ namespace GameServer
                 {
                     byte[] bytes = name.EndsWith(".png") || name.EndsWith(".jpg") ? Png : Blank;
                     Files[folder + name] = bytes;
-                    lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)));
+                    lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)) + "\n");
                 }
-                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Join("\n", lines));
+                // every line ends with "\n": OnUpdateResource counts the empty last entry as the list's own step
+                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Concat(lines));
             }
         }
 
