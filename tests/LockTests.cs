@@ -300,9 +300,11 @@ public class LockTests
         OpenSetFile(app, 0);
         Assert.True(app.Until(() => app.Object("UI/SetFile/ar/Checked").activeSelf && Size(app, "childSerialShow/0") == "2M"));
         Assert.Equal("0M", Size(app, "childSerialShow/1"));
+        File.WriteAllText(Series + "s_animal.png", "old");
         app.Click("UI/SetFile/update");
         app.Click(Tip + "tipChoice/OK");
         TipIs(app, "更新完成");
+        Assert.Equal(app.Server.Files["Ar/animal/s_animal.png"], File.ReadAllBytes(Series + "s_animal.png"));
         Assert.True(File.ReadAllLines(Series + "files.txt").Where(l => l.Length > 0).All(l => File.Exists(Series + l.Split('|')[0])));
     }
 
