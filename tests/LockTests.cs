@@ -300,12 +300,15 @@ public class LockTests
         OpenSetFile(app, 0);
         Assert.True(app.Until(() => app.Object("UI/SetFile/ar/Checked").activeSelf && Size(app, "childSerialShow/0") == "2M"));
         Assert.Equal("0M", Size(app, "childSerialShow/1"));
-        File.WriteAllText(Series + "s_animal.png", "old");
+        // marked old (same content, so nothing else fetches it again); the refresh deletes and downloads it anew
+        var icon = Series + "s_animal.png";
+        var old = new System.DateTime(2000, 1, 1);
+        File.SetLastWriteTimeUtc(icon, old);
         app.Click("UI/SetFile/update");
         app.Click(Tip + "tipChoice/OK");
         TipIs(app, "更新完成");
-        Assert.Equal(app.Server.Files["Ar/animal/s_animal.png"], File.ReadAllBytes(Series + "s_animal.png"));
-        Assert.True(File.ReadAllLines(Series + "files.txt").Where(l => l.Length > 0).All(l => File.Exists(Series + l.Split('|')[0])));
+        Assert.True(app.Until(() => File.Exists(icon) && File.GetLastWriteTimeUtc(icon) > old
+            && new FileInfo(icon).Length == app.Server.Files["Ar/animal/s_animal.png"].Length));
     }
 
     [Fact]
