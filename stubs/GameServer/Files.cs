@@ -71,9 +71,10 @@ namespace GameServer
                         : name.EndsWith(".xml") ? Encoding.UTF8.GetBytes("<QCARConfig><Tracking><ImageTarget name=\"" + name[..^4] + "\" size=\"1 1\" /></Tracking></QCARConfig>")
                         : Blank;
                     Files[folder + name] = bytes;
-                    lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)));
+                    lines.Add(name + "|" + Convert.ToHexStringLower(MD5.HashData(bytes)) + "\n");
                 }
-                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Join("\n", lines) + "\n");  // a line each, as GameManager counts them
+                // every line ends with "\n": OnUpdateResource counts the empty last entry as the list's own step
+                Files[folder + "files.txt"] = Encoding.UTF8.GetBytes(string.Concat(lines));
             }
         }
 
