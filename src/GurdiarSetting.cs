@@ -134,8 +134,8 @@ public class GurdiarSetting : UIBase, INotifier
     }
 
     /// <summary>
-    /// Builds the bind buttons from the login method. A phone login shows only the phone button,
-    /// and a non-phone login shows the WeChat button only when WeChat is installed. A bound account
+    /// Builds the bind buttons from the login method. A WeChat login shows only the phone button,
+    /// and a phone login shows the WeChat button only when WeChat is installed. A bound account
     /// shows "AlreadyBind" with the button disabled. Temp_Login must be non-null here.
     /// </summary>
     public override void OnShow()
@@ -145,7 +145,7 @@ public class GurdiarSetting : UIBase, INotifier
         {
             ssdk.authHandler = OnAuthResultHandler;   // 验证授权结果
         }
-        if (ValueSet._loginMethod == ValueSet.loginMethod.phone)//手机登录
+        if (ValueSet._loginMethod == ValueSet.loginMethod.wx)//微信登录
         {
             wxBtn.gameObject.SetActive(false);//隐藏微信登录按钮
             phoneBtn.gameObject.SetActive(true);

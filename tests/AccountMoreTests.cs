@@ -1,0 +1,158 @@
+using System;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class AccountMoreTests
+{
+    const string Tip = "UI/MessageTip/MessageTip/";
+
+    static bool Says(App app, string text) => app.Object(Tip + "tip").activeSelf && app.Object(Tip + "tip/txtContent").GetComponent<UnityEngine.UI.Text>().text == text;
+
+    static void Wait(App app, Func<bool> done)
+    {
+        Assert.True(app.Until(done), Screens.Show());
+        app.Step(0.1f);
+    }
+
+    // a login account (phone or WeChat) of the given role, alone in its family
+    static User Account(App app, string phone, string wx, string role)
+    {
+        var s = app.Server.State;
+        lock (s)
+        {
+            var f = new Family { Id = s.NextId(), Name = "家" };
+            var u = new User { Id = s.NextId(), Phone = phone, Pass = phone == null ? null : "abc", WxId = wx, Name = "宝宝", Role = role, Head = "2", Sex = "男", FamilyId = f.Id, IsAdmin = true };
+            f.Members.Add(u.Id);
+            s.Families.Add(f);
+            s.Users.Add(u);
+            if (role == State.GuardianRole)
+            {
+                var c = new User { Id = s.NextId(), Name = "宝宝", Role = State.ChildRole, Head = "2", Sex = "男", FamilyId = f.Id };
+                s.Users.Add(c);
+                f.Members.Add(c.Id);
+            }
+            return u;
+        }
+    }
+
+    static void WeChat(string id) => Environment.SetEnvironmentVariable("SHARESDK_WECHAT_ID", id);
+
+    // start → guardian entry → slider → the login/register chooser
+    static void ToMainScene(App app)
+    {
+        Wait(app, () => app.Shown("UI/MainScene_begin"));
+        app.Click("UI/MainScene_begin/BeginBtn");
+        Wait(app, () => app.Shown("UI/ChooseUserGuest"));
+        app.Click("UI/ChooseUserGuest/login");
+        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+        app.Type(Tip + "Slider/mslide", "1");
+        Wait(app, () => app.Shown("UI/MainScene") && !app.Object(Tip + "Slider").activeSelf);
+    }
+
+    // on the chooser the child picks itself, or the guardian passes the slider; then the settings open
+    static string ToSetting(App app, bool guardian)
+    {
+        Wait(app, () => app.Shown("UI/ChooseUser"));
+        app.Click(guardian ? "UI/ChooseUser/Guider" : "UI/ChooseUser/Boy");
+        if (guardian)
+        {
+            Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+            app.Type(Tip + "Slider/mslide", "1");
+        }
+        Wait(app, () => app.Shown("UI/LoginedMain"));
+        app.Click("UI/LoginedMain/setting");
+        string set = guardian ? "UI/GurdiarSetting/" : "UI/ChildSetting/";
+        Wait(app, () => app.Shown(set.TrimEnd('/')));
+        return set;
+    }
+
+    static string PhoneLogIn(App app, bool guardian)
+    {
+        ToMainScene(app);
+        app.Click("UI/MainScene/BackGround/_Login");
+        Wait(app, () => app.Shown("UI/Login"));
+        app.Type("UI/Login/BackGround/Panel/Phone", "13800000001");
+        app.Type("UI/Login/BackGround/Panel/Pass", "abc");
+        app.Click("UI/Login/BackGround/Panel/Next");
+        return ToSetting(app, guardian);
+    }
+
+    // a phone login offers WeChat in both settings screens; the guardian's redraws as bound
+    [Fact]
+    public void APhoneLoginBindsWeChatInSettings()
+    {
+        WeChat("wx-1");
+        try
+        {
+            using var app = new App();
+            var u = Account(app, "13800000001", null, State.GuardianRole);
+            string set = PhoneLogIn(app, true);
+            Assert.False(app.Object(set + "phoneBtn").activeSelf);
+            app.Click(set + "wxBtn");
+            Wait(app, () => Says(app, "绑定成功"));
+            Assert.Equal("wx-1", u.WxId);
+            app.Click(Tip + "tip/OK");
+            Assert.Equal("wx-1", ValueSet.Temp_Login.wxId);
+            Assert.True(app.Object(set + "wxBtn/AlreadyBind").activeSelf);
+        }
+        finally { WeChat(null); }
+    }
+
+    [Fact]
+    public void AKnownWeChatIdLogsInAndBindsAPhone()
+    {
+        WeChat("wx-1");
+        try
+        {
+            using var app = new App();
+            var u = Account(app, null, "wx-1", State.GuardianRole);
+            ToMainScene(app);
+            app.Click("UI/MainScene/BackGround/wx");
+            string set = ToSetting(app, true);
+            Assert.Equal("wx-1", PlayerPrefs.GetString("prefeb_wxid"));
+            Assert.False(app.Object(set + "wxBtn").activeSelf);
+            app.Click(set + "phoneBtn");
+            Wait(app, () => app.Shown("UI/RegisterBindPhone"));
+            const string B = "UI/RegisterBindPhone/";
+            app.Type(B + "mPhone", "13800000009");
+            app.Click(B + "mGetCode");
+            Wait(app, () => Says(app, "验证码已发送"));
+            app.Click(Tip + "tip/OK");
+            app.Type(B + "mCode", app.Server.State.Codes[("13800000009", "register")]);
+            app.Type(B + "mPass", "abc");
+            app.Type(B + "mAgain", "abd");
+            app.Click(B + "mSure");
+            Wait(app, () => Says(app, "两次输入的密码不一致"));
+            app.Click(Tip + "tip/OK");
+            app.Type(B + "mAgain", "abc");
+            app.Click(B + "mSure");
+            Wait(app, () => app.Object(Tip + "bindOK").activeSelf);
+            Assert.Equal(("13800000009", "abc"), (u.Phone, u.Pass));
+        }
+        finally { WeChat(null); }
+    }
+
+    // the child's settings offer WeChat to a phone account, and log out keeping the saved login
+    [Fact]
+    public void ChildSettingsBindWeChatAndLogOut()
+    {
+        WeChat("wx-2");
+        try
+        {
+            using var app = new App();
+            var u = Account(app, "13800000001", null, State.ChildRole);
+            string set = PhoneLogIn(app, false);
+            Assert.False(app.Object(set + "phoneBtn").activeSelf);
+            app.Click(set + "WxBtn");
+            Wait(app, () => Says(app, "绑定成功"));
+            Assert.Equal("wx-2", u.WxId);
+            app.Click(Tip + "tip/OK");
+            app.Click(set + "quitLogin");
+            Wait(app, () => app.Shown("UI/MainScene"));
+            Assert.False(app.Shown("UI/ChildSetting"));
+            Assert.Equal("13800000001", PlayerPrefs.GetString("prefeb_phoneNum"));
+        }
+        finally { WeChat(null); }
+    }
+}
