@@ -5,16 +5,6 @@ using Xunit;
 
 public class AccountMoreTests
 {
-    const string Tip = "UI/MessageTip/MessageTip/";
-
-    static bool Says(App app, string text) => app.Object(Tip + "tip").activeSelf && app.Object(Tip + "tip/txtContent").GetComponent<UnityEngine.UI.Text>().text == text;
-
-    static void Wait(App app, Func<bool> done)
-    {
-        Assert.True(app.Until(done), Screens.Show());
-        app.Step(0.1f);
-    }
-
     // a login account (phone or WeChat) of the given role, alone in its family
     static User Account(App app, string phone, string wx, string role)
     {
@@ -38,43 +28,9 @@ public class AccountMoreTests
 
     static void WeChat(string id) => Environment.SetEnvironmentVariable("SHARESDK_WECHAT_ID", id);
 
-    // start → guardian entry → slider → the login/register chooser
-    static void ToMainScene(App app)
-    {
-        Wait(app, () => app.Shown("UI/MainScene_begin"));
-        app.Click("UI/MainScene_begin/BeginBtn");
-        Wait(app, () => app.Shown("UI/ChooseUserGuest"));
-        app.Click("UI/ChooseUserGuest/login");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Shown("UI/MainScene") && !app.Object(Tip + "Slider").activeSelf);
-    }
-
-    // on the chooser the child picks itself, or the guardian passes the slider; then the settings open
-    static string ToSetting(App app, bool guardian)
-    {
-        Wait(app, () => app.Shown("UI/ChooseUser"));
-        app.Click(guardian ? "UI/ChooseUser/Guider" : "UI/ChooseUser/Boy");
-        if (guardian)
-        {
-            Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-            app.Type(Tip + "Slider/mslide", "1");
-        }
-        Wait(app, () => app.Shown("UI/LoginedMain"));
-        app.Click("UI/LoginedMain/setting");
-        string set = guardian ? "UI/GurdiarSetting/" : "UI/ChildSetting/";
-        Wait(app, () => app.Shown(set.TrimEnd('/')));
-        return set;
-    }
-
     static string PhoneLogIn(App app, bool guardian)
     {
-        ToMainScene(app);
-        app.Click("UI/MainScene/BackGround/_Login");
-        Wait(app, () => app.Shown("UI/Login"));
-        app.Type("UI/Login/BackGround/Panel/Phone", "13800000001");
-        app.Type("UI/Login/BackGround/Panel/Pass", "abc");
-        app.Click("UI/Login/BackGround/Panel/Next");
+        LogIn(app, "13800000001", "abc");
         return ToSetting(app, guardian);
     }
 
@@ -92,7 +48,7 @@ public class AccountMoreTests
             app.Click(set + "wxBtn");
             Wait(app, () => Says(app, "绑定成功"));
             Assert.Equal("wx-1", u.WxId);
-            app.Click(Tip + "tip/OK");
+            Ok(app);
             Assert.Equal("wx-1", ValueSet.Temp_Login.wxId);
             Assert.True(app.Object(set + "wxBtn/AlreadyBind").activeSelf);
         }
@@ -113,18 +69,18 @@ public class AccountMoreTests
             Assert.Equal("wx-1", PlayerPrefs.GetString("prefeb_wxid"));
             Assert.False(app.Object(set + "wxBtn").activeSelf);
             app.Click(set + "phoneBtn");
-            Wait(app, () => app.Shown("UI/RegisterBindPhone"));
+            Wait(app, "UI/RegisterBindPhone");
             const string B = "UI/RegisterBindPhone/";
             app.Type(B + "mPhone", "13800000009");
             app.Click(B + "mGetCode");
             Wait(app, () => Says(app, "验证码已发送"));
-            app.Click(Tip + "tip/OK");
+            Ok(app);
             app.Type(B + "mCode", app.Server.State.Codes[("13800000009", "register")]);
             app.Type(B + "mPass", "abc");
             app.Type(B + "mAgain", "abd");
             app.Click(B + "mSure");
             Wait(app, () => Says(app, "两次输入的密码不一致"));
-            app.Click(Tip + "tip/OK");
+            Ok(app);
             app.Type(B + "mAgain", "abc");
             app.Click(B + "mSure");
             Wait(app, () => app.Object(Tip + "bindOK").activeSelf);
@@ -147,9 +103,9 @@ public class AccountMoreTests
             app.Click(set + "WxBtn");
             Wait(app, () => Says(app, "绑定成功"));
             Assert.Equal("wx-2", u.WxId);
-            app.Click(Tip + "tip/OK");
+            Ok(app);
             app.Click(set + "quitLogin");
-            Wait(app, () => app.Shown("UI/MainScene"));
+            Wait(app, "UI/MainScene");
             Assert.False(app.Shown("UI/ChildSetting"));
             Assert.Equal("13800000001", PlayerPrefs.GetString("prefeb_phoneNum"));
         }

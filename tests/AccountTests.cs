@@ -3,23 +3,11 @@ using System.Net.Http;
 using DotaMsgData;
 using GameServer;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class AccountTests
 {
-    const string Tip = "UI/MessageTip/MessageTip/", L = "UI/Login/BackGround/Panel/", R = "UI/Register/BackGround/Panel/";
-
-    static bool Says(App app, string text) => app.Object(Tip + "tip").activeSelf && app.Object(Tip + "tip/txtContent").GetComponent<Text>().text == text;
-
-    // waits, then lets the screens shown run Start (where most add their click listeners)
-    static void Wait(App app, Func<bool> done)
-    {
-        Assert.True(app.Until(done), Screens.Show());
-        app.Step(0.1f);
-    }
-
-    static void Ok(App app) => app.Click(Tip + "tip/OK");
+    const string L = "UI/Login/BackGround/Panel/", R = "UI/Register/BackGround/Panel/";
 
     // an account on the server, with a family holding the given children
     static User Account(App app, string phone, int children = 0, string device = null)
@@ -44,28 +32,6 @@ public class AccountTests
         }
     }
 
-    // start → guardian entry → slider → the login/register chooser
-    static void ToMainScene(App app)
-    {
-        Wait(app, () => app.Shown("UI/MainScene_begin"));
-        app.Click("UI/MainScene_begin/BeginBtn");
-        Wait(app, () => app.Shown("UI/ChooseUserGuest"));
-        app.Click("UI/ChooseUserGuest/login");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Shown("UI/MainScene") && !app.Object(Tip + "Slider").activeSelf);
-    }
-
-    static void LogIn(App app, string phone, string pass)
-    {
-        ToMainScene(app);
-        app.Click("UI/MainScene/BackGround/_Login");
-        Wait(app, () => app.Shown("UI/Login"));
-        app.Type(L + "Phone", phone);
-        app.Type(L + "Pass", pass);
-        app.Click(L + "Next");
-    }
-
     // a request from another device (its own id in the header)
     static void FromOtherDevice(App app, uint cmd, object msg)
     {
@@ -85,13 +51,13 @@ public class AccountTests
         PlayerPrefs.SetString("prefeb_pass", "abc");
         // guest → home → change user shows the start screen again, which logs in with what is saved
         app.Click("UI/MainScene_begin/BeginBtn");
-        Wait(app, () => app.Shown("UI/ChooseUserGuest"));
+        Wait(app, "UI/ChooseUserGuest");
         app.Click("UI/ChooseUserGuest/Guest");
-        Wait(app, () => app.Shown("UI/LoginedMain"));
+        Wait(app, "UI/LoginedMain");
         Assert.Null(ValueSet.Temp_Login);
         app.Click("UI/LoginedMain/changuser");
-        Wait(app, () => app.Shown("UI/ChooseUser"));
-        Wait(app, () => app.Object("UI/ChooseUser/Name").GetComponent<Text>().text == "宝宝0");
+        Wait(app, "UI/ChooseUser");
+        Wait(app, () => Text(app, "UI/ChooseUser/Name") == "宝宝0");
         Assert.False(app.Shown("UI/MainScene_begin"));
     }
 
@@ -110,7 +76,7 @@ public class AccountTests
                 Assert.NotNull(UnityEngine.UI.UserInput.Click(app.Object("UI/MainScene/BackGround/" + b)));
             app.Click("UI/MainScene/BackGround/Agree/Label/checkBtn");
             app.Click("UI/MainScene/BackGround/_Regiter");
-            Wait(app, () => app.Shown("UI/Register"));
+            Wait(app, "UI/Register");
         }
         finally { Environment.SetEnvironmentVariable("SHARESDK_WECHAT_ID", null); }
     }
@@ -130,7 +96,7 @@ public class AccountTests
         Ok(app);
         app.Type(L + "Pass", "abc");
         app.Click(L + "Next");
-        Wait(app, () => app.Shown("UI/FamilyInterface"));
+        Wait(app, "UI/FamilyInterface");
         Assert.False(app.Shown("UI/Login"));
         Assert.Equal("13800000001", PlayerPrefs.GetString("prefeb_phoneNum"));
         Assert.Equal("abc", PlayerPrefs.GetString("prefeb_pass"));
@@ -146,7 +112,7 @@ public class AccountTests
             using var app = new App();
             ToMainScene(app);
             app.Click("UI/MainScene/BackGround/wx");
-            Wait(app, () => app.Shown("UI/RegisterWX"));
+            Wait(app, "UI/RegisterWX");
             Assert.False(app.Shown("UI/MainScene"));
             app.Click("UI/RegisterWX/BackGround/Panel/Guardian");
             Wait(app, () => app.Object("UI/RegisterWX/mHead_Self").activeSelf);
@@ -159,7 +125,7 @@ public class AccountTests
             Assert.Equal(("小红", "4"), (u.Name, u.Head));
             Ok(app);
             // the sign-up logs in with the WeChat id at once
-            Wait(app, () => app.Shown("UI/FamilyInterface"));
+            Wait(app, "UI/FamilyInterface");
             // (Login, shown beside, answers the same 803 and saves an empty login over the WeChat id)
             Assert.Equal(u.Id, ValueSet.Temp_Login.IdGet);
         }
@@ -176,7 +142,7 @@ public class AccountTests
         using var app = new App();
         ToMainScene(app);
         app.Click("UI/MainScene/BackGround/_Regiter");
-        Wait(app, () => app.Shown("UI/Register"));
+        Wait(app, "UI/Register");
         app.Type(R + "Phone", "1380000000");
         app.Click(R + "GetCode");
         Wait(app, () => Says(app, "请输入正确的电话号码"));
@@ -217,7 +183,7 @@ public class AccountTests
         var u = app.Server.State.ByPhone("13800000002");
         Assert.Equal(("小明", "abc", "3"), (u.Name, u.Pass, u.Head));
         Ok(app);
-        Wait(app, () => app.Shown("UI/FamilyInterface"));
+        Wait(app, "UI/FamilyInterface");
         Assert.False(app.Shown("UI/Register"));
         Assert.Equal("13800000002", PlayerPrefs.GetString("prefeb_phoneNum"));
     }
@@ -231,7 +197,7 @@ public class AccountTests
         Wait(app, () => Says(app, "密码错误"));
         Ok(app);
         app.Click(L + "Forget/Forget");
-        Wait(app, () => app.Shown("UI/LoginFoget"));
+        Wait(app, "UI/LoginFoget");
         app.Type("UI/LoginFoget/BackGround/Panel/Phone", "13900000000");
         app.Click("UI/LoginFoget/BackGround/Panel/Next");
         Wait(app, () => Says(app, "该手机号未注册"));
@@ -241,7 +207,7 @@ public class AccountTests
         app.Click("UI/LoginFoget/BackGround/Panel/Next");
         Wait(app, () => Says(app, "验证码已发送"));
         Ok(app);
-        Wait(app, () => app.Shown("UI/LoginSurePass"));
+        Wait(app, "UI/LoginSurePass");
         const string P = "UI/LoginSurePass/BackGround/Panel/";
         app.Type(P + "Code", app.Server.State.Codes[("13800000001", "reset")]);
         app.Type(P + "Pass", "new");
@@ -249,7 +215,7 @@ public class AccountTests
         app.Click(P + "Next");
         Wait(app, () => Says(app, "密码修改成功"));
         Ok(app);
-        Wait(app, () => app.Shown("UI/Login"));
+        Wait(app, "UI/Login");
         Assert.Equal("new", u.Pass);
     }
 
@@ -259,7 +225,7 @@ public class AccountTests
         using var app = new App();
         var u = Account(app, "13800000001", 1);
         LogIn(app, "13800000001", "abc");
-        Wait(app, () => app.Shown("UI/ChooseUser"));
+        Wait(app, "UI/ChooseUser");
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, u.Device);
         // another device takes the account over: this device's next request is answered with 837
         FromOtherDevice(app, 608, new Req_CharactorSetSure { userid = u.Id });
@@ -268,15 +234,11 @@ public class AccountTests
         Assert.False(app.Shown("UI/ChooseUser"));
         Ok(app);
         // logging in again answers -2 with the question; confirming sends 608 and takes it back
-        app.Click("UI/MainScene/BackGround/_Login");
-        Wait(app, () => app.Shown("UI/Login"));
-        app.Type(L + "Phone", "13800000001");
-        app.Type(L + "Pass", "abc");
-        app.Click(L + "Next");
+        SignIn(app, "13800000001", "abc");
         Wait(app, () => app.Object(Tip + "Choice_SetBtn").activeSelf);
-        Assert.Equal("该账号已在其他设备登录，是否继续登录？", app.Object(Tip + "Choice_SetBtn/txtContentChoiceBtnSet").GetComponent<Text>().text);
+        Assert.Equal("该账号已在其他设备登录，是否继续登录？", Text(app, Tip + "Choice_SetBtn/txtContentChoiceBtnSet"));
         app.Click(Tip + "Choice_SetBtn/OK");
-        Wait(app, () => app.Shown("UI/LoginedMain"));
+        Wait(app, "UI/LoginedMain");
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, u.Device);
         Assert.True(app.Server.State.Kicks.ContainsKey("other"));
     }
@@ -287,17 +249,17 @@ public class AccountTests
         using var app = new App();
         var u = Account(app, "13800000001", 2);
         LogIn(app, "13800000001", "abc");
-        Wait(app, () => app.Shown("UI/ChooseUserTwoChild"));
-        Assert.Equal("宝宝1", app.Object("UI/ChooseUserTwoChild/child1/Name1").GetComponent<Text>().text);
+        Wait(app, "UI/ChooseUserTwoChild");
+        Assert.Equal("宝宝1", Text(app, "UI/ChooseUserTwoChild/child1/Name1"));
         app.Click("UI/ChooseUserTwoChild/Guider");
         Wait(app, () => app.Object(Tip + "Slider").activeSelf);
         app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Shown("UI/LoginedMain"));
+        Wait(app, "UI/LoginedMain");
         Assert.Equal(u.Id, ValueSet.TempUserId);
         app.Click("UI/LoginedMain/setting");
-        Wait(app, () => app.Shown("UI/GurdiarSetting"));
+        Wait(app, "UI/GurdiarSetting");
         app.Click("UI/GurdiarSetting/quitLogin");
-        Wait(app, () => app.Shown("UI/ChooseUserGuest"));
+        Wait(app, "UI/ChooseUserGuest");
         Assert.Null(ValueSet.Temp_Login);
         Assert.Equal("", PlayerPrefs.GetString("prefeb_phoneNum"));
     }
@@ -311,7 +273,7 @@ public class AccountTests
         FrameDriver.OnQuit = () => quit = true;
         try
         {
-            Wait(app, () => app.Shown("UI/MainScene_begin"));
+            Wait(app, "UI/MainScene_begin");
             UnityEngine.UI.UserInput.Back();
             Wait(app, () => app.Object(Tip + "Quit_Choice").activeSelf);
             app.Click(Tip + "Quit_Choice/OK");
@@ -324,13 +286,7 @@ public class AccountTests
     {
         var u = Account(app, "13800000001", 1);
         LogIn(app, "13800000001", "abc");
-        Wait(app, () => app.Shown("UI/ChooseUser"));
-        app.Click("UI/ChooseUser/Guider");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Shown("UI/LoginedMain"));
-        app.Click("UI/LoginedMain/setting");
-        Wait(app, () => app.Shown("UI/GurdiarSetting"));
+        ToSetting(app, true);
         return u;
     }
 
@@ -346,7 +302,7 @@ public class AccountTests
         Wait(app, () => Says(app, "切换成功"));
         Assert.True(u.IsChild);
         Ok(app);
-        Wait(app, () => app.Shown("UI/MainScene"));
+        Wait(app, "UI/MainScene");
     }
 
     [Fact]
@@ -355,7 +311,7 @@ public class AccountTests
         using var app = new App();
         var u = ToSettings(app);
         app.Click("UI/GurdiarSetting/changepass");
-        Wait(app, () => app.Shown("UI/ChangPass"));
+        Wait(app, "UI/ChangPass");
         app.Type("UI/ChangPass/passOld", "bad");
         app.Type("UI/ChangPass/passNew", "new");
         app.Type("UI/ChangPass/passAgain", "new");
@@ -366,7 +322,7 @@ public class AccountTests
         app.Click("UI/ChangPass/Sure");
         Wait(app, () => Says(app, "密码修改成功"));
         Ok(app);
-        Wait(app, () => app.Shown("UI/MainScene"));
+        Wait(app, "UI/MainScene");
         Assert.Equal("new", u.Pass);
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Audio books (ZhiYin, BanDu), unlocking a locked book by code or by paying, the purchase history.</summary>
 public class AudioTests
 {
-    const string Zy = "UI/ZhiYinBookDynamic/", Tip = "UI/MessageTip/MessageTip/";
+    const string Zy = "UI/ZhiYinBookDynamic/";
 
     // a guardian with an account on the server (setup), logged in through the login screen
     static GameServer.User LogIn(App app)
@@ -57,9 +57,7 @@ public class AudioTests
 
     static MediaPlayer Player(App app) => app.Object(Zy + "mMediaSet/mPlayer").GetComponent<MediaPlayer>();
 
-    static string Label(App app) => app.Object(Zy + "mMediaSet/showTime").GetComponent<Text>().text;
-
-    static bool Active(App app, string path) => app.Object(path).activeInHierarchy;
+    static string Label(App app) => Text(app, Zy + "mMediaSet/showTime");
 
     // ticks "pay" in the unlock dialog of the locked track 1 of book 1, OK, then WeChat pay: the order reaches the pay URL
     static GameServer.Order Order(App app)
@@ -67,11 +65,11 @@ public class AudioTests
         app.Server.ListenPay(8058);
         OpenBook(app, 1);
         app.Click(Zy + "Audios/panelAudios/1");
-        Assert.True(app.Until(() => Active(app, Tip + "payChoice")));
+        Assert.True(app.Until(() => On(app, Tip + "payChoice")));
         app.Click(Tip + "payChoice/checkBtn");
         app.Click(Tip + "payChoice/OK");
-        Assert.True(app.Until(() => Active(app, Tip + "payPanel")));
-        Assert.Equal("2.00", app.Object(Tip + "payPanel/payValue").GetComponent<Text>().text);
+        Assert.True(app.Until(() => On(app, Tip + "payPanel")));
+        Assert.Equal("2.00", Text(app, Tip + "payPanel/payValue"));
         app.Click(Tip + "payPanel/wxPay");
         Assert.True(app.Until(() => app.Server.State.Orders.Count == 1));
         var o = app.Server.State.Orders.Values.Single();
@@ -89,15 +87,15 @@ public class AudioTests
         using var app = new App();
         AsGuest(app);
         OpenBook(app, 0);
-        Assert.Equal("唐诗", app.Object(Zy + "Serials/panelSer/0/Name").GetComponent<Text>().text);
-        Assert.Equal("静夜思", app.Object(Zy + "Childs/panelChild/1/Name").GetComponent<Text>().text);
-        Assert.Equal("春晓 讲解", app.Object(Zy + "Audios/panelAudios/1/Txt").GetComponent<Text>().text);
+        Assert.Equal("唐诗", Text(app, Zy + "Serials/panelSer/0/Name"));
+        Assert.Equal("静夜思", Text(app, Zy + "Childs/panelChild/1/Name"));
+        Assert.Equal("春晓 讲解", Text(app, Zy + "Audios/panelAudios/1/Txt"));
         Assert.False(Player(app).Control.IsPlaying());
 
         app.Click(Zy + "Audios/panelAudios/1");
         Assert.Equal(LuaFramework.AppConst.WebUrl + "zhiying/tangshi/chunxiao/chunxiao_2.mp3", Player(app).m_VideoPath);
         Assert.True(app.Until(() => Label(app) == "00:01/01:00"));
-        Assert.True(Active(app, Zy + "Audios/panelAudios/1/Play"));
+        Assert.True(On(app, Zy + "Audios/panelAudios/1/Play"));
         app.Click(Zy + "Transport/pauseOrplay");
         var t = Player(app).Control.GetCurrentTimeMs();
         app.Step(1);
@@ -113,14 +111,14 @@ public class AudioTests
 
         app.Click(Zy + "Transport/Prevouse");
         Assert.EndsWith("chunxiao_1.mp3", Player(app).m_VideoPath);
-        Assert.True(Active(app, Zy + "Audios/panelAudios/0/Play"));
+        Assert.True(On(app, Zy + "Audios/panelAudios/0/Play"));
         app.Click(Zy + "Transport/Next");
         Assert.EndsWith("chunxiao_2.mp3", Player(app).m_VideoPath);
 
         app.Click(Zy + "outDetail");
         Assert.True(app.Until(() => app.Object(Zy + "outDetai/panel/ImgDetail").GetComponent<Image>().sprite != null));
         app.Click(Zy + "outDetai/panel/close");
-        Assert.True(app.Until(() => !Active(app, Zy + "outDetai")));
+        Assert.True(app.Until(() => !On(app, Zy + "outDetai")));
 
         Assert.True(app.Until(() => Player(app).Control.IsPlaying()));
         app.Click(Zy + "mBack");
@@ -128,7 +126,7 @@ public class AudioTests
         Assert.False(Player(app).Control.IsPlaying());
 
         OpenBook(app, 0, "bandu");
-        Assert.Equal("第二章", app.Object("UI/BanDuBookDynamic/Audios/panelAudios/1/Txt").GetComponent<Text>().text);
+        Assert.Equal("第二章", Text(app, "UI/BanDuBookDynamic/Audios/panelAudios/1/Txt"));
     }
 
     [Fact]
@@ -137,14 +135,14 @@ public class AudioTests
         using var app = new App();
         AsGuest(app);
         OpenBook(app, 1);
-        Assert.True(Active(app, Zy + "Audios/panelAudios/1/Lock"));
-        Assert.False(Active(app, Zy + "Audios/panelAudios/0/Lock"));
+        Assert.True(On(app, Zy + "Audios/panelAudios/1/Lock"));
+        Assert.False(On(app, Zy + "Audios/panelAudios/0/Lock"));
         var before = Player(app).m_VideoPath;
         app.Click(Zy + "Audios/panelAudios/1");
-        Assert.Equal("请先登录！", app.Object(Tip + "tip/txtContent").GetComponent<Text>().text);
-        Assert.False(Active(app, Tip + "payChoice"));
+        Assert.Equal("请先登录！", Text(app, Tip + "tip/txtContent"));
+        Assert.False(On(app, Tip + "payChoice"));
         Assert.Equal(before, Player(app).m_VideoPath);
-        Assert.False(Active(app, Zy + "Audios/panelAudios/1/Play"));
+        Assert.False(On(app, Zy + "Audios/panelAudios/1/Play"));
     }
 
     [Fact]
@@ -154,13 +152,13 @@ public class AudioTests
         var u = LogIn(app);
         OpenBook(app, 1);
         app.Click(Zy + "Audios/panelAudios/1");
-        Assert.True(app.Until(() => Active(app, Tip + "payChoice")));
-        Assert.Equal("2.00", app.Object(Tip + "payChoice/starValue").GetComponent<Text>().text);
+        Assert.True(app.Until(() => On(app, Tip + "payChoice")));
+        Assert.Equal("2.00", Text(app, Tip + "payChoice/starValue"));
         app.Type(Tip + "payChoice/codeGet", "ZY-1102-1");
         app.Click(Tip + "payChoice/OK");
-        Assert.True(app.Until(() => Active(app, Tip + "paySuc")));
+        Assert.True(app.Until(() => On(app, Tip + "paySuc")));
         Assert.Contains(("zhiyin", 0, 1), u.Unlocks);
-        Assert.True(app.Until(() => Track(app, 1) != null && !Active(app, Zy + "Audios/panelAudios/1/Lock")));
+        Assert.True(app.Until(() => Track(app, 1) != null && !On(app, Zy + "Audios/panelAudios/1/Lock")));
         app.Click(Tip + "paySuc/OK");
         app.Click(Zy + "Audios/panelAudios/1");
         Assert.EndsWith("jingyesi_2.mp3", Player(app).m_VideoPath);
@@ -175,14 +173,14 @@ public class AudioTests
         foreach (var code in new[] { "ZY-0000", "ZY-1202-1" })
         {
             app.Click(Zy + "Audios/panelAudios/1");
-            Assert.True(app.Until(() => Active(app, Tip + "payChoice")));
+            Assert.True(app.Until(() => On(app, Tip + "payChoice")));
             app.Type(Tip + "payChoice/codeGet", code);
             app.Click(Tip + "payChoice/OK");
-            Assert.True(app.Until(() => Active(app, Tip + "wrongCode")));
+            Assert.True(app.Until(() => On(app, Tip + "wrongCode")));
             app.Click(Tip + "wrongCode/OK");
         }
         Assert.Empty(u.Unlocks);
-        Assert.True(Active(app, Zy + "Audios/panelAudios/1/Lock"));
+        Assert.True(On(app, Zy + "Audios/panelAudios/1/Lock"));
     }
 
     [Fact]
@@ -194,9 +192,9 @@ public class AudioTests
         Assert.Equal(u.Id, o.UserId);
         // the plug-in stand-in answers nothing: no payment, no unlock request
         app.Step(1);
-        Assert.True(Active(app, Tip + "payPanel"));
+        Assert.True(On(app, Tip + "payPanel"));
         PlugInReports(app);
-        Assert.True(app.Until(() => Active(app, Tip + "payErr")));
+        Assert.True(app.Until(() => On(app, Tip + "payErr")));
         Assert.Empty(u.Unlocks);
         Assert.Empty(u.Payments);
     }
@@ -209,7 +207,7 @@ public class AudioTests
         var o = Order(app);
         Assert.True(app.Server.MarkPaid(o.Id));
         PlugInReports(app);
-        Assert.True(app.Until(() => Active(app, Tip + "paySuc")));
+        Assert.True(app.Until(() => On(app, Tip + "paySuc")));
         Assert.Contains(("zhiyin", 0, 1), u.Unlocks);
         Assert.True(o.Used);
         Assert.Equal("静夜思", u.Payments.Single().jiemu);
@@ -224,12 +222,12 @@ public class AudioTests
         u.Payments.Add(new DotaMsgData.PayDetailItem { time = "2026-12-02 11:00", model = "伴读", lanmu = "童话故事", jiemu = "三只小猪", paycount = "5.00" });
         OpenBook(app, 1);
         app.Click(Zy + "Audios/panelAudios/1");
-        Assert.True(app.Until(() => Active(app, Tip + "payChoice")));
+        Assert.True(app.Until(() => On(app, Tip + "payChoice")));
         app.Click(Tip + "payChoice/history");
         Assert.True(app.Until(() => Screens.Find(Tip + "payDetail/panelShow/1") != null));
-        Assert.Equal("三只小猪", app.Object(Tip + "payDetail/panelShow/1/child").GetComponent<Text>().text);
-        Assert.Equal("2.00", app.Object(Tip + "payDetail/panelShow/0/money").GetComponent<Text>().text);
+        Assert.Equal("三只小猪", Text(app, Tip + "payDetail/panelShow/1/child"));
+        Assert.Equal("2.00", Text(app, Tip + "payDetail/panelShow/0/money"));
         app.Click(Tip + "payDetail/Close");
-        Assert.False(Active(app, Tip + "payDetail"));
+        Assert.False(On(app, Tip + "payDetail"));
     }
 }

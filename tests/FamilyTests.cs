@@ -7,7 +7,7 @@ using Xunit;
 
 public class FamilyTests
 {
-    const string Tip = "UI/MessageTip/MessageTip/tip/", Info = "UI/InfoFamilyGurdiar/";
+    const string Info = "UI/InfoFamilyGurdiar/";
 
     // setup only: an account (and its family) in the server's state; the jobs go through the screens
     static User Account(App app, string phone, string name, bool child = false)
@@ -60,7 +60,7 @@ public class FamilyTests
     static void Guardian(App app)
     {
         Tap(app, (app.Shown("UI/ChooseUser") ? "UI/ChooseUser" : "UI/ChooseUserTwoChild") + "/Guider");
-        Put(app, "UI/MessageTip/MessageTip/Slider/mslide", "1");
+        Put(app, Tip + "Slider/mslide", "1");
         Assert.True(app.Until(() => app.Shown("UI/LoginedMain")));
     }
 
@@ -83,15 +83,13 @@ public class FamilyTests
 
     static void Put(App app, string path, string text) => Assert.True(app.Until(() => Screens.Find(path) is GameObject g && UserInput.Type(g, text) == null), path);
 
-    static string Text(App app, string path) => app.Object(path).GetComponent<Text>().text;
-
     static bool Active(App app, string path) => Screens.Find(path)?.activeInHierarchy == true;
 
     // waits for the dialog's text and confirms it
     static void Ok(App app, string text)
     {
-        Assert.True(app.Until(() => Active(app, Tip + "OK") && Text(app, Tip + "txtContent") == text), text + " / " + Text(app, Tip + "txtContent"));
-        Tap(app, Tip + "OK");
+        Assert.True(app.Until(() => Active(app, Tip + "tip/OK") && Text(app, Tip + "tip/txtContent") == text), text + " / " + Text(app, Tip + "tip/txtContent"));
+        Tap(app, Tip + "tip/OK");
     }
 
     [Fact]
@@ -429,11 +427,11 @@ public class FamilyTests
         Leave(app, "setting");
         Assert.True(app.Until(() => app.Shown("UI/GurdiarSetting")));
         Tap(app, "UI/GurdiarSetting/InfoGurdian");
-        const string G = "UI/InfoGurdiar/", T = "UI/MessageTip/MessageTip/";
+        const string G = "UI/InfoGurdiar/";
         Assert.Equal(papa.Id, Text(app, G + "IdGet"));
         Tap(app, G + "changeName");
-        Put(app, T + "ChangeName/Name", "老爸");
-        Tap(app, T + "ChangeName/OK");
+        Put(app, Tip + "ChangeName/Name", "老爸");
+        Tap(app, Tip + "ChangeName/OK");
         Ok(app, "改名成功");
         Assert.Equal("老爸", Text(app, G + "NameGet"));
         Tap(app, G + "changHead");
@@ -447,15 +445,15 @@ public class FamilyTests
         Tap(app, C + "mchoosechild/" + ming.Id);
         Assert.Equal(("小明", "2016年3月12日"), (Text(app, C + "name"), Text(app, C + "birth")));
         Tap(app, C + "changName");
-        Put(app, T + "ChangeName/Name", "明明");
-        Tap(app, T + "ChangeName/OK");
+        Put(app, Tip + "ChangeName/Name", "明明");
+        Tap(app, Tip + "ChangeName/OK");
         Ok(app, "改名成功");
         Tap(app, C + "mchoosechild/" + ming.Id);
         Tap(app, C + "changBirth");
-        Put(app, T + "ChangeBirth/Year", "2015");
-        Put(app, T + "ChangeBirth/Month", "7");
-        Put(app, T + "ChangeBirth/Day", "1");
-        Tap(app, T + "ChangeBirth/OK");
+        Put(app, Tip + "ChangeBirth/Year", "2015");
+        Put(app, Tip + "ChangeBirth/Month", "7");
+        Put(app, Tip + "ChangeBirth/Day", "1");
+        Tap(app, Tip + "ChangeBirth/OK");
         Ok(app, "生日修改成功");
         Tap(app, C + "mchoosechild/" + ming.Id);
         Assert.Equal(("明明", "2015年7月1日"), (Text(app, C + "name"), Text(app, C + "birth")));

@@ -8,7 +8,7 @@ using Xunit;
 
 public class HomeTests
 {
-    const string Home = "UI/LoginedMain", Ar = "UI/ARBookDynamic", Ener = "UI/EnerBookDynamic", Tip = "UI/MessageTip/MessageTip/";
+    const string Home = "UI/LoginedMain", Ar = "UI/ARBookDynamic", Ener = "UI/EnerBookDynamic";
 
     /// <summary>Home screen as guest, or as "guardian" / "child" (the guardian's child) / "childAccount" of a seeded family.</summary>
     static App Enter(string who)
@@ -49,8 +49,6 @@ public class HomeTests
         return app;
     }
 
-    static bool On(App app, string path) => app.Object(path).activeInHierarchy;
-
     static void Go(App app, string button, string screen)
     {
         app.Click(Home + "/" + button);
@@ -90,7 +88,7 @@ public class HomeTests
         app.Click(Home + "/star");
         var bubble = app.Object(Home + "/mStarShow/ShowValue").GetComponent<Image>();
         Assert.True(app.Until(() => bubble.fillAmount >= 1));
-        Assert.Equal("1", app.Object(Home + "/mStarShow/Value").GetComponent<Text>().text);
+        Assert.Equal("1", Text(app, Home + "/mStarShow/Value"));
         app.Click(Home + "/mStarShow/ShowValue");
         Assert.True(app.Until(() => !On(app, Home + "/mStarShow")));
 
@@ -160,9 +158,9 @@ public class HomeTests
             app.Click(Ar + "/Childs/panelChild/0");
             Assert.True(app.Until(() => Downloading(ItemUrl(ValueSet.DynaMode.AR, 0, 0))));
             app.Click(Ar + "/mainImage");
-            Assert.Equal("资源下载中，灰色图标消失即可打开", app.Object(Tip + "tip/txtContent").GetComponent<Text>().text);
+            Assert.Equal("资源下载中，灰色图标消失即可打开", Text(app, Tip + "tip/txtContent"));
             app.Click(Ar + "/Childs/panelChild/1");
-            Assert.Equal("有资源正在下载中，请逐个下载", app.Object(Tip + "tip/txtContent").GetComponent<Text>().text);
+            Assert.Equal("有资源正在下载中，请逐个下载", Text(app, Tip + "tip/txtContent"));
         }
         Assert.True(app.Until(() => Idle()));
         app.Step(0.5f);
@@ -181,7 +179,7 @@ public class HomeTests
         Assert.True(On(app, lockIcon));
         Assert.False(app.Object(Ener + "/Childs/panelChild/0/lock").activeSelf);
         app.Click(Ener + "/Childs/panelChild/1");
-        Assert.Equal("6.00", app.Object(Tip + "payChoice/starValue").GetComponent<Text>().text);
+        Assert.Equal("6.00", Text(app, Tip + "payChoice/starValue"));
         app.Type(Tip + "payChoice/codeGet", code);
         app.Click(Tip + "payChoice/OK");
         var child = app.Server.State.Users.Find(u => u.IsChild);

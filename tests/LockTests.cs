@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Issue 6: safety lock, guardian gate, lock reset, play time, settings screens, downloaded content.</summary>
 public class LockTests
 {
-    const string Tip = "UI/MessageTip/MessageTip/", Phone = "13800000001", Pass = "abc123";
+    const string Phone = "13800000001", Pass = "abc123";
 
     // setup in the server's state: a guardian account, with a family of one child if asked
     static User Guardian(App app, bool family = true, string lockPass = null, string role = null)
@@ -26,19 +26,10 @@ public class LockTests
         return u;
     }
 
-    // shown, then a few frames so that its Start (where most screens add their listeners) has run
-    static void Wait(App app, string screen)
-    {
-        Assert.True(app.Until(() => app.Shown(screen)), "not shown: " + screen);
-        app.Step(0.1f);
-    }
-
-    static string TipText(App app) => app.Object(Tip + "tip").activeSelf ? app.Object(Tip + "tip/txtContent").GetComponent<Text>().text : null;
-
     static void TipIs(App app, string text)
     {
-        Assert.True(app.Until(() => TipText(app) == text), "tip: " + TipText(app));
-        app.Click(Tip + "tip/OK");
+        Assert.True(app.Until(() => Says(app, text)), "tip: " + TipText(app));
+        Ok(app);
     }
 
     // through the screens: begin → guardian entry → login with phone and password
@@ -49,11 +40,7 @@ public class LockTests
         Wait(app, "UI/ChooseUserGuest");
         app.Click("UI/ChooseUserGuest/login");
         Wait(app, "UI/MainScene");
-        app.Click("UI/MainScene/BackGround/_Login");
-        Wait(app, "UI/Login");
-        app.Type("UI/Login/BackGround/Panel/Phone", Phone);
-        app.Type("UI/Login/BackGround/Panel/Pass", Pass);
-        app.Click("UI/Login/BackGround/Panel/Next");
+        SignIn(app, Phone, Pass);
         Wait(app, screen);
     }
 
