@@ -207,8 +207,9 @@ public class HomeTests
         Assert.True(app.Until(() => Idle() && File.Exists(dir + "rabbitscene.unity3d") && new FileInfo(dir + "rabbitscene.unity3d").Length > 0));
         app.Click(Ar + "/mainImage");
         Assert.True(app.Until(() => SceneManager.GetActiveScene().name == "Rabbit"));
-        // the content scene's back button (the bundle callbacks, which come more than once, are over)
-        app.Step(2);
+        // the content scene's back button, pressed as a user would after a while: the bundle callbacks come more
+        // than once, each after a file read, so they are let finish at the pace of real time
+        for (int i = 0; i < 60; i++) { app.Step(1f / 30); System.Threading.Thread.Sleep(33); }
         Singleton<MessageInit>.Instance.BackKJ_1Syn();
         Assert.True(app.Until(() => SceneManager.GetActiveScene().name == "Load"));
         var bar = GameObject.Find("Load").transform.Find("LoadAmount").GetComponent<Image>();
