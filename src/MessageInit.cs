@@ -29,8 +29,8 @@ public class MessageInit : Singleton<MessageInit>,IResourceListener
         byte[] strSend;
         DotaMsgData.Req_EnergyDataSet mLoadEnergy = new DotaMsgData.Req_EnergyDataSet();
         mLoadEnergy.userID = ValueSet.TempUserId;
-        mLoadEnergy.serial = ValueSet.SerialSelectAr;
-        mLoadEnergy.childSerial = ValueSet.ChildSerialSelectAr;
+        mLoadEnergy.serial = ValueSet.getSelect(ValueSet.DynaMode.AR);
+        mLoadEnergy.childSerial = ValueSet.getSelect(ValueSet.DynaMode.AR, ValueSet.ImgMode.child);
         mLoadEnergy.isDelete = false;
         strSend = Serialization.Serialize(mLoadEnergy);
         GameServerMgr.GetInstance().StartCorSend(strSend, 651);
@@ -42,8 +42,8 @@ public class MessageInit : Singleton<MessageInit>,IResourceListener
         byte[] strSend;
         DotaMsgData.Req_EnergyDataSet mLoadEnergy = new DotaMsgData.Req_EnergyDataSet();
         mLoadEnergy.userID = ValueSet.TempUserId;
-        mLoadEnergy.serial = ValueSet.SerialSelect;
-        mLoadEnergy.childSerial = ValueSet.ChildSerialSelect;
+        mLoadEnergy.serial = ValueSet.getSelect(ValueSet.DynaMode.Energy);
+        mLoadEnergy.childSerial = ValueSet.getSelect(ValueSet.DynaMode.Energy, ValueSet.ImgMode.child);
         mLoadEnergy.isDelete = false;
         strSend = Serialization.Serialize(mLoadEnergy);
         GameServerMgr.GetInstance().StartCorSend(strSend, 633);

@@ -174,7 +174,7 @@ public class ContentSceneTests
         var reader = User(app, GameServer.State.ChildRole);
         var sent = new ConcurrentQueue<string>();
         app.Server.Log = sent.Enqueue;
-        ValueSet.SerialSelectAr = 1; ValueSet.ChildSerialSelectAr = 2;
+        ValueSet.serialClicked[ValueSet.DynaMode.AR] = 1; ValueSet.childClicked[ValueSet.DynaMode.AR] = 2; // the book picked in the list
         Renderer model = null;
         FrameDriver.RegisterScene("AR1", () =>
         {
@@ -207,7 +207,7 @@ public class ContentSceneTests
     {
         using var app = new App();
         Advert(); EnergyPage("E0");
-        ValueSet.SerialSelect = 0; ValueSet.ChildSerialSelect = 0;
+        ValueSet.serialClicked[ValueSet.DynaMode.Energy] = 0; ValueSet.childClicked[ValueSet.DynaMode.Energy] = 0;
         ValueSet.energyAD = new Res_EnergyDataList();
         ValueSet.energyAD.datas.Add(new Res_EnergyData { serial = 0, childSerial = 0 });
         Load(app, "AD");
