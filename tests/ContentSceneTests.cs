@@ -45,8 +45,7 @@ public class ContentSceneTests
         return go;
     }
 
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    static void Set(object target, string field, object value) => Scenes.Set(target, field, value);
 
     static void Load(App app, string scene)
     {
