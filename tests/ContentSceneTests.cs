@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Reflection;
 using DotaMsgData;
 using UnityEngine;
 using UnityEngine.SceneManagement;
