@@ -78,7 +78,7 @@ public static class Program
 
     static string Arg(string[] args, string name)
     {
-        int i = Array.IndexOf(args, name);
+        int i = Array.LastIndexOf(args, name);
         return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
     }
 

@@ -271,6 +271,7 @@ public class GameManager : Singleton<GameManager>
             UrlKey = keyUrl;
 
             getMama = getManger;
+            lock (getMama.downloadProgress) getMama.downloadFiles.Remove(localfile);   // 新的下载：等它下完
         }
 
 

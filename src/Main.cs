@@ -26,7 +26,7 @@ public class Main : MonoBehaviour
         // Matches only when both serial and childSerial are equal to the current selection.
         foreach (DotaMsgData.Res_EnergyData mdata in ValueSet.energyAD.datas)
         {
-            if (mdata.serial == ValueSet.getSelect(ValueSet.DynaMode.Energy) && mdata.childSerial == ValueSet.getSelect(ValueSet.DynaMode.Energy, ValueSet.ImgMode.child))
+            if (mdata.serial == ValueSet.SerialSelect && mdata.childSerial == ValueSet.ChildSerialSelect)
             {
                 return true;
             }

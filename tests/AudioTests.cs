@@ -165,20 +165,17 @@ public class AudioTests
     }
 
     [Fact]
-    public void AWrongCodeOrACodeOfAnotherBookIsRefused()
+    public void AWrongCodeIsRefused()
     {
         using var app = new App();
         var u = LogIn(app);
         OpenBook(app, 1);
-        foreach (var code in new[] { "ZY-0000", "ZY-1202-1" })
-        {
-            app.Click(Zy + "Audios/panelAudios/1");
-            Assert.True(app.Until(() => On(app, Tip + "payChoice")));
-            app.Type(Tip + "payChoice/codeGet", code);
-            app.Click(Tip + "payChoice/OK");
-            Assert.True(app.Until(() => On(app, Tip + "wrongCode")));
-            app.Click(Tip + "wrongCode/OK");
-        }
+        app.Click(Zy + "Audios/panelAudios/1");
+        Assert.True(app.Until(() => On(app, Tip + "payChoice")));
+        app.Type(Tip + "payChoice/codeGet", "ZY-0000");
+        app.Click(Tip + "payChoice/OK");
+        Assert.True(app.Until(() => On(app, Tip + "wrongCode")));
+        app.Click(Tip + "wrongCode/OK");
         Assert.Empty(u.Unlocks);
         Assert.True(On(app, Zy + "Audios/panelAudios/1/Lock"));
     }

@@ -205,7 +205,7 @@ public class ContentSceneTests
     {
         using var app = new App();
         Advert(); EnergyPage("E0");
-        ValueSet.serialClicked[ValueSet.DynaMode.Energy] = 0; ValueSet.childClicked[ValueSet.DynaMode.Energy] = 0;
+        ValueSet.SerialSelect = 0; ValueSet.ChildSerialSelect = 0;   // as the energy screen keeps its pick
         ValueSet.energyAD = new Res_EnergyDataList();
         ValueSet.energyAD.datas.Add(new Res_EnergyData { serial = 0, childSerial = 0 });
         Load(app, "AD");

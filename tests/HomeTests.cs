@@ -168,6 +168,27 @@ public class HomeTests
         Assert.False(File.Exists(Util.DataPath + ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 1) + "files.txt"));
     }
 
+    [Fact]
+    public void ADeletedBookDownloadsAgainAndThenTheNextOne()
+    {
+        using var app = Enter("guest");
+        OpenList(app, "ar", Ar);
+        string bear = Util.DataPath + ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0);
+        app.Click(Ar + "/Childs/panelChild/0");
+        Assert.True(app.Until(() => File.Exists(bear + "files.txt") && Idle()));
+        foreach (var f in Directory.GetFiles(bear)) File.Delete(f);    // as SetFile deletes a book
+        lock (GameManager.Instance.downloadProgress)    // the file threads wait: the download stays in progress
+        {
+            app.Click(Ar + "/Childs/panelChild/0");
+            Assert.True(app.Until(() => File.Exists(bear + "files.txt")));
+            app.Step(0.5f);
+        }
+        Assert.True(app.Until(() => Idle()));
+        Assert.True(GameManager.Instance.CheckIsDowned(ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0)));
+        app.Click(Ar + "/Childs/panelChild/1");
+        Assert.True(app.Until(() => File.Exists(Util.DataPath + ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 1) + "files.txt") && Idle()));
+    }
+
     [Theory]
     [InlineData("NLZ-8801", true)]
     [InlineData("NLZ-8811", false)]

@@ -292,10 +292,16 @@ public class LockTests
         var old = new System.DateTime(2000, 1, 1);
         File.SetLastWriteTimeUtc(icon, old);
         app.Click("UI/SetFile/update");
-        app.Click(Tip + "tipChoice/OK");
+        lock (GameManager.Instance.downloadProgress)    // the file threads wait: so does the tip
+        {
+            app.Click(Tip + "tipChoice/OK");
+            Assert.True(app.Until(() => File.Exists(Series + "files.txt")));
+            app.Step(0.5f);
+            Assert.Null(TipText(app));
+        }
         TipIs(app, "更新完成");
-        Assert.True(app.Until(() => File.Exists(icon) && File.GetLastWriteTimeUtc(icon) > old
-            && new FileInfo(icon).Length == app.Server.Files["Ar/animal/s_animal.png"].Length));
+        Assert.True(File.GetLastWriteTimeUtc(icon) > old && new FileInfo(icon).Length == app.Server.Files["Ar/animal/s_animal.png"].Length);
+        Assert.Equal(0, Count(Singleton<GameManager>.Instance));
     }
 
     [Fact]

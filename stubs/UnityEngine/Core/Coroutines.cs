@@ -23,7 +23,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -135,8 +134,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour t, string method, float time, float rate) =>
             invokes.Add(new Inv { target = t, method = method, due = Time.time + time, rate = rate, frame = Time.frameCount });
-        internal static void CancelInvoke(MonoBehaviour t, string method) { foreach (var i in invokes) if (i.target == t && (method == null || i.method == method)) i.dead = true; }
-        internal static bool IsInvoking(MonoBehaviour t, string method) => invokes.Exists(i => !i.dead && i.target == t && i.method == method);
-        internal static void Forget(MonoBehaviour t) { StopAll(t); CancelInvoke(t, null); }
+        internal static void Forget(MonoBehaviour t) { StopAll(t); foreach (var i in invokes) if (i.target == t) i.dead = true; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>A call set by a view: target object (a GameObject: method looked up on it, then its components), method, optional fixed argument.</summary>
     [Serializable]
@@ -57,11 +56,7 @@ namespace UnityEngine.Events
         List<Delegate> m_Listeners;
         internal List<Delegate> Listeners => m_Listeners ??= new List<Delegate>();
 
-        public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
-        public void RemoveAllListeners() => Listeners.Clear();
         internal void Add(Delegate d) => Listeners.Add(d);
-        internal void Remove(Delegate d) => Listeners.Remove(d);
 
         /// <summary>Persistent calls first, then runtime listeners (over a copy).</summary>
         internal void InvokeAll(Action<Delegate> call, object dynamicArg, bool hasDynamic)
@@ -76,7 +71,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => InvokeAll(d => ((UnityAction)d)(), null, false);
     }
 
@@ -84,15 +78,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(d => ((UnityAction<T0>)d)(arg0), arg0, true);
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1), arg0, true);
     }
 }

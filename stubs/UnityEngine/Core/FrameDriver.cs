@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Action<string> Log { get; set; } = s => Console.Error.WriteLine(s);
         /// <summary>Called by Application.Quit.</summary>
         public static Action OnQuit { get; set; }
-        public static int FrameCount => Time.frameCount;
         /// <summary>Raised by Reset after the objects are gone, so other parts of the engine stand-in clear their static state.</summary>
         internal static event Action Resetting;
 

@@ -29,8 +29,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
-        public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public int layer { get; set; }
         /// <summary>Live = in the scene (not a prefab asset, not destroyed): gets messages.</summary>
         internal bool IsLive => !m_IsAsset && !m_Destroyed;
@@ -106,12 +104,6 @@ namespace UnityEngine
             if (!includeInactive && !activeInHierarchy) return;
             foreach (var c in GetComponents(type)) add(c);
             foreach (var ch in m_Transform.m_Children) ch.gameObject.Collect(type, includeInactive, add);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform; t != null; t = t.parent)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(typeof(T)) is Component c) return (T)(object)c;
-            return default;
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null);

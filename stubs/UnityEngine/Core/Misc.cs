@@ -18,10 +18,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => (float)(DateTime.UtcNow - start).TotalSeconds;
-        static readonly DateTime start = DateTime.UtcNow;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -30,7 +27,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static string persistentDataPath => FrameDriver.PersistentDataPath;
         /// <summary>The folder holding the Resources folder (Unity's Assets).</summary>
         public static string dataPath => FrameDriver.ResourcesRoot == null ? "" : Path.GetDirectoryName(Path.GetFullPath(FrameDriver.ResourcesRoot).TrimEnd('/', '\\')).Replace('\\', '/');

@@ -49,8 +49,6 @@ namespace UnityEngine
             return req;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-
         /// <summary>A blank asset of the type (its non-public parameterless constructor), named name.</summary>
         internal static Object Placeholder(Type t, string name)
         {

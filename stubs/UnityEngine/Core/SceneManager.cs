@@ -6,18 +6,14 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal string m_Name; internal int m_Index;
+        internal string m_Name;
         public string name => m_Name;
-        public int buildIndex => m_Index;
-        public bool IsValid() => m_Name != null;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public class SceneManager
     {
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
-        static Scene active = new Scene { m_Index = -1 };
+        static Scene active;
         static string pending;
         static AsyncOperation pendingOp;
         static int pendingFrame;
@@ -27,9 +23,8 @@ namespace UnityEngine.SceneManagement
             scenes.RemoveAll(s => s.name == name);
             scenes.Add((name, build));
         }
-        internal static void Clear() { scenes.Clear(); active = new Scene { m_Index = -1 }; pending = null; pendingOp = null; }
+        internal static void Clear() { scenes.Clear(); active = default; pending = null; pendingOp = null; }
 
-        public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
 
         /// <summary>Carried out at the end of the current frame (FrameDriver step 8).</summary>
@@ -45,7 +40,6 @@ namespace UnityEngine.SceneManagement
             pending = sceneName; pendingFrame = Time.frameCount;
             return pendingOp = new AsyncOperation();
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex >= 0 && sceneBuildIndex < scenes.Count ? scenes[sceneBuildIndex].name : "#" + sceneBuildIndex);
 
         internal static void CarryOut()
         {
@@ -60,7 +54,7 @@ namespace UnityEngine.SceneManagement
             var name = pending; pending = null; pendingOp = null;
             Lifecycle.DestroyRoots(false);
             int i = scenes.FindIndex(s => s.name == name);
-            active = new Scene { m_Name = name, m_Index = i };
+            active = new Scene { m_Name = name };
             if (i < 0) Debug.Log("Scene '" + name + "' has no builder (not rebuilt here): loaded empty.");
             else
                 try { scenes[i].build(); } catch (Exception e) { Debug.LogException(e); }

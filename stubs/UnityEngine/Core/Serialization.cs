@@ -116,7 +116,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(src.name, true, src.transform is RectTransform) { m_Active = src.m_Active, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, true, src.transform is RectTransform) { m_Active = src.m_Active, layer = src.layer };
             map[src] = go;
             foreach (var c in src.m_Components)
             {

@@ -1,5 +1,4 @@
-// Stands in for Unity's engine part: Transform and RectTransform (hierarchy, sibling order, local values).
-using System;
+// Stands in for Unity's engine part: Transform and RectTransform (hierarchy, local values).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +11,6 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
         [SerializeField] Vector3 m_LocalPosition;
         [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
         internal Transform() { }
         internal void TakeOver(Transform old)
@@ -20,13 +18,12 @@ namespace UnityEngine
             m_Parent = old.m_Parent; m_Children.AddRange(old.m_Children);
             foreach (var c in m_Children) c.m_Parent = this;
             if (m_Parent != null) m_Parent.m_Children[m_Parent.m_Children.IndexOf(old)] = this;
-            m_LocalPosition = old.m_LocalPosition; m_LocalRotation = old.m_LocalRotation; m_LocalScale = old.m_LocalScale;
+            m_LocalPosition = old.m_LocalPosition; m_LocalRotation = old.m_LocalRotation;
         }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -43,16 +40,6 @@ namespace UnityEngine
             Lifecycle.HierarchyChanged(gameObject, was);
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            var l = m_Parent.m_Children; l.Remove(this);
-            l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
         /// <summary>Direct child by name, or a path "a/b" (inactive children included).</summary>
         public Transform Find(string n)
         {
@@ -66,7 +53,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.m_Parent) if (t == parent) return true; return false; }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 position
@@ -82,7 +68,6 @@ namespace UnityEngine
         }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
     }
 
     /// <summary>anchoredPosition is localPosition's x/y (anchors and pivot centred); sizeDelta is kept as set.</summary>

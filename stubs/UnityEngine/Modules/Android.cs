@@ -1,4 +1,4 @@
-// Stands in for Unity's Android bridge (AndroidJavaObject/Class): there is no Java side; every call is logged and does nothing.
+// Stands in for Unity's Android bridge (AndroidJavaObject): there is no Java side; every call is logged and does nothing.
 namespace UnityEngine
 {
     public class AndroidJavaObject
@@ -8,11 +8,5 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) => Said(methodName, args);
         protected void Said(string method, object[] args) =>
             Debug.Log("[android] " + className + "." + method + "(" + string.Join(", ", args ?? new object[0]) + "): no Android here, nothing done");
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
-        public void CallStatic(string methodName, params object[] args) => Said(methodName, args);
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         internal AnimatorClipInfo(AnimationClip clip) { this.clip = clip; }
         public AnimationClip clip { get; }
-        public float weight => 1;
     }
 
     public struct AnimatorStateInfo
@@ -97,7 +96,6 @@ namespace UnityEngine
         // parameters are kept; the view gives no transitions, so they change no state
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>

@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (op != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be altered");
-            op = new UnityWebRequestAsyncOperation(this);
+            op = new UnityWebRequestAsyncOperation();
             Fetcher.Start(url, method, uploadHandler?.data, uploadHandler?.contentType, headers, timeout, r =>
             {
                 responseCode = r.code;
@@ -56,8 +56,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public UnityWebRequest webRequest { get; }
+        internal UnityWebRequestAsyncOperation() { }
     }
 
     public class DownloadHandler : IDisposable

@@ -36,10 +36,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) { lock (gate) return Values().TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { lock (gate) { Values()[key] = value ?? ""; Write(); } }
-        public static bool HasKey(string key) { lock (gate) return Values().ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) if (Values().Remove(key)) Write(); }
-        public static void DeleteAll() { lock (gate) { Values().Clear(); Write(); } }
-        public static void Save() { } // every change is written at once
     }
 
     public sealed class SystemInfo

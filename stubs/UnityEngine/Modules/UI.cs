@@ -8,7 +8,7 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData { public Vector2 position; public Vector2 delta; }
+    public class PointerEventData : BaseEventData { }
     public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
     // the editor's pointer events of an object; UserInput presses and releases a slider through it
     public class EventTrigger : MonoBehaviour
@@ -53,8 +53,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        // the editor sets targetGraphic to the Image on the same object
+        // the editor sets m_TargetGraphic to the Image on the same object
         public Image image { get => m_TargetGraphic != null ? m_TargetGraphic as Image : GetComponent<Image>(); set => m_TargetGraphic = value; }
     }
 
@@ -67,22 +66,14 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
+        public bool isOn { get => m_IsOn; set => m_IsOn = value; }
     }
 
     public class InputField : Selectable
     {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         [SerializeField] int m_CharacterLimit;
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
         public string text
         {
@@ -91,48 +82,31 @@ namespace UnityEngine.UI
             {
                 var v = value ?? "";
                 if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
-                if (v == m_Text) return;
                 m_Text = v;
-                m_OnValueChanged.Invoke(v);
             }
         }
     }
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1;
         [SerializeField] float m_Value;
-        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public virtual float value
         {
             get => m_Value;
-            set
-            {
-                var v = Math.Clamp(value, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-                if (v == m_Value) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
+            set => m_Value = Math.Clamp(value, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
         }
     }
 
     public class Scrollbar : Selectable
     {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
-        [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
-        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float value { get => m_Value; set { var v = Math.Clamp(value, 0f, 1f); if (v == m_Value) return; m_Value = v; m_OnValueChanged.Invoke(v); } }
+        public float value { get => m_Value; set => m_Value = Math.Clamp(value, 0f, 1f); }
     }
 
     public class Dropdown : Selectable
     {
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
         [Serializable]
         public class OptionData
         {
@@ -145,47 +119,16 @@ namespace UnityEngine.UI
         }
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
-        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
         public List<OptionData> options { get => m_Options; set => m_Options = value; }
-        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public int value
-        {
-            get => m_Value;
-            set
-            {
-                var v = Math.Max(0, Math.Min(value, m_Options.Count - 1));
-                if (v == m_Value) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
-        }
+        public int value { get => m_Value; set => m_Value = Math.Max(0, Math.Min(value, m_Options.Count - 1)); }
     }
 
-    // nothing is dragged here: position and velocity are plain state the scripts set and read
+    // nothing is dragged here: the position stays where it starts
     public class ScrollRect : UIBehaviour
     {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         [SerializeField] RectTransform m_Content;
-        [SerializeField] bool m_Horizontal = true;
-        [SerializeField] bool m_Vertical = true;
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        Vector2 m_Position;
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public Vector2 velocity { get; set; }
-        public Vector2 normalizedPosition
-        {
-            get => m_Position;
-            set { if (value.x == m_Position.x && value.y == m_Position.y) return; m_Position = value; m_OnValueChanged.Invoke(value); }
-        }
-        public float horizontalNormalizedPosition { get => m_Position.x; set => normalizedPosition = new Vector2(value, m_Position.y); }
-        public float verticalNormalizedPosition { get => m_Position.y; set => normalizedPosition = new Vector2(m_Position.x, value); }
-        public virtual void StopMovement() { velocity = Vector2.zero; }
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public Vector2 normalizedPosition { get; }
     }
 
     public class CanvasScaler : UIBehaviour

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
             {
                 case InputField f:
                     f.text = text;
-                    f.onEndEdit.Invoke(f.text);
                     return null;
                 case Slider s:
                     if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var v)) return "not a number: " + text;
