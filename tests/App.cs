@@ -43,6 +43,9 @@ public sealed class App : IDisposable
         for (float t = 0; t < seconds; t += 1f / 30) FrameDriver.Step(1f / 30);
     }
 
+    /// <summary>Until steps its frames at the pace of real time, as the host does (30 a second), not as fast as it can.</summary>
+    public bool RealTime;
+
     /// <summary>Steps frames until the condition holds (replies come from another thread); false after 10 s.</summary>
     public bool Until(Func<bool> done, double seconds = 10)
     {
@@ -51,7 +54,7 @@ public sealed class App : IDisposable
         {
             FrameDriver.Step(1f / 30);
             if (done()) return true;
-            Thread.Sleep(2);
+            Thread.Sleep(RealTime ? 33 : 2);
         }
         return false;
     }

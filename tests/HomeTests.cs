@@ -172,6 +172,7 @@ public class HomeTests
     public void ADeletedBookDownloadsAgainAndThenTheNextOne()
     {
         using var app = Enter("guest");
+        app.RealTime = true;    // the lists' 0.1 s polls as often as in the host, however long a download takes
         OpenList(app, "ar", Ar);
         string bear = Util.DataPath + ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0);
         app.Click(Ar + "/Childs/panelChild/0");

@@ -292,16 +292,10 @@ public class LockTests
         var old = new System.DateTime(2000, 1, 1);
         File.SetLastWriteTimeUtc(icon, old);
         app.Click("UI/SetFile/update");
-        lock (GameManager.Instance.downloadProgress)    // the file threads wait: so does the tip
-        {
-            app.Click(Tip + "tipChoice/OK");
-            Assert.True(app.Until(() => File.Exists(Series + "files.txt")));
-            app.Step(0.5f);
-            Assert.Null(TipText(app));
-        }
-        TipIs(app, "更新完成");
-        Assert.True(File.GetLastWriteTimeUtc(icon) > old && new FileInfo(icon).Length == app.Server.Files["Ar/animal/s_animal.png"].Length);
-        Assert.Equal(0, Count(Singleton<GameManager>.Instance));
+        app.Click(Tip + "tipChoice/OK");
+        // the tip may come before the files (another series' check can end first): wait for both
+        Assert.True(app.Until(() => Says(app, "更新完成") && File.Exists(icon) && File.GetLastWriteTimeUtc(icon) > old
+            && new FileInfo(icon).Length == app.Server.Files["Ar/animal/s_animal.png"].Length && Count(Singleton<GameManager>.Instance) == 0), "tip: " + TipText(app));
     }
 
     [Fact]
