@@ -182,7 +182,7 @@ public class HomeTests
         {
             app.Click(Ar + "/Childs/panelChild/0");
             Assert.True(app.Until(() => File.Exists(bear + "files.txt")));
-            app.Step(0.5f);
+            Assert.False(app.Until(() => Directory.GetFiles(bear).Length > 2, 1));    // the next file waits for this one
         }
         Assert.True(app.Until(() => Idle()));
         Assert.True(GameManager.Instance.CheckIsDowned(ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0)));
