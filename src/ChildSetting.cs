@@ -116,6 +116,8 @@ public class ChildSetting : UIBase, INotifier
     }
     void DealWithLogin(Hashtable result)
     {
+        if (result == null || result.Count == 0)
+            return;
         // The id key differs by platform: "userID" on Android and "openid" on iOS. On other
         // platforms the field keeps its previous value.
         if (Application.platform == RuntimePlatform.Android)

@@ -89,7 +89,7 @@ public class ChooseUser : UIBase, INotifier
             {
                 byte[] sendData = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_CharactorSetSure
                 {
-                    userid = ValueSet.Temp_Login.IdGet,
+                    userid = choiced = ValueSet.Temp_Login.IdGet,
                     DeviceId = SystemInfo.deviceUniqueIdentifier
                 });
                 GameServerMgr.GetInstance().StartCorSend(sendData, 607);
@@ -103,7 +103,7 @@ public class ChooseUser : UIBase, INotifier
             {
                 byte[] sendData = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_CharactorSetSure
                 {
-                    userid = ValueSet.Temp_Login.IdGet,
+                    userid = choiced = ValueSet.Temp_Login.IdGet,
                     DeviceId = SystemInfo.deviceUniqueIdentifier
                 });
                 GameServerMgr.GetInstance().StartCorSend(sendData, 607);
@@ -118,7 +118,7 @@ public class ChooseUser : UIBase, INotifier
     {
         byte[] sendData = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_CharactorSetSure
         {
-            userid = ValueSet.Temp_Login.childs[0].IdGet,
+            userid = choiced = ValueSet.Temp_Login.childs[0].IdGet,
             DeviceId = SystemInfo.deviceUniqueIdentifier
         });
         GameServerMgr.GetInstance().StartCorSend(sendData, 607);
@@ -130,6 +130,8 @@ public class ChooseUser : UIBase, INotifier
     }
     void Res_CharactorSet(DotaMsgData.DefaultMsg get)
     {
+        if (!isShowed())
+            return;
         if (get.ret == 1)
         {
             // On ret 1 the detail string is stored as the current user id.
@@ -143,7 +145,7 @@ public class ChooseUser : UIBase, INotifier
             {
                 byte[] sendData = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_CharactorSetSure
                 {
-                    userid = ValueSet.Temp_Login.childs[0].IdGet,
+                    userid = choiced,
                     DeviceId = SystemInfo.deviceUniqueIdentifier
                 });
                 GameServerMgr.GetInstance().StartCorSend(sendData, 608);

@@ -107,6 +107,8 @@ public class ChooseUserGuest : UIBase, INotifier
     }
     void Res_CharactorSet(DotaMsgData.DefaultMsg get)
     {
+        if (!isShowed())
+            return;
         if (get.ret == 1)
         {
             ValueSet.TempUserId = get.detail;
@@ -117,10 +119,10 @@ public class ChooseUserGuest : UIBase, INotifier
         {
             Singleton<MessageTip>.Instance.ShowChoice(get.detail, () =>
             {
-                // Needs a non-null Temp_Login that has at least one child.
+                // Only the guardian is asked for here (LoginClick).
                 byte[] sendData = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_CharactorSetSure
                 {
-                    userid = ValueSet.Temp_Login.childs[0].IdGet,
+                    userid = ValueSet.Temp_Login.IdGet,
                     DeviceId = SystemInfo.deviceUniqueIdentifier
                 });
                 GameServerMgr.GetInstance().StartCorSend(sendData, 608);

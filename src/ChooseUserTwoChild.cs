@@ -75,7 +75,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
             Singleton<MessageTip>.Instance.ShowInputLockPass(() => {
 
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
-                set.userid = ValueSet.Temp_Login.IdGet;
+                set.userid = choiced = ValueSet.Temp_Login.IdGet;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
                 byte[] v = Serialization.Serialize(set);
                 GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
@@ -85,7 +85,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
         {
             Singleton<MessageTip>.Instance.ShowSlider(((RectTransform)BackBtn.transform).anchoredPosition, () => {
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
-                set.userid = ValueSet.Temp_Login.IdGet;
+                set.userid = choiced = ValueSet.Temp_Login.IdGet;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
                 byte[] v = Serialization.Serialize(set);
                 GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
@@ -97,7 +97,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
     private void Child_Click(int childPosi)
     {
         DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
-        set.userid = ValueSet.Temp_Login.childs[childPosi].IdGet;
+        set.userid = choiced = ValueSet.Temp_Login.childs[childPosi].IdGet;
         set.DeviceId = SystemInfo.deviceUniqueIdentifier;
         byte[] v = Serialization.Serialize(set);
         GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
@@ -108,6 +108,8 @@ public class ChooseUserTwoChild : UIBase, INotifier
 
     private void Res_CharactorSet(DefaultMsg get)
     {
+        if (!isShowed())
+            return;
         if (get.ret == 1)
         {
             ValueSet.TempUserId = get.detail;
@@ -119,7 +121,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
             Singleton<MessageTip>.Instance.ShowChoice(get.detail, () => {
 
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
-                set.userid = ValueSet.Temp_Login.childs[0].IdGet;
+                set.userid = choiced;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
                 byte[] v = Serialization.Serialize(set);
                 GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorFrozenSure);

@@ -203,6 +203,8 @@ public class GurdiarSetting : UIBase, INotifier
     /// </summary>
     private void DealWithLogin(Hashtable result)
     {
+        if (result == null || result.Count == 0)
+            return;
         if (Application.platform == RuntimePlatform.Android)
         {
             string nickName = result["nickname"].ToString();

@@ -108,10 +108,12 @@ public class QQWX : MonoBehaviour, INotifier
     /// <summary>
     /// The id field depends on the platform: Android uses userID. iOS uses openid, nested under
     /// credential for platforms other than WeChat. On other platforms, Name and ID keep their
-    /// previous values.
+    /// previous values. Without result data nothing is sent.
     /// </summary>
     void DealWithLogin(System.Collections.Hashtable result)
     {
+        if (result == null || result.Count == 0)
+            return;
         if (Application.platform == RuntimePlatform.Android)
         {
             Name = result["nickname"].ToString();

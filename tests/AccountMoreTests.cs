@@ -1,4 +1,5 @@
 using System;
+using cn.sharesdk.unity3d;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,10 @@ public class AccountMoreTests
 
     static void WeChat(string id) => Environment.SetEnvironmentVariable("SHARESDK_WECHAT_ID", id);
 
+    // the plug-in reports a sign-in without its data: the screen listening sends nothing
+    static void AuthorizedWithoutData() =>
+        Singleton<ResourcesManager>.Instance.GetComponent<ShareSDK>().authHandler(0, ResponseState.Success, PlatformType.WeChat, null);
+
     static string PhoneLogIn(App app, bool guardian)
     {
         LogIn(app, "13800000001", "abc");
@@ -45,6 +50,7 @@ public class AccountMoreTests
             var u = Account(app, "13800000001", null, State.GuardianRole);
             string set = PhoneLogIn(app, true);
             Assert.False(app.Object(set + "phoneBtn").activeSelf);
+            AuthorizedWithoutData();
             app.Click(set + "wxBtn");
             Wait(app, () => Says(app, "绑定成功"));
             Assert.Equal("wx-1", u.WxId);
@@ -64,6 +70,7 @@ public class AccountMoreTests
             using var app = new App();
             var u = Account(app, null, "wx-1", State.GuardianRole);
             ToMainScene(app);
+            AuthorizedWithoutData();
             app.Click("UI/MainScene/BackGround/wx");
             string set = ToSetting(app, true);
             Assert.Equal("wx-1", PlayerPrefs.GetString("prefeb_wxid"));
@@ -100,6 +107,7 @@ public class AccountMoreTests
             var u = Account(app, "13800000001", null, State.ChildRole);
             string set = PhoneLogIn(app, false);
             Assert.False(app.Object(set + "phoneBtn").activeSelf);
+            AuthorizedWithoutData();
             app.Click(set + "WxBtn");
             Wait(app, () => Says(app, "绑定成功"));
             Assert.Equal("wx-2", u.WxId);

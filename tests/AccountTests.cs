@@ -243,6 +243,78 @@ public class AccountTests
         Assert.True(app.Server.State.Kicks.ContainsKey("other"));
     }
 
+    // a choice held on another device is asked again and taken over for the one chosen, only by the screen shown
+    [Fact]
+    public void AChoiceHeldOnAnotherDeviceIsTakenOverForTheOneChosen()
+    {
+        using var app = new App();
+        var one = Account(app, "13800000001", 1);
+        var two = Account(app, "13800000002", 2);
+        void Next(string phone, string screen)
+        {
+            app.Type(L + "Phone", phone);
+            app.Type(L + "Pass", "abc");
+            app.Click(L + "Next");
+            Wait(app, screen);
+        }
+        LogIn(app, "13800000001", "abc");
+        Wait(app, "UI/ChooseUser");
+        app.Click("UI/ChooseUser/BackBtn");
+        Wait(app, "UI/Login");
+        Next("13800000002", "UI/ChooseUserTwoChild");
+        app.Click("UI/ChooseUserTwoChild/BackBtn");
+        Wait(app, "UI/Login");
+        Next("13800000001", "UI/ChooseUser");
+        lock (app.Server.State) one.Device = "other";
+        app.Click("UI/ChooseUser/Guider");
+        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+        app.Type(Tip + "Slider/mslide", "1");
+        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
+        app.Click(Tip + "tipChoice/OK");
+        Wait(app, "UI/LoginedMain");
+        Assert.Equal(one.Id, ValueSet.TempUserId);
+        app.Click("UI/LoginedMain/setting");
+        Wait(app, "UI/GurdiarSetting");
+        app.Click("UI/GurdiarSetting/quitLogin");
+        Wait(app, "UI/ChooseUserGuest");
+        app.Click("UI/ChooseUserGuest/login");
+        Wait(app, "UI/MainScene");
+        var second = app.Server.State.Users.Find(u => u.Name == "宝宝1" && u.FamilyId == two.FamilyId);
+        lock (app.Server.State) second.Device = "other";
+        SignIn(app, "13800000002", "abc");
+        Wait(app, "UI/ChooseUserTwoChild");
+        app.Click("UI/ChooseUserTwoChild/child1");
+        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
+        app.Click(Tip + "tipChoice/OK");
+        Wait(app, "UI/LoginedMain");
+        Assert.Equal(second.Id, ValueSet.TempUserId);
+    }
+
+    // the guardian entry of a saved login without a family takes the guardian over from another device
+    [Fact]
+    public void TheGuardianEntryTakesTheGuardianOverFromAnotherDevice()
+    {
+        using var app = new App();
+        var u = Account(app, "13800000001");
+        ToMainScene(app);
+        UnityEngine.UI.UserInput.Back();
+        Wait(app, "UI/ChooseUserGuest");
+        app.Click("UI/ChooseUserGuest/Guest");
+        Wait(app, "UI/LoginedMain");
+        PlayerPrefs.SetString("prefeb_phoneNum", "13800000001");
+        PlayerPrefs.SetString("prefeb_pass", "abc");
+        app.Click("UI/LoginedMain/changuser");
+        Wait(app, () => app.Shown("UI/ChooseUserGuest") && Text(app, "UI/ChooseUserGuest/login/GuiardName") == "爸爸");
+        lock (app.Server.State) u.Device = "other";
+        app.Click("UI/ChooseUserGuest/login");
+        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+        app.Type(Tip + "Slider/mslide", "1");
+        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
+        app.Click(Tip + "tipChoice/OK");
+        Wait(app, "UI/LoginedMain");
+        Assert.Equal(u.Id, ValueSet.TempUserId);
+    }
+
     [Fact]
     public void TheGuardianPassesTheSliderAndFromSettingsLogsOut()
     {
