@@ -166,12 +166,16 @@ public class ChildSet : MonoBehaviour
 
     IEnumerator StateChangeSet(stateChild getState,float delayTime)
     {
-        // The requested state applies only from idle, yet idle is set after the delay in every
-        // case, so this can end another state early.
+        // The requested state applies only from idle; otherwise nothing changes, so a walk or
+        // another state already running is not ended early.
         if (mstateChild == stateChild.idle)
         {
             mstateChild = getState;
 
+        }
+        else
+        {
+            yield break;
         }
         yield return new WaitForSeconds(delayTime);
 

@@ -29,9 +29,11 @@ public class MessageLand : Singleton<MessageLand> {
 
         if (onCompleted!=null)
         {
-            onCompleted();
-            // Cleared after it fires, so a later click on a tip does not run it again.
+            System.Action action = onCompleted;
+            // Cleared before it fires, so a later click on a tip does not run it again and a tip
+            // it shows keeps its own callback.
             onCompleted = null;
+            action();
         }
     }
 

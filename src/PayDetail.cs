@@ -8,8 +8,10 @@ public class PayDetail : MonoBehaviour, INotifier
     [SerializeField] Vector2 size;
     List<Transform> inies = new List<Transform>();
     ResPayDetailList getData;
+    Vector2 posShow;
     void Start()
     {
+        posShow = panelShow.anchoredPosition;
         GameServerMgr.GetInstance().RegisterNotifier((uint)Enum_NetCmdData.Res_PayDetailList, this);
 
     }
@@ -30,6 +32,7 @@ public class PayDetail : MonoBehaviour, INotifier
         }
         inies.Clear();
         panelShow.sizeDelta = size;
+        panelShow.anchoredPosition = posShow;
         if (getData.lists.Count > 5)
         {
             Vector2 size = panelShow.sizeDelta;

@@ -34,6 +34,11 @@ public class SetLockAgain : UIBase,INotifier
             Singleton<MessageTip>.Instance.Show("两次输入密码不一致");
             return;
         }
+        if (passNew.text.Length != 4)
+        {
+            Singleton<MessageTip>.Instance.Show("请输入四位密码");
+            return;
+        }
         if (passOld.text == passNew.text)
         {
             Singleton<MessageTip>.Instance.Show("新密码不能和原密码一样");

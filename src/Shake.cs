@@ -40,9 +40,9 @@ public class Shake : MonoBehaviour
     }
     private void OnDisable()
     {
-        // A fresh enumerator is passed here, so this call does not stop the running loop;
-        // disabling the object ends it.
-        StopCoroutine(shakeSet());
+        // Disabling only the component does not end its coroutines, so the loop is stopped here
+        // and OnEnable starts a new one.
+        StopAllCoroutines();
         shake.enabled = false;
     }
     System.Collections.IEnumerator shakeSet()

@@ -83,13 +83,18 @@ public abstract class UIBase : MonoBehaviour {
 
     protected virtual void BackSet() { }
 
+    // The frame whose Cancel a screen already took, so the screen that Back shows in that frame
+    // does not take the same press again.
+    static int cancelFrame = -1;
+
 
     public void UpdateSet(Action doThing = null)
     {
         if (!isShowed())
             return;
-        if (Input.GetButtonDown("Cancel"))
+        if (Input.GetButtonDown("Cancel") && cancelFrame != Time.frameCount)
         {
+            cancelFrame = Time.frameCount;
 
             // The two root screens offer to quit instead of going back.
             if (UIName() != UIDefinit._MainScene_begin && UIName() != UIDefinit._LoginedMain)

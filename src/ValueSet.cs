@@ -1063,5 +1063,6 @@ public class ValueSet : MonoBehaviour
         {
             Debug.LogError(_www.error);
         }
+        _www.Dispose();
     }
 }

@@ -258,8 +258,14 @@ public class buttona5 : MonoBehaviour
 
         // Both steps run after the reset loop above, so character 5 is also restarted from time 0
         // when it is clicked again mid-line.
-        dialogue5.Play();
-        role5.Play("2", 0, 0f);
+        if (dialogue5)
+        {
+            dialogue5.Play();
+        }
+        if (role5)
+        {
+            role5.Play("2", 0, 0f);
+        }
 
 
 
@@ -271,6 +277,10 @@ public class buttona5 : MonoBehaviour
     /// </summary>
     private void Update()
     {
+        if (!role5)
+        {
+            return;
+        }
         var state0 = role5.GetCurrentAnimatorStateInfo(0);
         if (state0.normalizedTime >= 1 && state0.IsName("2"))
         {

@@ -258,8 +258,14 @@ public class buttona6 : MonoBehaviour
 
         // Both steps run after the reset loop above, so character 6 is also restarted from time 0
         // when it is clicked again mid-line.
-        dialogue6.Play();
-        role6.Play("2", 0, 0f);
+        if (dialogue6)
+        {
+            dialogue6.Play();
+        }
+        if (role6)
+        {
+            role6.Play("2", 0, 0f);
+        }
 
 
 
@@ -271,6 +277,10 @@ public class buttona6 : MonoBehaviour
     /// </summary>
     private void Update()
     {
+        if (!role6)
+        {
+            return;
+        }
         var state0 = role6.GetCurrentAnimatorStateInfo(0);
         if (state0.normalizedTime >= 1 && state0.IsName("2"))
         {

@@ -397,4 +397,17 @@ public class AccountTests
         Wait(app, "UI/MainScene");
         Assert.Equal("new", u.Pass);
     }
+
+    [Fact]
+    public void TheBackKeyGoesBackOneScreen()
+    {
+        using var app = new App();
+        ToMainScene(app);
+        app.Click("UI/MainScene/BackGround/_Login");
+        Wait(app, "UI/Login");
+        UnityEngine.UI.UserInput.Back();
+        app.Step(0.5f);
+        Assert.True(app.Shown("UI/MainScene"), Screens.Show());
+        Assert.False(app.Shown("UI/ChooseUserGuest"));
+    }
 }

@@ -227,4 +227,25 @@ public class AudioTests
         app.Click(Tip + "payDetail/Close");
         Assert.False(On(app, Tip + "payDetail"));
     }
+
+    [Fact]
+    public void APurchaseHistoryOfMoreThanFiveStaysInPlaceWhenOpenedAgain()
+    {
+        using var app = new App();
+        var u = LogIn(app);
+        for (int i = 0; i < 7; i++)
+            u.Payments.Add(new DotaMsgData.PayDetailItem { time = "2026-12-0" + (i + 1) + " 10:00", model = "知音", lanmu = "唐诗", jiemu = "静夜思", paycount = "2.00" });
+        OpenBook(app, 1);
+        app.Click(Zy + "Audios/panelAudios/1");
+        Assert.True(app.Until(() => On(app, Tip + "payChoice")));
+        app.Click(Tip + "payChoice/history");
+        Assert.True(app.Until(() => Screens.Find(Tip + "payDetail/panelShow/6") != null));
+        var panel = app.Object(Tip + "payDetail/panelShow").GetComponent<RectTransform>();
+        var first = panel.anchoredPosition;
+        var item = Screens.Find(Tip + "payDetail/panelShow/6");
+        app.Click(Tip + "payDetail/Close");
+        app.Click(Tip + "payChoice/history");
+        Assert.True(app.Until(() => Screens.Find(Tip + "payDetail/panelShow/6") is GameObject again && again != item));
+        Assert.Equal(first, panel.anchoredPosition);
+    }
 }

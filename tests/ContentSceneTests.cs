@@ -217,4 +217,98 @@ public class ContentSceneTests
         Assert.True(app.Until(() => SceneManager.GetActiveScene().name == "Load"));
         Assert.True(BackInKJ(app));
     }
+
+    [Fact]
+    public void ATipShownByAnotherTipsCallbackRunsItsOwnCallback()
+    {
+        using var app = new App();
+        Catalogue();
+        User(app, GameServer.State.ChildRole);
+        ValueSet.LandLevelTemp = 1;
+        Quiz("q0");
+        Load(app, "q0");
+        var land = Singleton<MessageLand>.Instance;
+        bool second = false;
+        land.Show(land.tipRight, () => land.Show(land.tipWrong, () => second = true));
+        Click("Quiz/tipRight/OK");
+        Assert.True(GameObject.Find("Quiz/tipWrong") != null);
+        Click("Quiz/tipWrong/OK");
+        Assert.True(second);
+    }
+
+    // A talking page: the narration, the lines of characters five and six, their buttons; character one is there, five and six are not.
+    [Fact]
+    public void ALineButtonWhoseCharacterIsAbsentPlaysItsLineWithoutErrors()
+    {
+        using var app = new App();
+        var log = new ConcurrentQueue<string>();
+        FrameDriver.Log = log.Enqueue;
+        FrameDriver.RegisterScene("Talk", () =>
+        {
+            var root = Obj("Talk", null);
+            foreach (var name in new[] { "sound", "answer5", "answer6" })
+            {
+                var source = Obj(name, root.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+                source.clip = new AudioClip();
+                source.playOnAwake = name == "sound";
+                source.gameObject.SetActive(true);
+            }
+            Obj("role1", root.transform, typeof(Animator)).SetActive(true);
+            Obj("b5", root.transform, typeof(Button), typeof(buttona5)).SetActive(true);
+            Obj("b6", root.transform, typeof(Button), typeof(buttona6)).SetActive(true);
+            root.SetActive(true);
+        });
+        Load(app, "Talk");
+        foreach (var n in new[] { "5", "6" })
+        {
+            Click("Talk/b" + n);
+            Assert.False(GameObject.Find("Talk/sound").GetComponent<AudioSource>().isPlaying);
+            Assert.True(GameObject.Find("Talk/answer" + n).GetComponent<AudioSource>().isPlaying);
+            app.Step(0.5f);
+        }
+        Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+    }
+
+    // The home character: boy shown, girl hidden, the swap and outfit buttons.
+    [Fact]
+    public void TheOutfitButtonDuringACharacterSwapLeavesTheWalkToItsEnd()
+    {
+        using var app = new App();
+        ChildSet kids = null;
+        FrameDriver.RegisterScene("Kids", () =>
+        {
+            var root = Obj("Kids", null, typeof(ChildSet));
+            Obj("Camera", root.transform, typeof(Camera)).SetActive(true);
+            ModelInfo Model(string name)
+            {
+                var m = Obj(name, root.transform, typeof(Animator), typeof(ModelInfo)).GetComponent<ModelInfo>();
+                m.mAnimator = m.GetComponent<Animator>();
+                m.fuzh1 = Obj("fuzh1", m.transform).transform;
+                m.fuzh2 = Obj("fuzh2", m.transform).transform;
+                return m;
+            }
+            var boy = Model("boy");
+            boy.gameObject.SetActive(true);
+            kids = root.GetComponent<ChildSet>();
+            Set(kids, "boy", boy);
+            Set(kids, "girl", Model("girl"));
+            Set(kids, "activeAnimator", boy);
+            foreach (var (field, name) in new[] { ("changeClotheBtn", "cloth"), ("changeHero", "hero") })
+            {
+                var btn = Obj(name, root.transform, typeof(Button));
+                Set(kids, field, btn.GetComponent<Button>());
+                btn.SetActive(true);
+            }
+            root.SetActive(true);
+        });
+        Load(app, "Kids");
+        Click("Kids/hero");
+        app.Step(1); // the boy turns (0.6 s), then the girl walks in (3 s)
+        Assert.Equal(ChildSet.stateChild.walk, kids.mstateChild);
+        Click("Kids/cloth");
+        app.Step(2); // the outfit's 1.8 s are over, the walk is not
+        Assert.Equal(ChildSet.stateChild.walk, kids.mstateChild);
+        app.Step(1);
+        Assert.Equal(ChildSet.stateChild.idle, kids.mstateChild);
+    }
 }
