@@ -69,22 +69,20 @@ public class Add_Child : UIBase, INotifier
         }
 
 
-        // int.Parse throws on text that is not a number; the year has an upper limit only.
-        int get = int.Parse(year.text);
-        if (get > DateTime.Now.Year)
+        // Text that is not a number is refused like a wrong date; the year lies between 1 and now.
+        int get;
+        if (!int.TryParse(year.text, out get) || get > DateTime.Now.Year || get <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        get = int.Parse(month.text);
-        if (get > 12 || get <= 0)
+        if (!int.TryParse(month.text, out get) || get > 12 || get <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        get = int.Parse(day.text);
-        // Day is only checked for 1 to 31, so a date like the 31st of February goes through.
-        if (get > 31 || get <= 0)
+        // The day must exist in that month, so a date like the 31st of February is refused.
+        if (!int.TryParse(day.text, out get) || get > DateTime.DaysInMonth(int.Parse(year.text), int.Parse(month.text)) || get <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
@@ -192,6 +190,7 @@ public class Add_Child : UIBase, INotifier
             childName.text = "";
             BoyChecked.gameObject.SetActive(false);
             GirlChecked.gameObject.SetActive(false);
+            getSex = "";
         }
     }
 

@@ -53,20 +53,20 @@ public class CreateFamilyChild : UIBase, INotifier
             Singleton<MessageTip>.Instance.Show("家族昵称超过长度限制\r\n(中文昵称字数限制6个，\r\n非中文字符限制12个)");
             return;
         }
-        int year1 = int.Parse(year.text);
-        if (year1 > DateTime.Now.Year)
+        int year1;
+        if (!int.TryParse(year.text, out year1) || year1 > DateTime.Now.Year || year1 <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        int month1 = int.Parse(month.text);
-        if (month1 > 12 || month1 <= 0)
+        int month1;
+        if (!int.TryParse(month.text, out month1) || month1 > 12 || month1 <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        int day1 = int.Parse(day.text);
-        if (day1 > 31 || day1 <= 0)
+        int day1;
+        if (!int.TryParse(day.text, out day1) || day1 > DateTime.DaysInMonth(year1, month1) || day1 <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
@@ -142,6 +142,7 @@ public class CreateFamilyChild : UIBase, INotifier
             familyname.text = "";
             BoyChecked.gameObject.SetActive(false);
             GirlChecked.gameObject.SetActive(false);
+            getSex = "";
         }
     }
     private void Res_RegisterFamilyChild(DefaultMsg reMsg)

@@ -93,6 +93,7 @@ public class Famliy_HuiZhang : UIBase
     public override void OnShow()
     {
         base.OnShow();
+        ClickName = ValueSet.Family_徽章;
         if (getHead == null)
             return;
         Transform get_trans = transform.Find("BackGround").Find("Panel").Find(ValueSet.Family_徽章);

@@ -34,6 +34,7 @@ public class Famliy_gurdiar : UIBase,INotifier
         mDay.text = ""; 
         BoyChecked.gameObject.SetActive(false);
         GirlChecked.gameObject.SetActive(false);
+        getSex = "";
     }
 
     public override void Init()
@@ -110,22 +111,20 @@ public class Famliy_gurdiar : UIBase,INotifier
             "非中文字符限制10个)");
             return;
         }
-        int year = int.Parse(mYear.text);
-        if(year>DateTime.Now.Year)
+        int year;
+        if(!int.TryParse(mYear.text, out year) || year>DateTime.Now.Year || year<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
            
             return;
         }
-        year = int.Parse(mMonth.text);
-        if (year > 12||year<=0)
+        if (!int.TryParse(mMonth.text, out year) || year > 12||year<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
           
             return;
         }
-        year = int.Parse(mDay.text);
-        if (year > 31||year<=0)
+        if (!int.TryParse(mDay.text, out year) || year > DateTime.DaysInMonth(int.Parse(mYear.text), int.Parse(mMonth.text))||year<=0)
         {
          
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");

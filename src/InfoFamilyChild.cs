@@ -66,6 +66,8 @@ public class InfoFamilyChild :UIBase,INotifier
 
     #endregion
 
+    bool familyReplied;
+
     protected override void BackSet()
     {
         base.BackSet();
@@ -111,6 +113,7 @@ public class InfoFamilyChild :UIBase,INotifier
     public override void OnShow()
     {
         base.OnShow();
+        familyReplied = false;
         StartCoroutine(getFamilyInfo());
         // Clears the cached reply so that loadInfos waits for the fresh response instead of
         // drawing the family from a previous screen.
@@ -120,13 +123,12 @@ public class InfoFamilyChild :UIBase,INotifier
     }
 
     /// <summary>
-    /// Polls every 0.3 s until a family reply with a real ID arrives. A reply of "-1" is never
-    /// stored, so in that case this coroutine keeps polling for as long as the panel's object
-    /// lives.
+    /// Polls every 0.3 s until a family reply arrives. A reply of "-1" is never stored, so then
+    /// only the personal part below is drawn.
     /// </summary>
     IEnumerator loadInfos()
     {
-        while (ValueSet.getFamilyInfo == null)
+        while (ValueSet.getFamilyInfo == null && !familyReplied)
             yield return new WaitForSeconds(0.3f);
         if (ValueSet.getFamilyInfo!=null)
         {
@@ -153,9 +155,10 @@ public class InfoFamilyChild :UIBase,INotifier
             }
         }
 
-        // Slot 0 is hidden first and is shown again below only when a child other than the viewer
-        // is found.
-        childs[0].gameObject.SetActive(false);
+        // Every child slot is hidden first; a slot is shown again below only when a child other
+        // than the viewer is found for it.
+        foreach (Image o in childs)
+            o.gameObject.SetActive(false);
         
         if (ValueSet.Temp_Login!=null)
         {
@@ -252,8 +255,9 @@ public class InfoFamilyChild :UIBase,INotifier
     {
         switch (cmdId)
         {
-            // A family ID of "-1" means there is no family, and that reply is ignored here.
+            // A family ID of "-1" means there is no family, and that reply is not stored here.
             case MessageAndIDConst.Res_FamilyInfo:
+                familyReplied = true;
                 Res_FamilyInfo getInfo = param1 as Res_FamilyInfo;
                 if (getInfo.familyid != "-1")
                 {

@@ -97,6 +97,9 @@ public class InfoFamilyGurdiar :UIBase,INotifier
         }
         if (canChange)
         {
+            // The current badge is known only once the family reply has arrived.
+            if (ValueSet.getFamilyInfo == null)
+                return;
             ValueSet.mheadKind = ValueSet.headKind.family;
             ValueSet.Head_Self = ValueSet.getFamilyInfo.familyhead;
             UIManager.Instance.ShowUIPanel("UI/Head_SelfFamilyInfo");

@@ -174,13 +174,13 @@ public class InfoMyChild : UIBase,INotifier
         if (!ValueSet.isSmallMaster())
         {
             // With exactly two children the picker is shown and the screen waits for a choice.
-            // With any other count the first child is shown, and an empty list throws.
+            // With one child that child is shown; with none there is nobody to show.
             if (ValueSet.Temp_Login.childs.Count == 2)
             {
                 mchoosechild.gameObject.SetActive(true);
 
             }
-            else
+            else if (ValueSet.Temp_Login.childs.Count > 0)
             {
                 getChildShow(ValueSet.Temp_Login.childs[0].IdGet);
             }

@@ -102,6 +102,10 @@ public class FamilyTests
         Tap(app, "UI/FamilyInterface/create");
         const string P = "UI/Famliy_gurdiar/BackGround/Panel/";
         Tap(app, P + "ZhuHui");
+        // confirmed without a pick: the badge stays the first one, and the picker opens again
+        Tap(app, "UI/Famliy_HuiZhang/BackGround/Panel/Sure");
+        Assert.Equal("家族徽标B01", app.Object(P + "ZhuHui").GetComponent<Image>().sprite?.name);
+        Tap(app, P + "ZhuHui");
         Tap(app, "UI/Famliy_HuiZhang/BackGround/Panel/3");
         Tap(app, "UI/Famliy_HuiZhang/BackGround/Panel/Sure");
         Tap(app, P + "ChildHead");
@@ -279,6 +283,16 @@ public class FamilyTests
         Center(app);
         Tap(app, Info + "plus");
         Tap(app, "UI/AddFamilyChose/create");
+        // a sex picked before leaving is cleared with the form, so it must be picked again
+        Tap(app, "UI/Add_Child/Boy");
+        Tap(app, "UI/Add_Child/mBack");
+        Tap(app, "UI/AddFamilyChose/create");
+        Put(app, "UI/Add_Child/childName", "小明");
+        Put(app, "UI/Add_Child/year", "2016");
+        Put(app, "UI/Add_Child/month", "3");
+        Put(app, "UI/Add_Child/day", "12");
+        Tap(app, "UI/Add_Child/mSure");
+        Ok(app, "请输入参数");
         Tap(app, "UI/Add_Child/childHead");
         Tap(app, "UI/Head_Child/BackGround/Panel/Panel/Panel/8");
         Tap(app, "UI/Head_Child/BackGround/mSure");
@@ -318,6 +332,45 @@ public class FamilyTests
         Assert.True(app.Until(() => app.Shown("UI/InfoFamilyGurdiar")));
         Assert.Null(child.FamilyId);
         Assert.Single(f.Members);
+        // with no child left, the child's profile still opens from the settings
+        Assert.True(app.Until(() => ValueSet.Temp_Login.childs.Count == 0));
+        Tap(app, Info + "back");
+        Leave(app, "setting");
+        Tap(app, "UI/GurdiarSetting/infoChild");
+        Assert.True(app.Until(() => app.Shown("UI/InfoMyChild") && !app.Shown("UI/GurdiarSetting")));
+    }
+
+    // no screen leads to the child's family screen today: it is shown as the other screens show it
+    [Fact]
+    public void TheChildsFamilyScreenDrawsTheChildrenLeftAndAnAccountWithoutAFamily()
+    {
+        const string C = "UI/InfoFamilyChild/";
+        using (var app = new App())
+        {
+            var papa = Account(app, "13800000001", "爸爸");
+            var f = Family(app, papa, "小花", "小明");
+            var (hua, ming) = (app.Server.State.Children(f)[0], app.Server.State.Children(f)[1]);
+            Home(app, papa);
+            Singleton<UIManager>.Instance.ShowUIPanel("UI/InfoFamilyChild");
+            Assert.True(app.Until(() => Active(app, C + "Childs/" + hua.Id) && Active(app, C + "Childs/" + ming.Id)));
+            Singleton<UIManager>.Instance.HideUIPanel("UI/InfoFamilyChild");
+            Center(app);
+            Tap(app, Info + "reduce");
+            Tap(app, "UI/FamilyMemManager/Childs/" + ming.Id + "/delete");
+            Tap(app, "UI/FamilyMemManager/sureObj/OKBtn");
+            Ok(app, "操作成功");
+            Assert.True(app.Until(() => app.Shown("UI/InfoFamilyGurdiar") && ValueSet.Temp_Login.childs.Count == 1));
+            Singleton<UIManager>.Instance.ShowUIPanel("UI/InfoFamilyChild");
+            Assert.True(app.Until(() => !Active(app, C + "Childs/" + ming.Id)));
+            Assert.True(Active(app, C + "Childs/" + hua.Id));
+        }
+        // no family: the reply "-1" still lets the account's own part be drawn
+        using var app2 = new App();
+        var u = Account(app2, "13800000003", "豆豆");
+        LogIn(app2, u);
+        Assert.True(app2.Until(() => app2.Shown("UI/FamilyInterface")));
+        Singleton<UIManager>.Instance.ShowUIPanel("UI/InfoFamilyChild");
+        Assert.True(app2.Until(() => Text(app2, C + "selfName") == "豆豆" && Text(app2, C + "selfID") == u.Id));
     }
 
     [Fact]
