@@ -90,7 +90,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
                     {
                         foreach (var m in pathAndAB)
                         {
-                            if (url.Contains(m.Value.name))
+                            if (m.Value != null && url.Contains(m.Value.name))
                             {
                                 aaa = m.Value;
                             }
@@ -166,7 +166,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
             // The second Finish argument here is the save folder, not a percentage.
             progress = Util.DataPath;
             byte[] getdata = www.downloadHandler.data;
-            IsDown = SaveAssets(Util.DataPath, name, getdata);
+            IsDown = !www.isNetworkError && !www.isHttpError && SaveAssets(Util.DataPath, name, getdata);
 
 
             if (Finish != null)
@@ -174,6 +174,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
                 Finish(IsDown, progress);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -185,9 +186,10 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
         FileInfo t = new FileInfo(path + "//" + name);
         if (!t.Exists)
         {
+            FileStream f = null;
             try
             {
-                FileStream f = t.Create();
+                f = t.Create();
                 f.Write(bytes, 0, bytes.Length);
                 f.Close();
                 f.Dispose();
@@ -195,6 +197,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
             }
             catch
             {
+                if (f != null) f.Close();
                 return false;
             }
         }

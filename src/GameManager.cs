@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -11,7 +12,7 @@ public class GameManager : Singleton<GameManager>
 {
     List<string> downloadFiles = new List<string>();
     List<KeyValuePair<Action<object[]> ,object[]>> paramsGet = new List<KeyValuePair<Action<object[]>, object[]>>();
-    public Dictionary<string, float> downloadProgress = new Dictionary<string, float>();
+    public ConcurrentDictionary<string, float> downloadProgress = new ConcurrentDictionary<string, float>();   // 下载线程也在写
 
     void Start()
     {
@@ -225,9 +226,9 @@ public class GameManager : Singleton<GameManager>
                 float progress = files.Length * downloadProgress[url] + 1;   // 一次进来，  0*0.23529+1 /17   17文件数量 index 进度 像ios下载那种 哪个先安装好就先下哪个
                 progress = progress / files.Length;
                 downloadProgress[url] = progress;
-                if (progress == 1)
+                if (Mathf.RoundToInt(progress * files.Length) == files.Length)
                 {
-                    downloadProgress.Remove(url);
+                    downloadProgress.TryRemove(url, out _);
                 }
             }
             if (isDownloadOk)
@@ -240,6 +241,12 @@ public class GameManager : Singleton<GameManager>
                 while (!IsDownOK(localfile))
                 {
                     yield return new WaitForEndOfFrame();
+                }
+                if (!File.Exists(localfile))   // 下载失败
+                {
+                    downloadProgress.TryRemove(url, out _);
+                    OnUpdateFailed(localfile);
+                    yield break;
                 }
             }
         }
@@ -308,7 +315,6 @@ public class GameManager : Singleton<GameManager>
 
                 myStream = request.GetResponse().GetResponseStream();
                 length = myStream.Read(bj, 0, buffsize);
-                oldProgress += length;
                 progress = oldProgress / countLength;
                 Log.Debug("线程 正在接收 " + length + "/" + localfile);
                 while (length > 0)
@@ -335,6 +341,8 @@ public class GameManager : Singleton<GameManager>
             {
                 Debug.LogError(es.Message);
                 outputStream.Close();
+                myStream?.Close();
+                File.Delete(fileNameExt);   // 没下完的文件不留
             }
             newCount = (float)(Count * oldCount + 1);
             newCount = (float)newCount / (float)Count;
@@ -344,9 +352,9 @@ public class GameManager : Singleton<GameManager>
             getMama.downloadProgress[UrlKey] = newCount;
             Debug.Log("线程 结束!"+UrlKey+"进度："+ newCount);
             getMama.downloadFiles.Add(localfile);
-            if (getMama.downloadProgress.ContainsKey(UrlKey)&& newCount == 1)
+            if (getMama.downloadProgress.ContainsKey(UrlKey)&& Mathf.RoundToInt(newCount * Count) == (int)Count)
             {
-                getMama.downloadProgress.Remove(UrlKey);
+                getMama.downloadProgress.TryRemove(UrlKey, out _);
             }
             }
         }

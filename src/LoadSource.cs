@@ -49,19 +49,19 @@ public class LoadSource : Singleton<LoadSource>
         {
             yield return new WaitForSeconds(1);
         }
-        StartCoroutine(judgeRoad(abPath, abName, (get) =>
+        yield return StartCoroutine(judgeRoad(abPath, abName, (get) =>
         {
             did = true;
-            dothing(get);
+            dothing?.Invoke(get);
         }));
 
         while (!did)
         {
             yield return new WaitForSeconds(0.1f);
-            StartCoroutine(judgeRoad(abPath, abName, (get) =>
+            yield return StartCoroutine(judgeRoad(abPath, abName, (get) =>
             {
                 did = true;
-                dothing(get);
+                dothing?.Invoke(get);
             }));
         }
     }
@@ -97,12 +97,13 @@ public class LoadSource : Singleton<LoadSource>
             else
                 dataPath = Util.AppContentPath() + abPath + abName;
         }
+        wwwflie.Dispose();
         if (dothing != null)
         {
 
             doget[abPath + abName] = dothing;
         }
-        StartCoroutine(DownloadAndSave.Instance.loadAB(dataPath, GetedAB, abPath + abName));
+        yield return StartCoroutine(DownloadAndSave.Instance.loadAB(dataPath, GetedAB, abPath + abName));
 
     }
 

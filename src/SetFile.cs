@@ -130,6 +130,7 @@ public class SetFile : UIBase
 	private void DelePathAll(string path,Action dothing=null)
 	{
 		DirectoryInfo File = new DirectoryInfo(path);
+		File.Create();   // 从未下载过的系列没有文件夹
 		foreach (var VARIABLE in File.GetFiles())
 		{
 			VARIABLE.Delete();
@@ -139,7 +140,7 @@ public class SetFile : UIBase
 		{
 			for (int i = 0; i < Dires.Length; i++)
 			{
-				DelePath(Dires[i].FullName);
+				Dires[i].Delete(true);
 			}
 		}
 

@@ -38,8 +38,8 @@ public class SetTar : MonoBehaviour
                 int i = Application.dataPath.LastIndexOf('/');
                 return Application.dataPath.Substring(0, i + 1) + game + "/";
             }
-            // Outside mobile and the macOS editor, data goes to a fixed drive D: folder.
-            return "D:/" + game + "/";
+            // Outside mobile and the macOS editor, data goes to the app's persistent data folder.
+            return Application.persistentDataPath + "/" + game + "/";
         }
     }
     /// <summary>
@@ -66,9 +66,8 @@ public class SetTar : MonoBehaviour
         string setPathStr = ulr+ "/" + path + "/" + xmlName + ".dat";
         string outfile = DataPath + "/" + path + "/" + xmlName + ".dat";
 
-        // The cache is judged by the .dat file alone. If the .dat exists but the .xml is missing,
-        // the .xml is never fetched.
-        if (!File.Exists(outfile))
+        // The cache is judged by both files; a dataset that failed to load is deleted below.
+        if (!File.Exists(outfile) || !File.Exists(Path.ChangeExtension(outfile, ".xml")))
         {
             //文件夹是否存在
             string dir = Path.GetDirectoryName(outfile);
@@ -78,9 +77,8 @@ public class SetTar : MonoBehaviour
             }
             var www = new WWW(setPathStr);
             yield return www;
-            // isDone is true after yield even on failure, so an error body or empty bytes can be
-            // written and cached.
-            if (www.isDone)
+            // isDone is true after yield even on failure, so a failed download is not written.
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 File.WriteAllBytes(outfile, www.bytes);
             }
@@ -90,7 +88,7 @@ public class SetTar : MonoBehaviour
             outfile = DataPath + "/" + path + "/" + xmlName + ".xml";
             www = new WWW(setPathStr);
             yield return www;
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 File.WriteAllBytes(outfile, www.bytes);
             }
@@ -114,6 +112,12 @@ public class SetTar : MonoBehaviour
             mtracker.Stop();
             mtracker.ActivateDataSet(dataSet);
             mtracker.Start();
+        }
+        else
+        {
+            // A broken or missing file: the cache is dropped, so the next run fetches it again.
+            File.Delete(outfile);
+            File.Delete(Path.ChangeExtension(outfile, ".dat"));
         }
         // Runs even if Load failed; then no trackable matches and nothing is attached.
         ConfigTrackable();

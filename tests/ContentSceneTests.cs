@@ -311,4 +311,43 @@ public class ContentSceneTests
         app.Step(1);
         Assert.Equal(ChildSet.stateChild.idle, kids.mstateChild);
     }
+
+    // An AR page whose dataset (SetTar, or SetTarList with one target) is the book "bear" of the download root.
+    static void ArPage(App app, bool list) => FrameDriver.RegisterScene("ARB", () =>
+    {
+        var root = Obj("Tar", null, list ? typeof(SetTarList) : typeof(SetTar));
+        var tar = root.GetComponent(list ? typeof(SetTarList) : typeof(SetTar));
+        Set(tar, "ulr", app.Server.BaseUrl + "files");
+        Set(tar, "path", "Ar/animal/bear");
+        Set(tar, "xmlName", "bear");
+        var model = Obj("Model", root.transform);
+        Set(tar, "pre", list ? new System.Collections.Generic.List<GameObject> { model } : model);
+        Set(tar, "trackName", list ? new System.Collections.Generic.List<string> { "bear" } : (object)"bear");
+        root.SetActive(true);
+    });
+
+    [Theory]
+    [InlineData(".dat", false)]
+    [InlineData(".xml", false)]
+    [InlineData(".dat", true)]
+    [InlineData(".xml", true)]
+    public void ADatasetFileThatFailedIsFetchedAgainOnTheNextVisit(string failed, bool list)
+    {
+        using var app = new App();
+        var got = new ConcurrentQueue<string>();
+        app.Server.Log = got.Enqueue;
+        string file = "Ar/animal/bear/bear" + failed, local = System.IO.Path.Combine(app.Data, "game", "Ar/animal/bear", "bear");
+        var bytes = app.Server.Files[file];
+        app.Server.Files.Remove(file);
+        ArPage(app, list);
+        Load(app, "ARB");
+        Assert.True(app.Until(() => got.Any(l => l.Contains("bear.xml"))));
+        app.Until(() => false, 1);
+        Assert.Null(GameObject.Find("bear/Model(Clone)"));
+        app.Server.Files[file] = bytes;
+        Load(app, "ARB");
+        Assert.True(app.Until(() => GameObject.Find("bear/Model(Clone)") != null));
+        foreach (var ext in new[] { ".dat", ".xml" })
+            Assert.Equal(app.Server.Files["Ar/animal/bear/bear" + ext], System.IO.File.ReadAllBytes(local + ext));
+    }
 }

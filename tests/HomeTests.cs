@@ -248,4 +248,58 @@ public class HomeTests
         Singleton<MessageInit>.Instance.BackKJDerect();
         Assert.True(app.Until(() => SceneManager.GetActiveScene().name == "KJ" && app.Shown(Ener) && !app.Shown("UI/MainScene_begin")));
     }
+
+    [Fact]
+    public void ABookOpensItsSceneOnce()
+    {
+        using var app = Enter("guest");
+        int loads = 0;
+        FrameDriver.RegisterScene("Bear", () => loads++);
+        OpenList(app, "ar", Ar);
+        app.Click(Ar + "/Childs/panelChild/0");
+        Assert.True(app.Until(() => File.Exists(Util.DataPath + ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0) + "files.txt") && Idle()));
+        app.Click(Ar + "/mainImage");
+        Assert.True(app.Until(() => SceneManager.GetActiveScene().name == "Bear"));
+        app.Until(() => false, 2);
+        Assert.Equal(1, loads);
+    }
+
+    [Fact]
+    public void ABookWhoseFileFailsEndsItsDownloadAndGetsTheFileOnTheNextTap()
+    {
+        using var app = Enter("guest");
+        OpenList(app, "ar", Ar);
+        string path = ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0), xml = path + "bear.xml";
+        var bytes = app.Server.Files[xml];
+        app.Server.Files.Remove(xml);    // the server fails one file of the book
+        app.Click(Ar + "/Childs/panelChild/0");
+        Assert.True(app.Until(() => File.Exists(Util.DataPath + path + "files.txt") && Idle()));
+        Assert.False(File.Exists(Util.DataPath + xml));
+        Assert.False(GameManager.Instance.CheckIsDowned(path));
+        app.Server.Files[xml] = bytes;
+        app.Click(Ar + "/Childs/panelChild/0");
+        Assert.True(app.Until(() => File.Exists(Util.DataPath + xml) && Idle()));
+        Assert.True(GameManager.Instance.CheckIsDowned(path));
+    }
+
+    [Fact]
+    public void ABookOfTwentyOneFilesEndsItsProgress()
+    {
+        using var app = Enter("guest");
+        OpenList(app, "ar", Ar);
+        string path = ValueSet.getAbPath(ValueSet.DynaMode.AR, 0, 0);
+        // 21 files: the steps of 1/22 add up to a little less than one
+        var list = System.Text.Encoding.UTF8.GetString(app.Server.Files[path + "files.txt"]);
+        string md5 = list.Split('\n')[0].Split('|')[1];
+        for (int i = list.Split('\n').Length; i < 22; i++)
+        {
+            app.Server.Files[path + "page" + i + ".unity3d"] = app.Server.Files[path + "bear.unity3d"];
+            list += "page" + i + ".unity3d|" + md5 + "\n";
+        }
+        app.Server.Files[path + "files.txt"] = System.Text.Encoding.UTF8.GetBytes(list);
+        app.Click(Ar + "/Childs/panelChild/0");
+        Assert.True(app.Until(() => File.Exists(Util.DataPath + path + "files.txt") && Idle()));
+        Assert.True(GameManager.Instance.CheckIsDowned(path));
+        Assert.Equal(21, File.ReadAllLines(Util.DataPath + path + "files.txt").Length);
+    }
 }

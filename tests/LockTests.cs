@@ -315,4 +315,23 @@ public class LockTests
         Assert.True(app.Until(() => Size(app, "childSerialShow/1") == "0M"));
         Assert.Empty(Directory.GetFiles(rabbit));
     }
+
+    [Fact]
+    public void UpdatingAnAudioSeriesWhoseFolderIsMissingDownloadsItsPictures()
+    {
+        using var app = new App();
+        OpenSetFile(app);
+        var zy = ValueSet.DynaMode.zhiying;
+        string dir = LuaFramework.Util.DataPath + ValueSet.getAbPath(zy, 0), icon = dir + ValueSet.getImgName(zy, 0);
+        // the start's pictures of the series written (no download left to write into the folder), then the folder gone
+        Assert.True(app.Until(() => Enumerable.Range(0, ValueSet.GetChildCountBySerial(zy, 0)).All(c => new[] { ValueSet.ImgMode.child, ValueSet.ImgMode.ImgDetail }
+            .All(m => File.Exists(LuaFramework.Util.DataPath + ValueSet.getAbPath(zy, 0, c) + ValueSet.getImgName(zy, 0, c, m)))) && File.Exists(icon)));
+        app.Step(0.5f);
+        Directory.Delete(dir, true);
+        Assert.True(app.Until(() => app.Object("UI/SetFile/ar/Checked").activeSelf));
+        app.Click("UI/SetFile/zhiyin");
+        app.Click("UI/SetFile/update");
+        app.Click(Tip + "tipChoice/OK");
+        Assert.True(app.Until(() => Says(app, "更新完成") && File.Exists(icon) && new FileInfo(icon).Length > 0));
+    }
 }
