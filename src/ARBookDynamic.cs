@@ -167,7 +167,6 @@ public class ARBookDynamic : UIBase
         // clickedName must be a numeric index. Any other text makes int.Parse throw.
         int click = int.Parse(clickedName);
         ValueSet.SerialSelectAr = click;
-        ClearChildSer();
         int GetChildCount = ValueSet.mSeriAndEnery.mserials[click].ars.Count;
 
         // Four books fit without scrolling. Each extra book adds 225 to the width and moves the
@@ -182,18 +181,20 @@ public class ARBookDynamic : UIBase
             Vector2 pos = panelChild.anchoredPosition;
             pos.x += (GetChildCount - 4) * 225f / 2f;
             panelChild.anchoredPosition = pos;
-            // posiChildSerX is the snap origin for mCheckPosiChildX. It is set only when there are
-            // more than four books.
+            // posiChildSerX is the snap origin for mCheckPosiChildX.
             posiChildSerX = pos.x;
             left.gameObject.SetActive(true);
             right.gameObject.SetActive(true);
         }
         else
         {
+            posiChildSerX = 0;
             left.gameObject.SetActive(false);
             right.gameObject.SetActive(false);
         }
         yield return new WaitForSeconds(0.1f);
+        // Cleared after the wait, so a second selection within it does not leave both rows.
+        ClearChildSer();
         for (int i = 0; i < GetChildCount; i++)
         {
             Transform getIns = Instantiate(childSer1, panelChild);
@@ -254,8 +255,9 @@ public class ARBookDynamic : UIBase
 
         yield return new WaitForFixedUpdate();
         // checkRes is false so that rebuilding the list only restores the highlight. It does not
-        // start a download for the previously selected volume.
-        childSerial_Click(ValueSet.ChildSerialSelectAr.ToString(), false);
+        // start a download for the previously selected volume. An index past the new series'
+        // last book is moved to that book.
+        childSerial_Click(Mathf.Clamp(ValueSet.ChildSerialSelectAr, 0, GetChildCount - 1).ToString(), false);
     }
     /// <summary>
     /// 下载当前资源
@@ -269,8 +271,8 @@ public class ARBookDynamic : UIBase
         {
             bundlesDowndPath = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectAr].ars[ClickChild].ABABPath + "IOS/";
         }
-        // This key gets an extra "/" after a path that already ends with "/".
-        string getAppKey = AppConst.WebUrl + bundlesDowndPath + "/";
+        // The same key as GameManager's downloadProgress: the path already ends with "/".
+        string getAppKey = AppConst.WebUrl + bundlesDowndPath;
 
         #region 开始下载
         // A new download starts only when none is tracked under this key, so repeated taps do not

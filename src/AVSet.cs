@@ -42,11 +42,12 @@ public class AVSet : MonoBehaviour {
 
     /// <summary>
     /// For the slider's drag start; isDrag stops Update from overwriting the slider while it is
-    /// held.
+    /// held, and startValue keeps where the drag began.
     /// </summary>
     public void SetPlayBegin()
     {
         isDrag = true;
+        startValue = mSlider.value;
         if (mPlayer.Control.IsPlaying()) {
             mPlayer.Control.Pause();
         }

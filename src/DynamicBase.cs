@@ -189,7 +189,6 @@ public class DynamicBase : UIBase,INotifier
         int serIndex = int.Parse(clickedName);
         ValueSet.serialClicked[mMode] = serIndex;
 
-        ClearChildSer();
         int GetChildCount = ValueSet.getCount(mMode, ValueSet.ImgMode.child);
 
         // Example: with 6 children, 4 visible and a spacing of 225, the strip widens by 450 and
@@ -204,20 +203,23 @@ public class DynamicBase : UIBase,INotifier
             posi.x += (GetChildCount - panelChildCount)* DistanceChild/2;
             panelChild.anchoredPosition = posi;
 
-            // Saved as the reference point for snapping. Below the overflow count the snap keeps
-            // the value from the last overflowing series.
+            // Saved as the reference point for snapping. Below the overflow count it is the reset
+            // position.
             posiChildSerX = posi.x;
             left.gameObject.SetActive(true);
             right.gameObject.SetActive(true);
         }
         else
         {
+            posiChildSerX = 0;
              left.gameObject.SetActive(false);
             right.gameObject.SetActive(false);
 
         }
        
         yield return new WaitForSeconds(0.1f);
+        // Cleared after the wait, so a second selection within it does not leave both rows.
+        ClearChildSer();
         // Children are listed for the stored selected series, which was just set from clickedName.
         int serIndex1 = ValueSet.getSelect(mMode, ValueSet.ImgMode.serial);
         for (int i = 0; i < GetChildCount; i++)
@@ -274,8 +276,9 @@ public class DynamicBase : UIBase,INotifier
         }
         yield return new WaitForFixedUpdate();
         // checkRes is false, so an automatic reselect never opens the pay dialog or starts a
-        // download. Only a real click does that.
-        childSerial_Click(ValueSet.getSelect(mMode, ValueSet.ImgMode.child).ToString(), false);
+        // download. Only a real click does that. An index past this series' last child is moved
+        // to that child.
+        childSerial_Click(Mathf.Clamp(ValueSet.getSelect(mMode, ValueSet.ImgMode.child), 0, GetChildCount - 1).ToString(), false);
     }
      /// <summary>
      /// Only one download may run at a time. A second request is refused while any other URL is in

@@ -268,7 +268,6 @@ public class Energy : UIBase, INotifier
 
         int click = int.Parse(clickedName);
 
-        ClearChildSer();
         int GetChildCount = ValueSet.mSeriAndEnery.mserials[click].energys.Count;
         if (GetChildCount > 4)
         {
@@ -285,13 +284,16 @@ public class Energy : UIBase, INotifier
         }
         else
         {
+            posiChildSerX = 0;
             left.gameObject.SetActive(false);
             right.gameObject.SetActive(false);
         }
 
-        // Destroy is deferred to the end of the frame. Waiting lets the old tiles go before the
-        // child index in childSerial_Click counts panelChild's children.
+        // The old tiles are cleared after the wait, so a second selection within it does not
+        // leave both rows. Destroy is deferred to the end of the frame; chekChildFirst's wait lets
+        // them go before the child index in childSerial_Click counts panelChild's children.
         yield return new WaitForSeconds(0.1f);
+        ClearChildSer();
 
         for (int i = 0; i < GetChildCount; i++)
         {
@@ -387,7 +389,7 @@ public class Energy : UIBase, INotifier
         {
             folderName0 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ClickChild].ABPath + "IOS/";
         }
-        string url = AppConst.WebUrl + folderName0 + "/";
+        string url = AppConst.WebUrl + folderName0;
         // A url already in downloadProgress is in progress, so the download is not started twice.
         if (!Singleton<GameManager>.Instance.downloadProgress.ContainsKey(url))
         {
@@ -411,9 +413,11 @@ public class Energy : UIBase, INotifier
         {
             childName = (mseriesCount - 1).ToString();
         }
-        // i counts every child of panelChild, so tile names must follow child order.
+        // i counts the active children of panelChild, so tile names must follow child order; the
+        // inactive templates that ClearChildSer keeps are skipped.
         foreach (Transform trans in panelChild)
         {
+            if (!trans.gameObject.activeSelf) continue;
             Image img = trans.GetComponent<Image>();
             if (i.ToString() == childName)
             {

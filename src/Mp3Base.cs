@@ -270,6 +270,7 @@ public class Mp3Base : UIBase, INotifier
         }
         else
         {
+            posiChildSerX = 0;
             left.gameObject.SetActive(false);
             right.gameObject.SetActive(false);
         }
@@ -311,7 +312,8 @@ public class Mp3Base : UIBase, INotifier
 
         //首次加载时默认选中第一个
         yield return new WaitForFixedUpdate();
-        childSerial_Click(ValueSet.getSelect(mMode, ValueSet.ImgMode.child).ToString(), false);
+        // An index past this series' last child is moved to that child.
+        childSerial_Click(Mathf.Clamp(ValueSet.getSelect(mMode, ValueSet.ImgMode.child), 0, GetChildCount - 1).ToString(), false);
     }
 
     void DownLoadRes(int ClickChild)
@@ -319,7 +321,7 @@ public class Mp3Base : UIBase, INotifier
         int serial = ValueSet.getSelect(mMode);
 
         string pathAb = ValueSet.getAbPath(mMode, serial, ClickChild, -1);
-        string webPath = LuaFramework.AppConst.WebUrl + pathAb + "/";
+        string webPath = LuaFramework.AppConst.WebUrl + pathAb;
 
         // Starts a download only when the path is set and no download for this web path is already
         // tracked, so repeated clicks do not start it twice.
@@ -458,9 +460,9 @@ public class Mp3Base : UIBase, INotifier
             });
         }
 
-        int SoundIndext = ValueSet.getSelect(mMode, ValueSet.ImgMode.ImgDetail);//默认播放第一个
-        // Selects the stored track, which starts playback, then pauses right away so nothing plays
-        // until the user taps.
+        int SoundIndext = Mathf.Clamp(ValueSet.getSelect(mMode, ValueSet.ImgMode.ImgDetail), 0, AudioCount - 1);//默认播放第一个
+        // Selects the stored track (one past this book's last is moved to the last), which starts
+        // playback, then pauses right away so nothing plays until the user taps.
         ClickedAudio(SoundIndext.ToString());
         mMediaSet.Pause();
 

@@ -108,6 +108,10 @@ public class AudioTests
         app.Step(0.5f);
         Assert.StartsWith("00:30/", Label(app));
         Assert.True(Player(app).Control.IsPlaying());
+        // dragged back to the very start: it plays again from 00:00
+        app.Type(Zy + "mMediaSet/mSlider", "0");
+        app.Step(0.5f);
+        Assert.StartsWith("00:00/", Label(app));
 
         app.Click(Zy + "Transport/Prevouse");
         Assert.EndsWith("chunxiao_1.mp3", Player(app).m_VideoPath);
@@ -127,6 +131,29 @@ public class AudioTests
 
         OpenBook(app, 0, "bandu");
         Assert.Equal("第二章", Text(app, "UI/BanDuBookDynamic/Audios/panelAudios/1/Txt"));
+    }
+
+    [Fact]
+    public void TappingTheCoverAgainWhileItsBookDownloadsDoesNotStartItAgain()
+    {
+        using var app = new App();
+        AsGuest(app);
+        OpenBook(app, 0);
+        app.RealTime = true;    // the lists' 0.1 s polls as often as in the host while the download is held
+        Assert.True(app.Until(() => { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }));
+        string dir = ValueSet.getAbPath(ValueSet.DynaMode.zhiying, 0, 0);
+        var served = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        app.Server.Log = served.Enqueue;
+        lock (GameManager.Instance.downloadProgress)    // the file threads wait: the download stays in progress
+        {
+            app.Click(Zy + "mainImage");
+            Assert.True(app.Until(() => GameManager.Instance.downloadProgress.ContainsKey(LuaFramework.AppConst.WebUrl + dir)));
+            app.Click(Zy + "mainImage");
+            app.Click(Zy + "mainImage");
+            app.Step(1);
+        }
+        Assert.True(app.Until(() => { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }));
+        Assert.Single(served, l => l.StartsWith("file " + dir + "files.txt"));
     }
 
     [Fact]

@@ -302,4 +302,40 @@ public class HomeTests
         Assert.True(GameManager.Instance.CheckIsDowned(path));
         Assert.Equal(21, File.ReadAllLines(Util.DataPath + path + "files.txt").Length);
     }
+
+    [Fact]
+    public void TheEnergyStationHighlightsTheTappedTileAndDownloadsItOnce()
+    {
+        using var app = Enter("guest");
+        app.RealTime = true;    // the tiles' 0.1 s polls as often as in the host while the download is held
+        Assert.True(app.Until(() => Idle()));
+        // the station's series, as they come from outside the scripts (ValueSet.mSeriAndEnery), on the server's energy folders
+        var forest = new DotaMsgData.MSerial { Name = "能量森林", ABABPath = "Energy/forest" };
+        forest.energys.Add(new DotaMsgData.EnergyItem { ABPath = "Energy/forest/dawn", ChildSerilName = "森林晨曦", Image = "c_dawn.png", ImageMain = "m_dawn.png", Scence = "Dawn" });
+        forest.energys.Add(new DotaMsgData.EnergyItem { ABPath = "Energy/forest/night", ChildSerilName = "森林之夜", Image = "c_night.png", ImageMain = "m_night.png", Scence = "Night" });
+        ValueSet.mSeriAndEnery = new DotaMsgData.SerialAndLadnEnergy();
+        ValueSet.mSeriAndEnery.mserials.Add(forest);
+        const string En = "UI/Energy/Childs/panelChild/";
+        Singleton<UIManager>.Instance.HideUIPanel(Home);
+        Singleton<UIManager>.Instance.ShowUIPanel("UI/Energy");    // as the quiz islands' way to the station (Land.transClick) does
+        Assert.True(app.Until(() => Screens.Find(En + "1") != null && Idle()));
+        app.Step(1);
+        Assert.True(On(app, En + "0/Picked") && !On(app, En + "1/Picked"));
+        Assert.Equal("森林晨曦", Text(app, "UI/Energy/main/Name"));
+
+        var served = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        app.Server.Log = served.Enqueue;
+        string url = AppConst.WebUrl + "Energy/forest/night/";
+        lock (GameManager.Instance.downloadProgress)    // the file threads wait: the download stays in progress
+        {
+            app.Click(En + "1");
+            Assert.True(app.Until(() => Downloading(url)));
+            app.Click(En + "1");
+            app.Step(1);
+        }
+        Assert.True(app.Until(() => Idle()));
+        Assert.Single(served, l => l.StartsWith("file Energy/forest/night/files.txt"));
+        Assert.True(On(app, En + "1/Picked") && !On(app, En + "0/Picked"));
+        Assert.Equal("森林之夜", Text(app, "UI/Energy/main/Name"));
+    }
 }
