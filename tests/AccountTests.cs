@@ -267,10 +267,8 @@ public class AccountTests
         Next("13800000001", "UI/ChooseUser");
         lock (app.Server.State) one.Device = "other";
         app.Click("UI/ChooseUser/Guider");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
-        app.Click(Tip + "tipChoice/OK");
+        Slide(app);
+        Confirm(app);
         Wait(app, "UI/LoginedMain");
         Assert.Equal(one.Id, ValueSet.TempUserId);
         app.Click("UI/LoginedMain/setting");
@@ -284,8 +282,7 @@ public class AccountTests
         SignIn(app, "13800000002", "abc");
         Wait(app, "UI/ChooseUserTwoChild");
         app.Click("UI/ChooseUserTwoChild/child1");
-        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
-        app.Click(Tip + "tipChoice/OK");
+        Confirm(app);
         Wait(app, "UI/LoginedMain");
         Assert.Equal(second.Id, ValueSet.TempUserId);
     }
@@ -307,10 +304,8 @@ public class AccountTests
         Wait(app, () => app.Shown("UI/ChooseUserGuest") && Text(app, "UI/ChooseUserGuest/login/GuiardName") == "爸爸");
         lock (app.Server.State) u.Device = "other";
         app.Click("UI/ChooseUserGuest/login");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
-        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
-        app.Click(Tip + "tipChoice/OK");
+        Slide(app);
+        Confirm(app);
         Wait(app, "UI/LoginedMain");
         Assert.Equal(u.Id, ValueSet.TempUserId);
     }
@@ -324,8 +319,7 @@ public class AccountTests
         Wait(app, "UI/ChooseUserTwoChild");
         Assert.Equal("宝宝1", Text(app, "UI/ChooseUserTwoChild/child1/Name1"));
         app.Click("UI/ChooseUserTwoChild/Guider");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
+        Slide(app);
         Wait(app, "UI/LoginedMain");
         Assert.Equal(u.Id, ValueSet.TempUserId);
         app.Click("UI/LoginedMain/setting");

@@ -140,19 +140,19 @@ public class AudioTests
         AsGuest(app);
         OpenBook(app, 0);
         app.RealTime = true;    // the lists' 0.1 s polls as often as in the host while the download is held
-        Assert.True(app.Until(() => { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }));
+        Assert.True(app.Until(Idle));
         string dir = ValueSet.getAbPath(ValueSet.DynaMode.zhiying, 0, 0);
         var served = new System.Collections.Concurrent.ConcurrentQueue<string>();
         app.Server.Log = served.Enqueue;
         lock (GameManager.Instance.downloadProgress)    // the file threads wait: the download stays in progress
         {
             app.Click(Zy + "mainImage");
-            Assert.True(app.Until(() => GameManager.Instance.downloadProgress.ContainsKey(LuaFramework.AppConst.WebUrl + dir)));
+            Assert.True(app.Until(() => Downloading(LuaFramework.AppConst.WebUrl + dir)));
             app.Click(Zy + "mainImage");
             app.Click(Zy + "mainImage");
             app.Step(1);
         }
-        Assert.True(app.Until(() => { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }));
+        Assert.True(app.Until(Idle));
         Assert.Single(served, l => l.StartsWith("file " + dir + "files.txt"));
     }
 

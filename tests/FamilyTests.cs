@@ -287,12 +287,6 @@ public class FamilyTests
         Tap(app, "UI/Add_Child/Boy");
         Tap(app, "UI/Add_Child/mBack");
         Tap(app, "UI/AddFamilyChose/create");
-        Put(app, "UI/Add_Child/childName", "小明");
-        Put(app, "UI/Add_Child/year", "2016");
-        Put(app, "UI/Add_Child/month", "3");
-        Put(app, "UI/Add_Child/day", "12");
-        Tap(app, "UI/Add_Child/mSure");
-        Ok(app, "请输入参数");
         Tap(app, "UI/Add_Child/childHead");
         Tap(app, "UI/Head_Child/BackGround/Panel/Panel/Panel/8");
         Tap(app, "UI/Head_Child/BackGround/mSure");
@@ -300,6 +294,8 @@ public class FamilyTests
         Put(app, "UI/Add_Child/year", "2016");
         Put(app, "UI/Add_Child/month", "3");
         Put(app, "UI/Add_Child/day", "12");
+        Tap(app, "UI/Add_Child/mSure");
+        Ok(app, "请输入参数");
         Tap(app, "UI/Add_Child/Boy");
         Tap(app, "UI/Add_Child/mSure");
         Ok(app, "添加成功");

@@ -112,10 +112,6 @@ public class HomeTests
 
     static string ItemUrl(ValueSet.DynaMode mode, int s, int c) => AppConst.WebUrl + ValueSet.getAbPath(mode, s, c);
 
-    static bool Downloading(string url) { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.ContainsKey(url); }
-
-    static bool Idle() { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }
-
     /// <summary>The list of the screen, with the series downloads of the start done.</summary>
     static void OpenList(App app, string button, string screen)
     {

@@ -34,6 +34,26 @@ public static class Steps
     /// <summary>Waits for the screen, as above.</summary>
     public static void Wait(App app, string screen) => Wait(app, () => app.Shown(screen));
 
+    /// <summary>Whether a download is in progress under the url.</summary>
+    public static bool Downloading(string url) { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.ContainsKey(url); }
+
+    /// <summary>Whether no download is in progress.</summary>
+    public static bool Idle() { lock (GameManager.Instance.downloadProgress) return GameManager.Instance.downloadProgress.Count == 0; }
+
+    /// <summary>Waits for the guardian's slider and slides it to the end.</summary>
+    public static void Slide(App app)
+    {
+        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
+        app.Type(Tip + "Slider/mslide", "1");
+    }
+
+    /// <summary>Waits for the choice dialog and confirms it.</summary>
+    public static void Confirm(App app)
+    {
+        Wait(app, () => app.Object(Tip + "tipChoice").activeSelf);
+        app.Click(Tip + "tipChoice/OK");
+    }
+
     /// <summary>Start → guardian entry → slider → the login/register chooser.</summary>
     public static void ToMainScene(App app)
     {
@@ -41,8 +61,7 @@ public static class Steps
         app.Click("UI/MainScene_begin/BeginBtn");
         Wait(app, "UI/ChooseUserGuest");
         app.Click("UI/ChooseUserGuest/login");
-        Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-        app.Type(Tip + "Slider/mslide", "1");
+        Slide(app);
         Wait(app, () => app.Shown("UI/MainScene") && !app.Object(Tip + "Slider").activeSelf);
     }
 
@@ -68,11 +87,7 @@ public static class Steps
     {
         Wait(app, "UI/ChooseUser");
         app.Click(guardian ? "UI/ChooseUser/Guider" : "UI/ChooseUser/Boy");
-        if (guardian)
-        {
-            Wait(app, () => app.Object(Tip + "Slider").activeSelf);
-            app.Type(Tip + "Slider/mslide", "1");
-        }
+        if (guardian) Slide(app);
         Wait(app, "UI/LoginedMain");
         app.Click("UI/LoginedMain/setting");
         string set = guardian ? "UI/GurdiarSetting/" : "UI/ChildSetting/";
