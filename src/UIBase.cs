@@ -67,10 +67,10 @@ public abstract class UIBase : MonoBehaviour {
     /// </summary>
     public void Back()
     {
-        string hideGet = ValueSet.UILastOne;
-        string doHide = ValueSet.UINow;
-        Singleton<UIManager>.Instance.ShowUIPanel(hideGet);
-        Singleton<UIManager>.Instance.HideUIPanel(doHide);
+        string lastUI = ValueSet.UILastOne;
+        string nowUI = ValueSet.UINow;
+        Singleton<UIManager>.Instance.ShowUIPanel(lastUI);
+        Singleton<UIManager>.Instance.HideUIPanel(nowUI);
     }
 
 
