@@ -135,7 +135,6 @@ public class MessageInit : Singleton<MessageInit>,IResourceListener
     {
         if (ValueSet.isEnterAr)
         { ValueSet.isEnterAr = false; }
-        var get = ValueSet.LoadLanded;
         ValueSet.YRX_DieJia = 0;
         ValueSet.LoadLanded = false;
         ValueSet.MapSelect = "KJ";
@@ -145,7 +144,6 @@ public class MessageInit : Singleton<MessageInit>,IResourceListener
     {
         if (ValueSet.isEnterAr)
         { ValueSet.isEnterAr = false; }
-        var get = ValueSet.LoadLanded;
         ValueSet.YRX_DieJia = 0;
         ValueSet.LoadLanded = false;
         ValueSet.MapSelect = "KJ";
