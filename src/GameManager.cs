@@ -134,8 +134,8 @@ public class GameManager : Singleton<GameManager>
 
         string url = AppConst.WebUrl + ABPath;
 
-        DownSet downSetList = new DownSet(localfile, url + ImgName, 1, url, this);
-        new Thread(new ThreadStart(downSetList.Receive)).Start();
+        DownSet downSet = new DownSet(localfile, url + ImgName, 1, url, this);
+        new Thread(new ThreadStart(downSet.Receive)).Start();
         while (!IsDownOK(localfile))
         {
             yield return new WaitForEndOfFrame();
@@ -199,27 +199,27 @@ public class GameManager : Singleton<GameManager>
             }
 
             string FileUrl = url + filePath1 + "?v=" + random;
-            bool isDownloadOk = false;
+            bool needDownload = false;
             if (File.Exists(ab))
             {
-                isDownloadOk = false;
+                needDownload = false;
             }
             else
             {
-                isDownloadOk = !File.Exists(localfile);
-                if (!isDownloadOk)
+                needDownload = !File.Exists(localfile);
+                if (!needDownload)
                 {
                     string remoteMd5 = keyValue[1].Trim();
                     string localMd5 = Util.md5file(localfile);
-                    isDownloadOk = !remoteMd5.Equals(localMd5);
-                    if (isDownloadOk)
+                    needDownload = !remoteMd5.Equals(localMd5);
+                    if (needDownload)
                     {
                         File.Delete(localfile);
                     }
                 }
             }
 
-            if (!isDownloadOk)
+            if (!needDownload)
             lock (downloadProgress)
             {
                 //download progress
@@ -231,12 +231,12 @@ public class GameManager : Singleton<GameManager>
                     downloadProgress.TryRemove(url, out _);
                 }
             }
-            if (isDownloadOk)
+            if (needDownload)
             {
                 Debug.Log(FileUrl);
 
-                DownSet downSetList = new DownSet(localfile, FileUrl, (float)files.Length, url,this);
-                new Thread(new ThreadStart(downSetList.Receive)).Start();
+                DownSet downSet = new DownSet(localfile, FileUrl, (float)files.Length, url,this);
+                new Thread(new ThreadStart(downSet.Receive)).Start();
 
                 while (!IsDownOK(localfile))
                 {
@@ -257,7 +257,7 @@ public class GameManager : Singleton<GameManager>
 
     private class DownSet
     {
-        public GameManager getMama;
+        public GameManager manager;
         string flieUrl;
         string localfile;
         public int buffsize = 1024 * 4;
@@ -277,8 +277,8 @@ public class GameManager : Singleton<GameManager>
             Count = getCount;
             UrlKey = keyUrl;
 
-            getMama = getManger;
-            lock (getMama.downloadProgress) getMama.downloadFiles.Remove(localfile);   // 新的下载：等它下完
+            manager = getManger;
+            lock (manager.downloadProgress) manager.downloadFiles.Remove(localfile);   // 新的下载：等它下完
         }
 
 
@@ -301,34 +301,34 @@ public class GameManager : Singleton<GameManager>
             {
             
                 long countLength = request.GetResponse().ContentLength;//以8s计算时间
-                byte[] bj = new byte[buffsize];
+                byte[] buffer = new byte[buffsize];
                 // The download threads and the main thread share downloadProgress and downloadFiles.
-                lock (getMama.downloadProgress)
-                if (getMama.downloadProgress.ContainsKey(UrlKey))
+                lock (manager.downloadProgress)
+                if (manager.downloadProgress.ContainsKey(UrlKey))
                 {
-                    newCount = Count * getMama.downloadProgress[UrlKey] + 1;
+                    newCount = Count * manager.downloadProgress[UrlKey] + 1;
                     newCount = newCount / Count;
-                    oldCount = getMama.downloadProgress[UrlKey];
+                    oldCount = manager.downloadProgress[UrlKey];
                 }
                 DateTime startTime = DateTime.Now;
                 request.AddRange(0, countLength);
 
                 myStream = request.GetResponse().GetResponseStream();
-                length = myStream.Read(bj, 0, buffsize);
+                length = myStream.Read(buffer, 0, buffsize);
                 progress = oldProgress / countLength;
                 Log.Debug("线程 正在接收 " + length + "/" + localfile);
                 while (length > 0)
                 {
-                    lock (getMama.downloadProgress)
-                    if (getMama.downloadProgress.ContainsKey(UrlKey))
+                    lock (manager.downloadProgress)
+                    if (manager.downloadProgress.ContainsKey(UrlKey))
                     {
                         oldProgress += length;
                         progress = oldProgress / countLength;
-                        getMama.downloadProgress[UrlKey] = oldCount + (newCount - oldCount) * progress;
+                        manager.downloadProgress[UrlKey] = oldCount + (newCount - oldCount) * progress;
                     }
-                    outputStream.Write(bj, 0, length);
+                    outputStream.Write(buffer, 0, length);
                     
-                    length = myStream.Read(bj, 0, buffsize);
+                    length = myStream.Read(buffer, 0, buffsize);
                 }
                 outputStream.Close();
                 myStream.Close();
@@ -347,14 +347,14 @@ public class GameManager : Singleton<GameManager>
             newCount = (float)(Count * oldCount + 1);
             newCount = (float)newCount / (float)Count;
             isDownLoading = false;
-            lock (getMama.downloadProgress)
+            lock (manager.downloadProgress)
             {
-            getMama.downloadProgress[UrlKey] = newCount;
+            manager.downloadProgress[UrlKey] = newCount;
             Debug.Log("线程 结束!"+UrlKey+"进度："+ newCount);
-            getMama.downloadFiles.Add(localfile);
-            if (getMama.downloadProgress.ContainsKey(UrlKey)&& Mathf.RoundToInt(newCount * Count) == (int)Count)
+            manager.downloadFiles.Add(localfile);
+            if (manager.downloadProgress.ContainsKey(UrlKey)&& Mathf.RoundToInt(newCount * Count) == (int)Count)
             {
-                getMama.downloadProgress.TryRemove(UrlKey, out _);
+                manager.downloadProgress.TryRemove(UrlKey, out _);
             }
             }
         }
