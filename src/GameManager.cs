@@ -235,7 +235,7 @@ public class GameManager : Singleton<GameManager>
             {
                 Debug.Log(FileUrl);
 
-                DownSet downSet = new DownSet(localfile, FileUrl, (float)files.Length, url,this);
+                DownSet downSet = new DownSet(localfile, FileUrl, files.Length, url,this);
                 new Thread(new ThreadStart(downSet.Receive)).Start();
 
                 while (!IsDownOK(localfile))
@@ -344,8 +344,8 @@ public class GameManager : Singleton<GameManager>
                 myStream?.Close();
                 File.Delete(fileNameExt);   // 没下完的文件不留
             }
-            newCount = (float)(Count * oldCount + 1);
-            newCount = (float)newCount / (float)Count;
+            newCount = Count * oldCount + 1;
+            newCount = newCount / Count;
             isDownLoading = false;
             lock (manager.downloadProgress)
             {
