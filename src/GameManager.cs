@@ -169,8 +169,7 @@ public class GameManager : Singleton<GameManager>
         }
      
         File.WriteAllBytes(dataPath + "files.txt", www.bytes);
-        string filesText = www.text;
-        string[] files = filesText.Split('\n');
+        string[] files = www.text.Split('\n');
         if (downloadProgress.ContainsKey(url))
         {
             yield break;
