@@ -50,7 +50,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
         WWW load = new WWW(url);
         // Update shows this request's progress until it reaches 1.
         getLoad = load;
-        timeTime = Time.time;
+        loadStartTime = Time.time;
         yield return load;
 
         if (!(load.isDone))
@@ -82,17 +82,17 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
 
                 try
                 {
-                    var aaa = load.assetBundle;
+                    var bundle = load.assetBundle;
 
                     // Loading a bundle that is already loaded gives null, so the cached bundle
                     // whose name appears in the URL is reused.
-                    if (aaa == null)
+                    if (bundle == null)
                     {
                         foreach (var m in pathAndAB)
                         {
                             if (m.Value != null && url.Contains(m.Value.name))
                             {
-                                aaa = m.Value;
+                                bundle = m.Value;
                             }
                         }
 
@@ -100,11 +100,11 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
 
                     
                         // Stored even when null, so later calls for this URL receive null.
-                        pathAndAB[url] = aaa;
+                        pathAndAB[url] = bundle;
 
                         if (Do != null)
                         {
-                            Do(aaa, key);
+                            Do(bundle, key);
                         }
 
                 }
@@ -118,7 +118,7 @@ public class DownloadAndSave : Singleton<DownloadAndSave>
         }
     }
 
-    float timeTime = -1;
+    float loadStartTime = -1;
     void Update()
     {
         if (getLoad != null)
