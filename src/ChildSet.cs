@@ -21,7 +21,7 @@ public class ChildSet : MonoBehaviour
     [SerializeField]
     Button changeClotheBtn, changeHero;
 
-    stateChild mstateChildTemp;
+    stateChild mstateChildLast;
 
     /// <summary>
     /// Message name used by SendMessage from TouchGet, so it has to match the changHero method
@@ -185,11 +185,11 @@ public class ChildSet : MonoBehaviour
     private void Update()
     {
         // Compares with last frame's state so that OnStateChange fires once for each change.
-        if (mstateChildTemp != mstateChild)
+        if (mstateChildLast != mstateChild)
         {
-            OnStateChange(mstateChild, mstateChildTemp);
+            OnStateChange(mstateChild, mstateChildLast);
         }
-        mstateChildTemp = mstateChild;
+        mstateChildLast = mstateChild;
 
         if (mstateChild == stateChild.idle)
         {
