@@ -32,8 +32,7 @@ public class ControlBtn : MonoBehaviour
             setobj.SetActive(true);
         }
         //查找同一级的控制组件，关闭其他的显示
-        ControlBtn[] mbtns = root.GetComponentsInChildren<ControlBtn>();
-        foreach(ControlBtn msetBtn in mbtns)
+        foreach(ControlBtn msetBtn in root.GetComponentsInChildren<ControlBtn>())
         {
             if(msetBtn!=this)
             {

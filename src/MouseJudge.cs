@@ -18,8 +18,7 @@ public class MouseJudge : MonoBehaviour
     void Start()
     {
 
-        Control[] mcots = GetComponentsInChildren<Control>();
-        foreach (Control getCot in mcots)
+        foreach (Control getCot in GetComponentsInChildren<Control>())
         {
             mthings.Add(getCot);
         }
