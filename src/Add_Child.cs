@@ -168,8 +168,7 @@ public class Add_Child : UIBase, INotifier
         {
             case 825u:
 
-                var reMsg = param1 as DotaMsgData.DefaultMsg;
-                Res_AddChild(reMsg);
+                Res_AddChild(param1 as DotaMsgData.DefaultMsg);
 
                 break;
             default:

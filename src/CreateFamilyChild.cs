@@ -126,8 +126,7 @@ public class CreateFamilyChild : UIBase, INotifier
     {
         if (cmdId == (uint)SCEvt.Res_RegisterFamilyChild)
         {
-            DefaultMsg a = param1 as DefaultMsg;
-            Res_RegisterFamilyChild(a);
+            Res_RegisterFamilyChild(param1 as DefaultMsg);
         }
     }
 

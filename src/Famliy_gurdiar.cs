@@ -190,12 +190,10 @@ public class Famliy_gurdiar : UIBase,INotifier
         switch (cmdId)
         {
             case 806:
-                var getLogin = param1 as DotaMsgData.DefaultMsg;
-                Res_RegisterFamilyGuid(getLogin);
+                Res_RegisterFamilyGuid(param1 as DotaMsgData.DefaultMsg);
                 break;
             case 803:
-                var getLoginRes = param1 as DotaMsgData.Res_Login;
-                Res_LoginReq(getLoginRes);
+                Res_LoginReq(param1 as DotaMsgData.Res_Login);
                 break;
         }
     }

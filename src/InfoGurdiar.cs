@@ -98,8 +98,7 @@ public class InfoGurdiar : UIBase, INotifier
         switch (cmdId)
         {
             case (uint)Enum_NetCmdData.Res_ChangeFamilyName:
-                DefaultMsg getMsg = param1 as DefaultMsg;
-                Res_ChangeName(getMsg);
+                Res_ChangeName(param1 as DefaultMsg);
                 break;
             case (uint)Enum_NetCmdData.Res_ChangeHead:
                 Res_ChangeHead(param1 as DefaultMsg);

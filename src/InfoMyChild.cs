@@ -327,16 +327,14 @@ public class InfoMyChild : UIBase,INotifier
         {
             case (uint)DotaMsgDefine.GameMessageDefine.resChangeName:
 
-                DotaMsgData.DefaultMsg getMsg = param1 as DotaMsgData.DefaultMsg;
-                Res_ChangeName(getMsg);
+                Res_ChangeName(param1 as DotaMsgData.DefaultMsg);
                 break;
             case (uint)DotaMsgDefine.GameMessageDefine.resSetHead:
                 Res_ChangeHead(param1 as DotaMsgData.DefaultMsg);
                 break;
             case (uint)DotaMsgDefine.GameMessageDefine.resChangeBirth:
 
-                DotaMsgData.DefaultMsg getMsgbirth = param1 as DotaMsgData.DefaultMsg;
-                Res_ChangeBirth(getMsgbirth);
+                Res_ChangeBirth(param1 as DotaMsgData.DefaultMsg);
                 break;
         }
     }

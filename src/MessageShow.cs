@@ -49,8 +49,7 @@ public class MessageShow : UIBase, INotifier
         {
             case 816u:
                 {
-                    DotaMsgData.Res_Messages mMsg = param1 as DotaMsgData.Res_Messages;
-                    Res_MessageInfo(mMsg);
+                    Res_MessageInfo(param1 as DotaMsgData.Res_Messages);
                 }
                 break;
         }

@@ -44,8 +44,7 @@ public class NewLand : UIBase,INotifier
         {
             case 817u:
                 {
-                    DotaMsgData.DefaultMsg mMsg = param1 as DotaMsgData.DefaultMsg;
-                    Res_MsgInviteFamilySure(mMsg);
+                    Res_MsgInviteFamilySure(param1 as DotaMsgData.DefaultMsg);
                 }
                 break;
         }
