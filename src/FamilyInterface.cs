@@ -63,13 +63,13 @@ public class FamilyInterface : UIBase
 
     void skip_Click()
     {
-        byte[] BestHttp_byte = Serialization.Serialize(new DotaMsgData.Login_Req()
+        byte[] send = Serialization.Serialize(new DotaMsgData.Login_Req()
         {
             PhoneGet = UnityEngine.PlayerPrefs.GetString("prefeb_phoneNum"),
             Pass = UnityEngine.PlayerPrefs.GetString("prefeb_pass"),
             DeviceId = SystemInfo.deviceUniqueIdentifier
         });
-        GameServerMgr.GetInstance().StartCorSend(BestHttp_byte, 603);
+        GameServerMgr.GetInstance().StartCorSend(send, 603);
 
         Singleton<UIManager>.Instance.HideUIPanel(UIName());
     }

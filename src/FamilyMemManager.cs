@@ -100,12 +100,12 @@ public class FamilyMemManager : UIBase,INotifier
                 conter = ValueSet.getLoginUserInfo().IdGet;
                 break;
         }
-        var BestHTTP_Bytes = Serialization.Serialize(new DefaultMsg
+        var send = Serialization.Serialize(new DefaultMsg
         {
             detail = conter
         });
 
-        GameServerMgr.GetInstance().StartCorSend(BestHTTP_Bytes, 620);
+        GameServerMgr.GetInstance().StartCorSend(send, 620);
     }
     public override void OnDestroy()
     {

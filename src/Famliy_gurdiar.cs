@@ -132,7 +132,7 @@ public class Famliy_gurdiar : UIBase,INotifier
             return;
         }
         string birth = mYear.text + "-" + mMonth.text + "-" + mDay.text;
-        var BestHttp_byte = Serialization.Serialize(new RegisterFamily
+        var send = Serialization.Serialize(new RegisterFamily
         {
             ChildName = ChildName.text,
             FamilyName = FamilyName.text,
@@ -144,7 +144,7 @@ public class Famliy_gurdiar : UIBase,INotifier
             wxID=ValueSet.Temp_Login.wxId,
             childHead=ValueSet.Head_Child
         });
-        GameServerMgr.GetInstance().StartCorSend(BestHttp_byte, 606);
+        GameServerMgr.GetInstance().StartCorSend(send, 606);
     }
     #endregion
 
@@ -232,14 +232,14 @@ public class Famliy_gurdiar : UIBase,INotifier
                    {
                        if (getRes.ret == 1)
                        {
-                           var BestHttp_byte = Serialization.Serialize(new DotaMsgData.Login_Req()
+                           var send = Serialization.Serialize(new DotaMsgData.Login_Req()
                            {
                                PhoneGet = PlayerPrefs.GetString("prefeb_phoneNum"),
                                Pass = PlayerPrefs.GetString("prefeb_pass"),
                                wxID = PlayerPrefs.GetString("prefeb_wxid"),
                                DeviceId = SystemInfo.deviceUniqueIdentifier
                            });
-                           GameServerMgr.GetInstance().StartCorSend(BestHttp_byte, 603);
+                           GameServerMgr.GetInstance().StartCorSend(send, 603);
                        }
                    }, -1);
     }

@@ -71,8 +71,8 @@ public class InfoGurdiar : UIBase, INotifier
             Req_ChangeFamilyName getDlg = new Req_ChangeFamilyName();
             getDlg.familyid = IdGet.text;
             getDlg.nameget = ValueSet.TempChangName;
-            byte[] getData_1 = YouKe.Data.Serialization.Serialize(getDlg);
-            GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_ChangeFamilyName);
+            byte[] send = YouKe.Data.Serialization.Serialize(getDlg);
+            GameServerMgr.GetInstance().StartCorSend(send, (uint)Enum_NetCmdData.Req_ChangeFamilyName);
         });
     }
 

@@ -36,11 +36,11 @@ public class MessageShow : UIBase, INotifier
     public override void OnShow()
     {
         base.OnShow();
-        byte[] mWriteStream = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_FamilyInfo
+        byte[] send = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_FamilyInfo
         {
             userid = ValueSet.TempUserId,
         });
-        GameServerMgr.GetInstance().StartCorSend(mWriteStream, 616u);
+        GameServerMgr.GetInstance().StartCorSend(send, 616u);
     }
 
     void INotifier.OnReceiveData(uint cmdId, object param1, object param2)

@@ -80,13 +80,13 @@ public class NewLand : UIBase,INotifier
             return;
         }
 
-        byte[] mWriteStream = YouKe.Data.Serialization.Serialize(new DotaMsgData.SureInviteFamily()
+        byte[] send = YouKe.Data.Serialization.Serialize(new DotaMsgData.SureInviteFamily()
         {
             userid = ValueSet.TempUserId,
             passJion = passJion.text,
             isAccept = isAccept,
         });
-        GameServerMgr.GetInstance().StartCorSend(mWriteStream, 617u);
+        GameServerMgr.GetInstance().StartCorSend(send, 617u);
     }
 
     // Update is called once per frame
