@@ -70,19 +70,19 @@ public class Add_Child : UIBase, INotifier
 
 
         // Text that is not a number is refused like a wrong date; the year lies between 1 and now.
-        int get;
-        if (!int.TryParse(year.text, out get) || get > DateTime.Now.Year || get <= 0)
+        int parsed;
+        if (!int.TryParse(year.text, out parsed) || parsed > DateTime.Now.Year || parsed <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        if (!int.TryParse(month.text, out get) || get > 12 || get <= 0)
+        if (!int.TryParse(month.text, out parsed) || parsed > 12 || parsed <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
         // The day must exist in that month, so a date like the 31st of February is refused.
-        if (!int.TryParse(day.text, out get) || get > DateTime.DaysInMonth(int.Parse(year.text), int.Parse(month.text)) || get <= 0)
+        if (!int.TryParse(day.text, out parsed) || parsed > DateTime.DaysInMonth(int.Parse(year.text), int.Parse(month.text)) || parsed <= 0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;

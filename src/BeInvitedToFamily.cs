@@ -43,9 +43,9 @@ public class BeInvitedToFamily : UIBase, INotifier
         // The message must contain the marker "邀请密码". The text before it becomes the message and
         // the part from it onward becomes the password hint. Without the marker, IndexOf returns
         // -1 and Substring throws.
-        string getSend = ValueSet.getMsg.messages[ValueSet.MsgClicked].message;
-        showMsg.text = getSend.Substring(0,getSend.IndexOf("邀请密码"));
-        showPass.text = getSend.Substring(getSend.IndexOf("邀请密码"));
+        string message = ValueSet.getMsg.messages[ValueSet.MsgClicked].message;
+        showMsg.text = message.Substring(0,message.IndexOf("邀请密码"));
+        showPass.text = message.Substring(message.IndexOf("邀请密码"));
     }
 
     public override string UIName()
@@ -106,7 +106,7 @@ public class BeInvitedToFamily : UIBase, INotifier
             return;
         }
 
-        SureInviteFamily name = new SureInviteFamily()
+        SureInviteFamily request = new SureInviteFamily()
         {
             userid = ValueSet.TempUserId, 
             passJion=passJion.text,
@@ -114,7 +114,7 @@ public class BeInvitedToFamily : UIBase, INotifier
             idMessage = ValueSet.getMsg.messages[ValueSet.MsgClicked].messageID
         };
 
-        byte[] getSend = Serialization.Serialize(name);
+        byte[] getSend = Serialization.Serialize(request);
         GameServerMgr.GetInstance().StartCorSend(getSend, 0x269);
     }
 

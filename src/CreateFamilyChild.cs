@@ -71,11 +71,11 @@ public class CreateFamilyChild : UIBase, INotifier
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
             return;
         }
-        string time = year.text + "-" + month.text + "-" + day.text;
+        string birth = year.text + "-" + month.text + "-" + day.text;
         RegisterFamily r = new RegisterFamily();
         r.FamilyName = familyname.text;
         r.Sex = getSex;
-        r.Birth = time;
+        r.Birth = birth;
         r.Area = ValueSet.AreaTemp;
         r.HuiZhang = ValueSet.Family_徽章;
         r.PhoneNum = ValueSet.Temp_Login.PhoneNum;

@@ -32,16 +32,16 @@ public class FamilyList : MonoBehaviour
 
         while (ValueSet.getFamilyInfo == null)
             yield return new WaitForSeconds(0.3f);
-        Dictionary<string, int> temps = new Dictionary<string, int>();
+        Dictionary<string, int> peerPoints = new Dictionary<string, int>();
         foreach (PlayerLoginInfoGet o in ValueSet.getFamilyInfo.mems)
         {
             if (o.Charactor.Equals(CytaTia.Data.StaticValue.Charactor.peer.ToString()))
             {
                 // Dictionary.Add throws if the same member ID appears twice in the member list.
-                temps.Add(o.IdGet, o.ZHDorYYX);
+                peerPoints.Add(o.IdGet, o.ZHDorYYX);
             }
         }
-        var orderByDesendingDictionary = temps.OrderByDescending(o => o.Value).ToDictionary(p => p.Key, p => p.Value);
+        var orderByDesendingDictionary = peerPoints.OrderByDescending(o => o.Value).ToDictionary(p => p.Key, p => p.Value);
 
         // The bound of 6 assumes that mems has at least 6 entries.
         for (int i = 0; i < 6; i++)

@@ -89,20 +89,20 @@ public class FamilyMemManager : UIBase,INotifier
     /// </summary>
     private void SureClick()
     {
-        string conter = "";
+        string memberId = "";
         switch (mchoice)
         {
             case quitKind.guaid:
             case quitKind.child:
-                conter = personID;
+                memberId = personID;
                 break;
             case quitKind.self:
-                conter = ValueSet.getLoginUserInfo().IdGet;
+                memberId = ValueSet.getLoginUserInfo().IdGet;
                 break;
         }
         var send = Serialization.Serialize(new DefaultMsg
         {
-            detail = conter
+            detail = memberId
         });
 
         GameServerMgr.GetInstance().StartCorSend(send, 620);

@@ -111,20 +111,20 @@ public class Famliy_gurdiar : UIBase,INotifier
             "非中文字符限制10个)");
             return;
         }
-        int year;
-        if(!int.TryParse(mYear.text, out year) || year>DateTime.Now.Year || year<=0)
+        int parsed;
+        if(!int.TryParse(mYear.text, out parsed) || parsed>DateTime.Now.Year || parsed<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
            
             return;
         }
-        if (!int.TryParse(mMonth.text, out year) || year > 12||year<=0)
+        if (!int.TryParse(mMonth.text, out parsed) || parsed > 12||parsed<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
           
             return;
         }
-        if (!int.TryParse(mDay.text, out year) || year > DateTime.DaysInMonth(int.Parse(mYear.text), int.Parse(mMonth.text))||year<=0)
+        if (!int.TryParse(mDay.text, out parsed) || parsed > DateTime.DaysInMonth(int.Parse(mYear.text), int.Parse(mMonth.text))||parsed<=0)
         {
          
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");

@@ -68,10 +68,10 @@ public class InfoGurdiar : UIBase, INotifier
                 Singleton<MessageTip>.Instance.Show("昵称超过长度限制\r\n(中文昵称字数限制5个，\r\n非中文字符限制10个)");
                 return;
             }
-            Req_ChangeFamilyName getDlg = new Req_ChangeFamilyName();
-            getDlg.familyid = IdGet.text;
-            getDlg.nameget = ValueSet.TempChangName;
-            byte[] send = YouKe.Data.Serialization.Serialize(getDlg);
+            Req_ChangeFamilyName request = new Req_ChangeFamilyName();
+            request.familyid = IdGet.text;
+            request.nameget = ValueSet.TempChangName;
+            byte[] send = YouKe.Data.Serialization.Serialize(request);
             GameServerMgr.GetInstance().StartCorSend(send, (uint)Enum_NetCmdData.Req_ChangeFamilyName);
         });
     }

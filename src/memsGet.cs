@@ -46,13 +46,13 @@ public class memsGet :MonoBehaviour
 
         while (ValueSet.getFamilyInfo == null)
             yield return new WaitForSeconds(0.3f);
-        Transform origin = transform.Find("panel"); 
+        Transform panel = transform.Find("panel"); 
         // GetComponentsInChildren includes the panel itself, which is skipped so that only the
         // children are destroyed.
-        Transform[] allObj = origin.gameObject.GetComponentsInChildren<Transform>();
+        Transform[] allObj = panel.gameObject.GetComponentsInChildren<Transform>();
         for (int i=0;i< allObj.Length;i++)
         {
-            if (allObj[i]!=origin)
+            if (allObj[i]!=panel)
             {
                 // Destroy is deferred to the end of the frame, so the old entries still exist
                 // while the new ones are added.
@@ -66,13 +66,13 @@ public class memsGet :MonoBehaviour
         {
             if (o.Charactor == StaticValue.Charactor.peer.ToString())
             {
-                GameObject ins = Instantiate(this.origin, origin);
+                GameObject ins = Instantiate(origin, panel);
                 ins.SetActive(true);
-                var pos1 = (ins.transform as RectTransform).anchoredPosition;
+                var anchoredPos = (ins.transform as RectTransform).anchoredPosition;
                 // Each peer is shifted 114.1 units to the right of the previous one. The third
                 // peer sits at x + 228.2.
-                pos1.x += 114.1f * pos;
-                (ins.transform as RectTransform).anchoredPosition = pos1;
+                anchoredPos.x += 114.1f * pos;
+                (ins.transform as RectTransform).anchoredPosition = anchoredPos;
                 pos++;
                 ins.GetComponentInChildren<Text>().text = o.PlayerName;
                 ins.name = o.IdGet;
