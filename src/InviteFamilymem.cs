@@ -62,7 +62,7 @@ public class InviteFamilymem : UIBase,INotifier
     /// Builds the WeChat share text containing the family ID and the join password taken from the
     /// server reply.
     /// </summary>
-    void WXTest(string getCode)
+    void WXShareInvite(string getCode)
     {
         cn.sharesdk.unity3d.ShareContent content = new cn.sharesdk.unity3d.ShareContent();
         var textAdd = "";
@@ -187,7 +187,7 @@ public class InviteFamilymem : UIBase,INotifier
     {
         if (getMsg.ret == 1)
         {
-            WXTest(getMsg.detail);
+            WXShareInvite(getMsg.detail);
         }
         else
         {
