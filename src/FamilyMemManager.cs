@@ -89,23 +89,23 @@ public class FamilyMemManager : UIBase,INotifier
     /// </summary>
     private void SureClick()
     {
-        string conter = "";
+        string memberId = "";
         switch (mchoice)
         {
             case quitKind.guaid:
             case quitKind.child:
-                conter = personID;
+                memberId = personID;
                 break;
             case quitKind.self:
-                conter = ValueSet.getLoginUserInfo().IdGet;
+                memberId = ValueSet.getLoginUserInfo().IdGet;
                 break;
         }
-        var BestHTTP_Bytes = Serialization.Serialize(new DefaultMsg
+        var send = Serialization.Serialize(new DefaultMsg
         {
-            detail = conter
+            detail = memberId
         });
 
-        GameServerMgr.GetInstance().StartCorSend(BestHTTP_Bytes, 620);
+        GameServerMgr.GetInstance().StartCorSend(send, 620);
     }
     public override void OnDestroy()
     {

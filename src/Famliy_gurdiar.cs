@@ -111,20 +111,20 @@ public class Famliy_gurdiar : UIBase,INotifier
             "非中文字符限制10个)");
             return;
         }
-        int year;
-        if(!int.TryParse(mYear.text, out year) || year>DateTime.Now.Year || year<=0)
+        int parsed;
+        if(!int.TryParse(mYear.text, out parsed) || parsed>DateTime.Now.Year || parsed<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
            
             return;
         }
-        if (!int.TryParse(mMonth.text, out year) || year > 12||year<=0)
+        if (!int.TryParse(mMonth.text, out parsed) || parsed > 12||parsed<=0)
         {
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
           
             return;
         }
-        if (!int.TryParse(mDay.text, out year) || year > DateTime.DaysInMonth(int.Parse(mYear.text), int.Parse(mMonth.text))||year<=0)
+        if (!int.TryParse(mDay.text, out parsed) || parsed > DateTime.DaysInMonth(int.Parse(mYear.text), int.Parse(mMonth.text))||parsed<=0)
         {
          
             Singleton<MessageTip>.Instance.Show("请输入正确的日期");
@@ -132,7 +132,7 @@ public class Famliy_gurdiar : UIBase,INotifier
             return;
         }
         string birth = mYear.text + "-" + mMonth.text + "-" + mDay.text;
-        var BestHttp_byte = Serialization.Serialize(new RegisterFamily
+        var send = Serialization.Serialize(new RegisterFamily
         {
             ChildName = ChildName.text,
             FamilyName = FamilyName.text,
@@ -144,7 +144,7 @@ public class Famliy_gurdiar : UIBase,INotifier
             wxID=ValueSet.Temp_Login.wxId,
             childHead=ValueSet.Head_Child
         });
-        GameServerMgr.GetInstance().StartCorSend(BestHttp_byte, 606);
+        GameServerMgr.GetInstance().StartCorSend(send, 606);
     }
     #endregion
 
@@ -190,12 +190,10 @@ public class Famliy_gurdiar : UIBase,INotifier
         switch (cmdId)
         {
             case 806:
-                var getLogin = param1 as DotaMsgData.DefaultMsg;
-                Res_RegisterFamilyGuid(getLogin);
+                Res_RegisterFamilyGuid(param1 as DotaMsgData.DefaultMsg);
                 break;
             case 803:
-                var getLoginRes = param1 as DotaMsgData.Res_Login;
-                Res_LoginReq(getLoginRes);
+                Res_LoginReq(param1 as DotaMsgData.Res_Login);
                 break;
         }
     }
@@ -234,14 +232,14 @@ public class Famliy_gurdiar : UIBase,INotifier
                    {
                        if (getRes.ret == 1)
                        {
-                           var BestHttp_byte = Serialization.Serialize(new DotaMsgData.Login_Req()
+                           var send = Serialization.Serialize(new DotaMsgData.Login_Req()
                            {
                                PhoneGet = PlayerPrefs.GetString("prefeb_phoneNum"),
                                Pass = PlayerPrefs.GetString("prefeb_pass"),
                                wxID = PlayerPrefs.GetString("prefeb_wxid"),
                                DeviceId = SystemInfo.deviceUniqueIdentifier
                            });
-                           GameServerMgr.GetInstance().StartCorSend(BestHttp_byte, 603);
+                           GameServerMgr.GetInstance().StartCorSend(send, 603);
                        }
                    }, -1);
     }

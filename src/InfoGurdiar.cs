@@ -68,11 +68,11 @@ public class InfoGurdiar : UIBase, INotifier
                 Singleton<MessageTip>.Instance.Show("昵称超过长度限制\r\n(中文昵称字数限制5个，\r\n非中文字符限制10个)");
                 return;
             }
-            Req_ChangeFamilyName getDlg = new Req_ChangeFamilyName();
-            getDlg.familyid = IdGet.text;
-            getDlg.nameget = ValueSet.TempChangName;
-            byte[] getData_1 = YouKe.Data.Serialization.Serialize(getDlg);
-            GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_ChangeFamilyName);
+            Req_ChangeFamilyName request = new Req_ChangeFamilyName();
+            request.familyid = IdGet.text;
+            request.nameget = ValueSet.TempChangName;
+            byte[] send = YouKe.Data.Serialization.Serialize(request);
+            GameServerMgr.GetInstance().StartCorSend(send, (uint)Enum_NetCmdData.Req_ChangeFamilyName);
         });
     }
 
@@ -98,8 +98,7 @@ public class InfoGurdiar : UIBase, INotifier
         switch (cmdId)
         {
             case (uint)Enum_NetCmdData.Res_ChangeFamilyName:
-                DefaultMsg getMsg = param1 as DefaultMsg;
-                Res_ChangeName(getMsg);
+                Res_ChangeName(param1 as DefaultMsg);
                 break;
             case (uint)Enum_NetCmdData.Res_ChangeHead:
                 Res_ChangeHead(param1 as DefaultMsg);

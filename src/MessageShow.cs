@@ -36,11 +36,11 @@ public class MessageShow : UIBase, INotifier
     public override void OnShow()
     {
         base.OnShow();
-        byte[] mWriteStream = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_FamilyInfo
+        byte[] send = YouKe.Data.Serialization.Serialize(new DotaMsgData.Req_FamilyInfo
         {
             userid = ValueSet.TempUserId,
         });
-        GameServerMgr.GetInstance().StartCorSend(mWriteStream, 616u);
+        GameServerMgr.GetInstance().StartCorSend(send, 616u);
     }
 
     void INotifier.OnReceiveData(uint cmdId, object param1, object param2)
@@ -49,8 +49,7 @@ public class MessageShow : UIBase, INotifier
         {
             case 816u:
                 {
-                    DotaMsgData.Res_Messages mMsg = param1 as DotaMsgData.Res_Messages;
-                    Res_MessageInfo(mMsg);
+                    Res_MessageInfo(param1 as DotaMsgData.Res_Messages);
                 }
                 break;
         }
