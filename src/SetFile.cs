@@ -84,58 +84,58 @@ public class SetFile : UIBase
 
 	IEnumerator CreatChildSerial(int Select)
 	{
-		foreach (Transform aloop in childSerialShow)
+		foreach (Transform child in childSerialShow)
 		{
-			if (aloop.gameObject.activeSelf) Destroy(aloop.gameObject);
+			if (child.gameObject.activeSelf) Destroy(child.gameObject);
 		}
 
 		int GetCount = ValueSet.GetChildCountBySerial(mMode, Select);
 
 		if (GetCount > 6)
 		{
-			var aaa = childSerialShow.sizeDelta;
-			aaa = childSerialShowSize;
-			aaa.y += (GetCount - 6) * 60.2f;
-			childSerialShow.sizeDelta = aaa;
-			var aaa1 = childSerialShow.anchoredPosition;
-			aaa1.y = -aaa.y / 2;
-			aaa1.x = 0;
-			childSerialShow.anchoredPosition = aaa1;
+			var size = childSerialShow.sizeDelta;
+			size = childSerialShowSize;
+			size.y += (GetCount - 6) * 60.2f;
+			childSerialShow.sizeDelta = size;
+			var point = childSerialShow.anchoredPosition;
+			point.y = -size.y / 2;
+			point.x = 0;
+			childSerialShow.anchoredPosition = point;
 		}
 
 		yield return new WaitForSeconds(0.1f);
 		for (int i = 0; i < GetCount; i++)
 		{
-			Transform getIns;
-			getIns = Instantiate(childSerPre, childSerialShow);
+			Transform row;
+			row = Instantiate(childSerPre, childSerialShow);
 
-			getIns.position = childSerPre.position;
-			var aa = getIns as RectTransform;
-			var asdf = aa.anchoredPosition;
-			asdf.y -= i * 60.2f;
+			row.position = childSerPre.position;
+			var rect = row as RectTransform;
+			var point = rect.anchoredPosition;
+			point.y -= i * 60.2f;
 
-			aa.anchoredPosition = asdf;
+			rect.anchoredPosition = point;
 
-			getIns.gameObject.SetActive(true);
-			getIns.name = i.ToString();
-			getIns.GetComponentInChildren<Button>().onClick.AddListener(() =>
+			row.gameObject.SetActive(true);
+			row.name = i.ToString();
+			row.GetComponentInChildren<Button>().onClick.AddListener(() =>
 			{
-				DeleteBookPath(int.Parse(getIns.name));
+				DeleteBookPath(int.Parse(row.name));
 			});
-			getIns.GetComponent<Text>().text = ValueSet.getName(mMode, Select, i);
-			getIns.Find("Size").GetComponent<Text>().text = judgeExistChildSerial(Select, i) + "M";
+			row.GetComponent<Text>().text = ValueSet.getName(mMode, Select, i);
+			row.Find("Size").GetComponent<Text>().text = judgeExistChildSerial(Select, i) + "M";
 		}
 	}
 
 	private void DelePathAll(string path,Action dothing=null)
 	{
-		DirectoryInfo File = new DirectoryInfo(path);
-		File.Create();   // 从未下载过的系列没有文件夹
-		foreach (var VARIABLE in File.GetFiles())
+		DirectoryInfo folder = new DirectoryInfo(path);
+		folder.Create();   // 从未下载过的系列没有文件夹
+		foreach (var file in folder.GetFiles())
 		{
-			VARIABLE.Delete();
+			file.Delete();
 		}
-		DirectoryInfo[] Dires=File.GetDirectories();
+		DirectoryInfo[] Dires=folder.GetDirectories();
 		if (Dires.Length>0)
 		{
 			for (int i = 0; i < Dires.Length; i++)
@@ -148,10 +148,10 @@ public class SetFile : UIBase
 	}
 	private void DelePath(string path, Action dothing = null)
 	{
-		DirectoryInfo File = new DirectoryInfo(path);
-		foreach (var VARIABLE in File.GetFiles())
+		DirectoryInfo folder = new DirectoryInfo(path);
+		foreach (var file in folder.GetFiles())
 		{
-			VARIABLE.Delete();
+			file.Delete();
 		}
 
 		dothing?.Invoke();
@@ -159,10 +159,10 @@ public class SetFile : UIBase
 
 	private void UpdateImg()
 	{
-		string Imgname;
-		Imgname = "是否更新系列" + (SelectedSerial + 1) + "图标资源？";
+		string question;
+		question = "是否更新系列" + (SelectedSerial + 1) + "图标资源？";
 
-		Singleton<MessageTip>.Instance.ShowChoice(Imgname, () =>
+		Singleton<MessageTip>.Instance.ShowChoice(question, () =>
 		{
 			if (mMode == ValueSet.DynaMode.Energy || mMode == 0)
 			{
@@ -219,10 +219,10 @@ public class SetFile : UIBase
 
 	void deleteSerial()
 	{
-		string Imgname;
-		Imgname = "是否删除" + mSet.ToString() + "系列" + (SelectedSerial + 1) + "资源？";
+		string question;
+		question = "是否删除" + mSet.ToString() + "系列" + (SelectedSerial + 1) + "资源？";
 
-		Singleton<MessageTip>.Instance.ShowChoice(Imgname, () =>
+		Singleton<MessageTip>.Instance.ShowChoice(question, () =>
 		{
 			string path = "";
 			string PathGet = "";
@@ -240,10 +240,10 @@ public class SetFile : UIBase
 	}
 	void DeleteBookPath(int childClick)
 	{
-		string Imgname;
-		Imgname = "是否删除第" + (childClick + 1) + "册" + mSet.ToString() + "资源？";
+		string question;
+		question = "是否删除第" + (childClick + 1) + "册" + mSet.ToString() + "资源？";
 
-		Singleton<MessageTip>.Instance.ShowChoice(Imgname, () =>
+		Singleton<MessageTip>.Instance.ShowChoice(question, () =>
 		{
 			string path = "";
 			string PathGet = "";
@@ -259,17 +259,17 @@ public class SetFile : UIBase
 	void ClickedSerial(string nameGet)
 	{
 		SelectedSerial = int.Parse(nameGet);
-		foreach (Transform aloop in serialShow)
+		foreach (Transform child in serialShow)
 		{
-			if (aloop.gameObject.activeSelf)
+			if (child.gameObject.activeSelf)
 			{
-				if (aloop.name == nameGet)
+				if (child.name == nameGet)
 				{
-					aloop.Find("checked").gameObject.SetActive(true);
+					child.Find("checked").gameObject.SetActive(true);
 				}
 				else
 				{
-					aloop.Find("checked").gameObject.SetActive(false);
+					child.Find("checked").gameObject.SetActive(false);
 				}
 			}
 		}
@@ -279,11 +279,11 @@ public class SetFile : UIBase
 	void CreatSerial()
 	{
 		int getCount;
-		foreach (Transform aloop in serialShow)
+		foreach (Transform child in serialShow)
 		{
-			if (aloop.gameObject.activeSelf)
+			if (child.gameObject.activeSelf)
 			{
-				Destroy(aloop.gameObject);
+				Destroy(child.gameObject);
 			}
 		}
 
@@ -303,17 +303,17 @@ public class SetFile : UIBase
 
 		for (int i = 0; i < getCount; i++)
 		{
-			Transform getIns;
-			getIns = Instantiate(serialPre, serialShow);
+			Transform row;
+			row = Instantiate(serialPre, serialShow);
 
-			getIns.position = serialPre.position;
-			getIns.gameObject.SetActive(true);
-			getIns.name = i.ToString();
-			getIns.GetComponentInChildren<Button>().onClick.AddListener(() => { ClickedSerial(getIns.name); });
-			getIns.Find("checked").gameObject.SetActive(false);
+			row.position = serialPre.position;
+			row.gameObject.SetActive(true);
+			row.name = i.ToString();
+			row.GetComponentInChildren<Button>().onClick.AddListener(() => { ClickedSerial(row.name); });
+			row.Find("checked").gameObject.SetActive(false);
 			string TextSet = ValueSet.getName(mMode, i, -1);
-			getIns.Find("SerName").GetComponent<Text>().text = TextSet;
-			getIns.Find("Size").GetComponent<Text>().text = judgeExistSerial(i) + "M";
+			row.Find("SerName").GetComponent<Text>().text = TextSet;
+			row.Find("Size").GetComponent<Text>().text = judgeExistSerial(i) + "M";
 
 			string ABpath = ValueSet.getAbPath(mMode, i, -1);
 			string ABName = ValueSet.getAbName(mMode, i, -1);
@@ -321,15 +321,15 @@ public class SetFile : UIBase
 			{
 				object[] ab =
 				{
-					ABpath, ABName, "", getIns
+					ABpath, ABName, "", row
 				};
 				Singleton<GameManager>.Instance.CheckExtractResource(ABpath, DealLoaded, ab);
 			}
 
-			var aa = getIns as RectTransform;
-			var point = aa.anchoredPosition;
+			var rect = row as RectTransform;
+			var point = rect.anchoredPosition;
 			point.y -= i * 73;
-			aa.anchoredPosition = point;
+			rect.anchoredPosition = point;
 
 			if (i == SelectedSerial)
 			{
