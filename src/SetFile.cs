@@ -311,8 +311,7 @@ public class SetFile : UIBase
 			row.name = i.ToString();
 			row.GetComponentInChildren<Button>().onClick.AddListener(() => { ClickedSerial(row.name); });
 			row.Find("checked").gameObject.SetActive(false);
-			string TextSet = ValueSet.getName(mMode, i, -1);
-			row.Find("SerName").GetComponent<Text>().text = TextSet;
+			row.Find("SerName").GetComponent<Text>().text = ValueSet.getName(mMode, i, -1);
 			row.Find("Size").GetComponent<Text>().text = judgeExistSerial(i) + "M";
 
 			string ABpath = ValueSet.getAbPath(mMode, i, -1);
@@ -348,9 +347,7 @@ public class SetFile : UIBase
 
 		if (File.Exists(PathGet + "files.txt"))
 		{
-			long subLength = 0;
-			subLength = GetDirectoryLength(PathGet);
-			fileLength += subLength;
+			fileLength += GetDirectoryLength(PathGet);
 		}
 
 		fileLength = fileLength / 1024 / 1024;
@@ -367,9 +364,7 @@ public class SetFile : UIBase
 
 		if (File.Exists(PathGet + "files.txt"))
 		{
-			long subLength = 0;
-			subLength = GetDirectoryLength(PathGet);
-			fileLength += subLength;
+			fileLength += GetDirectoryLength(PathGet);
 		}
 
 		fileLength = fileLength / 1024 / 1024;
