@@ -164,7 +164,7 @@ public class SetFile : UIBase
 
 		Singleton<MessageTip>.Instance.ShowChoice(question, () =>
 		{
-			if (mMode == ValueSet.DynaMode.Energy || mMode == 0)
+			if (mMode == ValueSet.DynaMode.Energy || mMode == ValueSet.DynaMode.AR)
 			{
 				string ABpath = ValueSet.getAbPath(mMode, SelectedSerial, -1);
 				string ABName = ValueSet.getAbName(mMode, SelectedSerial, -1);
