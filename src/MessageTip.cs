@@ -152,9 +152,9 @@ public class MessageTip : Singleton<MessageTip>, IResourceListener
     {
         this.Slider.SetActive(true);
         onCompletedChoice = action;
-        var getSlide=Slider.GetComponent<SliderSet>();
-        getSlide.action = actionBack;
-        getSlide.mBack.transform.GetComponent<RectTransform>().anchoredPosition = ariPosi;
+        var sliderSet=Slider.GetComponent<SliderSet>();
+        sliderSet.action = actionBack;
+        sliderSet.mBack.transform.GetComponent<RectTransform>().anchoredPosition = ariPosi;
     }
     public void ShowBindOK()
     {
@@ -273,14 +273,14 @@ public class MessageTip : Singleton<MessageTip>, IResourceListener
     }
     public void ClickedInputLockOK()
     {
-        bool bankGet = true;
+        bool passRight = true;
         if (!InputLockPass.GetComponentInChildren<passInputSet>().checkInput())
         {Singleton<MessageTip>.Instance.Show("密码错误");
-            bankGet = false;
+            passRight = false;
         }
         InputLockPass.GetComponentInChildren<passInputSet>().ClearInput();
         InputLockPass.gameObject.SetActive(false);
-        if (bankGet)
+        if (passRight)
         {
             if (onCompletedChoice != null)
             {
@@ -300,20 +300,20 @@ public class MessageTip : Singleton<MessageTip>, IResourceListener
             this.Show("请输入正确的日期");
             return;
         }
-        int iYear = int.Parse(inputYear.text);
-        if (System.DateTime.Now.Year < iYear)
+        int number = int.Parse(inputYear.text);
+        if (System.DateTime.Now.Year < number)
         {
             this.Show("请输入正确的日期");
             return;
         }
-        iYear = int.Parse(inputMonth.text);
-        if (12 < iYear || 0 >= iYear)
+        number = int.Parse(inputMonth.text);
+        if (12 < number || 0 >= number)
         {
             this.Show("请输入正确的日期");
             return;
         }
-        iYear = int.Parse(inputDay.text);
-        if (31 < iYear || 0 >= iYear)
+        number = int.Parse(inputDay.text);
+        if (31 < number || 0 >= number)
         {
             this.Show("请输入正确的日期");
             return;
