@@ -8,7 +8,7 @@ public class SetLockTime : UIBase, INotifier
 {
     [SerializeField] private InputField[] beginsHm, endsHm, rests;
     [SerializeField] private Button back, Sure;
-    Set_Time insert;
+    Set_Time sentTime;
     public override void Init()
     {
         back.onClick.AddListener(Back);
@@ -28,26 +28,26 @@ public class SetLockTime : UIBase, INotifier
             return;
         }
 
-        insert = new Set_Time();
+        sentTime = new Set_Time();
 
-        insert.BeginH1 = int.Parse(beginsHm[0].text);
-        insert.BeginH2 = int.Parse(beginsHm[2].text);
-        insert.BeginH3 = int.Parse(beginsHm[4].text);
-        insert.BeginM1 = int.Parse(beginsHm[1].text);
-        insert.BeginM2 = int.Parse(beginsHm[3].text);
-        insert.BeginM3 = int.Parse(beginsHm[5].text);
-        insert.EndH1 = int.Parse(endsHm[0].text);
-        insert.EndH2 = int.Parse(endsHm[2].text);
-        insert.EndH3 = int.Parse(endsHm[4].text);
-        insert.EndM1 = int.Parse(endsHm[1].text);
-        insert.EndM2 = int.Parse(endsHm[3].text);
-        insert.EndM3 = int.Parse(endsHm[5].text);
-        insert.restH = int.Parse(rests[0].text);
-        insert.restM = int.Parse(rests[1].text);
-        insert.restMin = int.Parse(rests[2].text);
+        sentTime.BeginH1 = int.Parse(beginsHm[0].text);
+        sentTime.BeginH2 = int.Parse(beginsHm[2].text);
+        sentTime.BeginH3 = int.Parse(beginsHm[4].text);
+        sentTime.BeginM1 = int.Parse(beginsHm[1].text);
+        sentTime.BeginM2 = int.Parse(beginsHm[3].text);
+        sentTime.BeginM3 = int.Parse(beginsHm[5].text);
+        sentTime.EndH1 = int.Parse(endsHm[0].text);
+        sentTime.EndH2 = int.Parse(endsHm[2].text);
+        sentTime.EndH3 = int.Parse(endsHm[4].text);
+        sentTime.EndM1 = int.Parse(endsHm[1].text);
+        sentTime.EndM2 = int.Parse(endsHm[3].text);
+        sentTime.EndM3 = int.Parse(endsHm[5].text);
+        sentTime.restH = int.Parse(rests[0].text);
+        sentTime.restM = int.Parse(rests[1].text);
+        sentTime.restMin = int.Parse(rests[2].text);
         Req_SetTim mData = new Req_SetTim();
         mData.userid = ValueSet.Temp_Login.IdGet;
-        mData.settime = insert;
+        mData.settime = sentTime;
        byte[] protobyte = Serialization.Serialize(mData);
         GameServerMgr.GetInstance().StartCorSend(protobyte, 646u);
     }
@@ -132,7 +132,7 @@ public class SetLockTime : UIBase, INotifier
               Singleton<MessageTip>.Instance.Show(param.detail);
                 if (param.ret == 1)
                 {
-                    ValueSet.getFamilyInfo.settime = insert;
+                    ValueSet.getFamilyInfo.settime = sentTime;
                 }
         }
     }
