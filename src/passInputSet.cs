@@ -19,9 +19,9 @@ public class passInputSet : MonoBehaviour
     void Start()
     {
         Forget.onClick.AddListener(()=> { this.transform.parent.gameObject.SetActive(false);
-            var strGet = ValueSet.UINow;
+            var currentPanel = ValueSet.UINow;
             Singleton<UIManager>.Instance.ShowUIPanel("UI/LoginFogetLock");
-            Singleton<UIManager>.Instance.HideUIPanel(strGet);
+            Singleton<UIManager>.Instance.HideUIPanel(currentPanel);
         });
     }
 
