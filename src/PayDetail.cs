@@ -6,7 +6,7 @@ public class PayDetail : MonoBehaviour, INotifier
     [SerializeField] PayItem mItem;
     [SerializeField] RectTransform panelShow;
     [SerializeField] Vector2 size;
-    List<Transform> inies = new List<Transform>();
+    List<Transform> rows = new List<Transform>();
     ResPayDetailList getData;
     Vector2 posShow;
     void Start()
@@ -20,17 +20,17 @@ public class PayDetail : MonoBehaviour, INotifier
         ReqData();
     }
     void ReqData() {
-        Req_EnergyData getdlg = new Req_EnergyData();
-        getdlg.userID = ValueSet.TempUserId;
-        byte[] getData_1 = YouKe.Data.Serialization.Serialize(getdlg);
-        GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_PayDetailList);
+        Req_EnergyData request = new Req_EnergyData();
+        request.userID = ValueSet.TempUserId;
+        byte[] protobyte = YouKe.Data.Serialization.Serialize(request);
+        GameServerMgr.GetInstance().StartCorSend(protobyte, (uint)Enum_NetCmdData.Req_PayDetailList);
     }
     void CreateChild() {
-        for (int i = 0; i < inies.Count; i++)
+        for (int i = 0; i < rows.Count; i++)
         {
-            Destroy(inies[i].gameObject);
+            Destroy(rows[i].gameObject);
         }
-        inies.Clear();
+        rows.Clear();
         panelShow.sizeDelta = size;
         panelShow.anchoredPosition = posShow;
         if (getData.lists.Count > 5)
@@ -49,18 +49,18 @@ public class PayDetail : MonoBehaviour, INotifier
             mItem.serial.text = getData.lists[i].lanmu;
             mItem.child.text = getData.lists[i].jiemu;
             mItem.money.text = getData.lists[i].paycount;
-            Transform itemones = GameObject.Instantiate(mItem.transform, panelShow);
+            Transform row = GameObject.Instantiate(mItem.transform, panelShow);
 
-            itemones.gameObject.SetActive(true);
-            itemones.position = mItem.transform.position;
-            itemones.name = i.ToString();
-            RectTransform item = itemones as RectTransform;
+            row.gameObject.SetActive(true);
+            row.position = mItem.transform.position;
+            row.name = i.ToString();
+            RectTransform item = row as RectTransform;
 
             Vector2 pos = item.anchoredPosition;
             pos.y = -item.sizeDelta.y/2;
             pos.y -= i * 80.2f;
             item.anchoredPosition = pos;
-            inies.Add(itemones);
+            rows.Add(row);
         }
     
 
