@@ -62,17 +62,17 @@ public class ARBookDynamic : UIBase
 
         for (int i = 0; i < getSerACount; i++)
         {
-            Transform getIns = Instantiate(serial1, panelSer);
+            Transform item = Instantiate(serial1, panelSer);
             // The clone starts at the template's position and is then shifted down one row per
             // index below.
-            getIns.position = serial1.position;
-            getIns.gameObject.SetActive(true);
+            item.position = serial1.position;
+            item.gameObject.SetActive(true);
             // The name holds the index as a string. Serial_Cilck and creatChild rely on this, and
             // creatChild parses it back with int.Parse.
-            getIns.name = i.ToString();
-            getIns.Find("Pick").gameObject.SetActive(false);
-            getIns.Find("NoPick").gameObject.SetActive(true);
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[i].arName;
+            item.name = i.ToString();
+            item.Find("Pick").gameObject.SetActive(false);
+            item.Find("NoPick").gameObject.SetActive(true);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[i].arName;
 
             #region 加载登陆后书籍图片
             string getbundles = ValueSet.mSeriAndEnery.mserials[i].ABABPath + "/";
@@ -85,19 +85,19 @@ public class ARBookDynamic : UIBase
             string assetName = ValueSet.mSeriAndEnery.mserials[i].ImageAR;
             if (!string.IsNullOrEmpty(getbundles) && !string.IsNullOrEmpty(clipsPath) && !string.IsNullOrEmpty(assetName))
             {
-                object[] send = { getbundles, clipsPath, assetName, getIns };
+                object[] send = { getbundles, clipsPath, assetName, item };
                 // The clone Transform is passed along so DealLoaded can put the cover image on
                 // this item once the bundle is ready.
                 DoDelay.Instance.BeginCheckCallBack(getbundles, send, DealLoaded);
             }
             #endregion
 
-            getIns.GetComponent<Button>().onClick.AddListener(() =>
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                Serial_Cilck(getIns.name);
+                Serial_Cilck(item.name);
             });
 
-            RectTransform mRect = getIns as RectTransform;
+            RectTransform mRect = item as RectTransform;
             Vector2 getPosiUi = mRect.anchoredPosition;
             getPosiUi.y -= i * 165;
             mRect.anchoredPosition = getPosiUi;
@@ -197,19 +197,19 @@ public class ARBookDynamic : UIBase
         ClearChildSer();
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform getIns = Instantiate(childSer1, panelChild);
-            getIns.position = childSer1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
+            Transform item = Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
 
 
-            RectTransform mRect = getIns as RectTransform;
+            RectTransform mRect = item as RectTransform;
             Vector2 getvec2 = mRect.anchoredPosition;
             getvec2.x += i * 225;
             mRect.anchoredPosition = getvec2;
 
-            getIns.Find("PickedNo").gameObject.SetActive(true);
-            getIns.Find("Picked").gameObject.SetActive(false);
+            item.Find("PickedNo").gameObject.SetActive(true);
+            item.Find("Picked").gameObject.SetActive(false);
 
             #region Efill显示
             string bundlesDowndPath = ValueSet.mSeriAndEnery.mserials[click].ars[i].ABABPath;
@@ -219,18 +219,18 @@ public class ARBookDynamic : UIBase
             // download under the key WebUrl + path.
             if (GameManager.Instance.CheckIsDowned(bundlesDowndPath))
             {
-                getIns.Find("Fill").gameObject.SetActive(false);
+                item.Find("Fill").gameObject.SetActive(false);
             }
             else
             {
                 // This key must match the downloadProgress key exactly, or FillSet never sees the
                 // progress.
-                getIns.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + bundlesDowndPath;
+                item.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + bundlesDowndPath;
             }
             #endregion
 
             #region 加载登陆后书籍图片
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].ars[i].ChildSerilName;
+            item.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].ars[i].ChildSerilName;
             // The thumbnails come from the series bundle, not the volume's own bundle.
             string getbundles = ValueSet.mSeriAndEnery.mserials[click].ABABPath + "/";
             if (Application.platform == RuntimePlatform.IPhonePlayer)
@@ -241,15 +241,15 @@ public class ARBookDynamic : UIBase
             string assetName = ValueSet.mSeriAndEnery.mserials[click].ars[i].ImageSmall;
             if (!string.IsNullOrEmpty(getbundles) && !string.IsNullOrEmpty(clipsPath) && !string.IsNullOrEmpty(assetName))
             {
-                object[] send = { getbundles, clipsPath, assetName, getIns };
+                object[] send = { getbundles, clipsPath, assetName, item };
                 DoDelay.Instance.BeginCheckCallBack(getbundles, send, DealLoaded);
             }
             #endregion
 
-            getIns.name = i.ToString();
-            getIns.GetComponent<Button>().onClick.AddListener(() =>
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                childSerial_Click(getIns.name);
+                childSerial_Click(item.name);
             });
         }
 

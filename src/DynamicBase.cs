@@ -87,16 +87,16 @@ public class DynamicBase : UIBase,INotifier
         }
         for(int i = 0;i < GetCount; i++)
         {
-            Transform mpre = GameObject.Instantiate(serial1, panelSer);
+            Transform item = GameObject.Instantiate(serial1, panelSer);
             // Clones start at the template's position, then step down by one spacing per index.
-            mpre.position = serial1.position;
-            mpre.gameObject.SetActive(true);
+            item.position = serial1.position;
+            item.gameObject.SetActive(true);
             // The name holds the index; the click handler and Serial_Cilck match entries by this
             // name.
-            mpre.name = i.ToString();
-            mpre.Find("Pick").gameObject.SetActive(false);
-            mpre.Find("NoPick").gameObject.SetActive(true);
-            mpre.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode,i);
+            item.name = i.ToString();
+            item.Find("Pick").gameObject.SetActive(false);
+            item.Find("NoPick").gameObject.SetActive(true);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode,i);
 
             string path = ValueSet.getAbPath(mMode, i);
             string abName = ValueSet.getAbName(mMode, i);
@@ -104,20 +104,20 @@ public class DynamicBase : UIBase,INotifier
 
             if (!string.IsNullOrEmpty(path) && !string.IsNullOrEmpty(abName)&& !string.IsNullOrEmpty(imgName))
             {
-                object[] sended = { path, abName, imgName,mpre };
+                object[] sended = { path, abName, imgName,item };
                 Singleton<DoDelay>.Instance.BeginCheckCallBack(path, sended, DealLoaded);
             }
 
 
 
-            // Reads mpre.name when clicked instead of capturing the loop variable, so each button
+            // Reads item.name when clicked instead of capturing the loop variable, so each button
             // reports its own index.
-            mpre.GetComponent<Button>().onClick.AddListener(() =>
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                Serial_Cilck(mpre.name);
+                Serial_Cilck(item.name);
             });
 
-            RectTransform rect = mpre as RectTransform;
+            RectTransform rect = item as RectTransform;
             var posi = rect.anchoredPosition;
             posi.y -= i * DistanceSerial;
             rect.anchoredPosition = posi;
@@ -224,30 +224,30 @@ public class DynamicBase : UIBase,INotifier
         int serIndex1 = ValueSet.getSelect(mMode, ValueSet.ImgMode.serial);
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform mpre = GameObject.Instantiate(childSer1, panelChild);
-            mpre.position = childSer1.position;
-            mpre.gameObject.SetActive(true);
-            mpre.name = i.ToString();
-            RectTransform rect = mpre as RectTransform;
+            Transform item = GameObject.Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
+            RectTransform rect = item as RectTransform;
             var posi = rect.anchoredPosition;
             posi.x += i * DistanceChild;
             rect.anchoredPosition = posi;
 
-            mpre.Find("PickedNo").gameObject.SetActive(true);
-            mpre.Find("Picked").gameObject.SetActive(false);
+            item.Find("PickedNo").gameObject.SetActive(true);
+            item.Find("Picked").gameObject.SetActive(false);
             string path = ValueSet.getAbPath(mMode, serIndex1, i);
 
             // Items not yet downloaded keep their grey Fill overlay, keyed by the full URL used to
             // track download progress.
             if (Singleton<GameManager>.Instance.CheckIsDowned(path))
             {
-                mpre.transform.Find("Fill").gameObject.SetActive(false);
+                item.transform.Find("Fill").gameObject.SetActive(false);
             }
             else
             {
-                mpre.transform.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + path;
+                item.transform.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + path;
             }
-            mpre.transform.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, serIndex1, i);
+            item.transform.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, serIndex1, i);
            
 
                 // Thumbnails load from the series bundle, not the item's own bundle, so the path
@@ -258,20 +258,20 @@ public class DynamicBase : UIBase,INotifier
 
                 if (!string.IsNullOrEmpty(path) && !string.IsNullOrEmpty(abName) && !string.IsNullOrEmpty(imgName))
                 {
-                    object[] sended = { path, abName, imgName, mpre };
+                    object[] sended = { path, abName, imgName, item };
                     Singleton<DoDelay>.Instance.BeginCheckCallBack(path, sended, DealLoaded);
                 }
 
                 if (ValueSet.checkIslocked(mMode, serIndex1, i))
                 {
-                    mpre.Find("lock").gameObject.SetActive(true);
+                    item.Find("lock").gameObject.SetActive(true);
                 }
             
 
-            mpre.name = i.ToString();
-            mpre.GetComponent<Button>().onClick.AddListener(() =>
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                childSerial_Click(mpre.name);
+                childSerial_Click(item.name);
             });
         }
         yield return new WaitForFixedUpdate();

@@ -101,17 +101,17 @@ public class Energy : UIBase, INotifier
             var ischecked = ValueSet.mSeriAndEnery.mserials[i].isShowEnergy;
             if (ischecked == false)
             {
-                Transform getIns = GameObject.Instantiate(serial1, panelSer);
-                getIns.position = serial1.position;
-                getIns.gameObject.SetActive(true);
+                Transform item = GameObject.Instantiate(serial1, panelSer);
+                item.position = serial1.position;
+                item.gameObject.SetActive(true);
                 // The tile name is the index into mserials, not the row number, so clicks still
                 // map to the right serial when hidden serials are skipped.
-                getIns.name = i.ToString();
+                item.name = i.ToString();
 
-                getIns.Find("Pick").gameObject.SetActive(false);
-                getIns.Find("NoPick").gameObject.SetActive(true);
+                item.Find("Pick").gameObject.SetActive(false);
+                item.Find("NoPick").gameObject.SetActive(true);
 
-                getIns.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[i].Name;
+                item.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[i].Name;
 
                 string folderName0 = ValueSet.mSeriAndEnery.mserials[i].ABABPath + "/";
                 // On iOS, bundle folders end in "IOS/" instead of "/".
@@ -125,16 +125,16 @@ public class Energy : UIBase, INotifier
                 // when the folder, file and sprite names are all non-empty.
                 if (!string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
                 {
-                    object[] send = { folderName0, fileName, name, getIns };
+                    object[] send = { folderName0, fileName, name, item };
                     Singleton<DoDelay>.Instance.BeginCheckCallBack(folderName0, send, DealLoadedSerial);
                 }
 
-                getIns.GetComponent<Button>().onClick.AddListener(() =>
+                item.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    Serial_Cilck(getIns.name);
+                    Serial_Cilck(item.name);
                 });
 
-                RectTransform rtCopy = getIns as RectTransform;
+                RectTransform rtCopy = item as RectTransform;
                 Vector2 v2 = rtCopy.anchoredPosition;
 
                 // Rows are offset by the count of visible tiles, so hidden serials leave no gaps.
@@ -297,13 +297,13 @@ public class Energy : UIBase, INotifier
 
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform getIns = GameObject.Instantiate(childSer1, panelChild);
-            getIns.position = childSer1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
-            getIns.Find("Picked").gameObject.SetActive(false);
+            Transform item = GameObject.Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
+            item.Find("Picked").gameObject.SetActive(false);
 
-            RectTransform rtCopy = getIns as RectTransform;
+            RectTransform rtCopy = item as RectTransform;
             Vector2 v2 = rtCopy.anchoredPosition;
             v2.x += i * 225;
             rtCopy.anchoredPosition = v2;
@@ -311,11 +311,11 @@ public class Energy : UIBase, INotifier
             if (ValueSet.mSeriAndEnery.mserials[click].newlands.Count > i)
             {
                 bool isGetedMineral = ValueSet.mSeriAndEnery.mserials[click].newlands[i].isGetted;
-                getIns.Find("zuanshi").gameObject.SetActive(false);
+                item.Find("zuanshi").gameObject.SetActive(false);
             }
             else
             {
-                getIns.Find("zuanshi").gameObject.SetActive(false);
+                item.Find("zuanshi").gameObject.SetActive(false);
             }
             //检测下载item
             string folderName0 = ValueSet.mSeriAndEnery.mserials[click].energys[i].ABPath + "/";
@@ -324,12 +324,12 @@ public class Energy : UIBase, INotifier
                 folderName0 = ValueSet.mSeriAndEnery.mserials[click].energys[i].ABPath + "IOS/";
             }
             // A tile's Fill is hidden once its bundle folder is downloaded.
-            getIns.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + folderName0;
+            item.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + folderName0;
             if (Singleton<GameManager>.Instance.CheckIsDowned(folderName0))
             {
-                getIns.Find("Fill").gameObject.SetActive(false);
+                item.Find("Fill").gameObject.SetActive(false);
             }
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].energys[i].ChildSerilName;
+            item.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].energys[i].ChildSerilName;
             string folderName = ValueSet.mSeriAndEnery.mserials[click].ABABPath + "/";
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -339,13 +339,13 @@ public class Energy : UIBase, INotifier
             string name = ValueSet.mSeriAndEnery.mserials[click].energys[i].Image;
             if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
             {
-                object[] sended = { folderName, fileName, name, getIns };
+                object[] sended = { folderName, fileName, name, item };
                 Singleton<DoDelay>.Instance.BeginCheckCallBack(folderName, sended, DealLoaded);
             }
-            getIns.name = i.ToString();
-            getIns.GetComponent<Button>().onClick.AddListener(() =>
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                SetJudgeChild(getIns.name);
+                SetJudgeChild(item.name);
             });
         }
         yield return new WaitForFixedUpdate();

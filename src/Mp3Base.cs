@@ -126,27 +126,27 @@ public class Mp3Base : UIBase, INotifier
 
         for (int i = 0; i < serCount; i++)
         {
-            Transform getIns = Instantiate(serial1, panelSer);
-            getIns.position = serial1.position;
-            getIns.gameObject.SetActive(true);
+            Transform item = Instantiate(serial1, panelSer);
+            item.position = serial1.position;
+            item.gameObject.SetActive(true);
             // The index is stored as the object's name and parsed back on click, so the selection
             // logic depends on names staying numeric.
-            getIns.name = i.ToString();
-            getIns.Find("Pick").gameObject.SetActive(false);
-            getIns.Find("NoPick").gameObject.SetActive(true);
+            item.name = i.ToString();
+            item.Find("Pick").gameObject.SetActive(false);
+            item.Find("NoPick").gameObject.SetActive(true);
             //设置标题
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, i, -1);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, i, -1);
             //设置图片
             string abpath = ValueSet.getAbPath(mMode, i, -1);
             string abName = ValueSet.getImgName(mMode, i, -1, ValueSet.ImgMode.serial);
-            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, getIns.GetComponent<Image>()));
+            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, item.GetComponent<Image>()));
             //添加按钮监听
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                Serial_Cilck(getIns.name);
+                Serial_Cilck(item.name);
             });
 
-            RectTransform temp = getIns as RectTransform;
+            RectTransform temp = item as RectTransform;
             Vector2 temp2 = temp.anchoredPosition;
             temp2.y -= i * DistanceSerial;
             temp.anchoredPosition = temp2;
@@ -280,33 +280,33 @@ public class Mp3Base : UIBase, INotifier
         int series = ValueSet.getSelect(mMode);
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform getIns = Instantiate(childSer1, panelChild);
-            getIns.position = childSer1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
-            RectTransform temp3 = getIns as RectTransform;
+            Transform item = Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
+            RectTransform temp3 = item as RectTransform;
             Vector2 temp4 = temp3.anchoredPosition;
             temp4.x += i * DistanceChild;
             temp3.anchoredPosition = temp4;
 
-            getIns.Find("PickedNo").gameObject.SetActive(true);
-            getIns.Find("Picked").gameObject.SetActive(false);
+            item.Find("PickedNo").gameObject.SetActive(true);
+            item.Find("Picked").gameObject.SetActive(false);
 
             string abpath = ValueSet.getAbPath(mMode, series, i, -1);
 
-            getIns.Find("Fill").gameObject.SetActive(false);
+            item.Find("Fill").gameObject.SetActive(false);
 
             //设置标题
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, series, i);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, series, i);
             //设置图片
             string abpath2 = ValueSet.getAbPath(mMode, series, i, -1);
             string abName = ValueSet.getImgName(mMode, series, i, ValueSet.ImgMode.child);
-            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath2 + abName, getIns.GetComponent<Image>()));
+            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath2 + abName, item.GetComponent<Image>()));
 
-            getIns.name = i.ToString();
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                childSerial_Click(getIns.name);
+                childSerial_Click(item.name);
             });
         }
 
@@ -429,34 +429,34 @@ public class Mp3Base : UIBase, INotifier
 
         for (int i = 0; i < AudioCount; i++)
         {
-            Transform getIns = Instantiate(audios1, panelAudios);
-            getIns.position = audios1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
+            Transform item = Instantiate(audios1, panelAudios);
+            item.position = audios1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
 
-            getIns.Find("Play").gameObject.SetActive(false);
+            item.Find("Play").gameObject.SetActive(false);
             int serial = ValueSet.getSelect(mMode);
             int child = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
 
             if (ValueSet.checkIslocked(mMode, serial, child, i))
             {
-                getIns.Find("Lock").gameObject.SetActive(true);
+                item.Find("Lock").gameObject.SetActive(true);
             }
             else
             {
-                getIns.Find("Lock").gameObject.SetActive(false);
+                item.Find("Lock").gameObject.SetActive(false);
             }
 
-            getIns.Find("Txt").GetComponent<Text>().text = ValueSet.getAudioName(mMode, i);
+            item.Find("Txt").GetComponent<Text>().text = ValueSet.getAudioName(mMode, i);
 
-            RectTransform temp3 = getIns as RectTransform;
+            RectTransform temp3 = item as RectTransform;
             Vector2 temp4 = temp3.anchoredPosition;
             temp4.y -= i * DistanceAudios;
             temp3.anchoredPosition = temp4;
 
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                ClickedAudio(getIns.name);
+                ClickedAudio(item.name);
             });
         }
 
