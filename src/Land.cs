@@ -264,11 +264,11 @@ public class Land : UIBase, INotifier
             showPanel.sizeDelta = new Vector2(panelX, showPanel.sizeDelta.y);
         }
  
-        Vector2 temp = showPanel.anchoredPosition;
-        temp.x = showPanel.sizeDelta.x/2;
-        showPanel.anchoredPosition = temp;
+        Vector2 panelPos = showPanel.anchoredPosition;
+        panelPos.x = showPanel.sizeDelta.x/2;
+        showPanel.anchoredPosition = panelPos;
 
-        posiX = temp.x;
+        posiX = panelPos.x;
 
         for (int i = 0; i < ValueSet.mSeriAndEnery.mserials.Count; i++)
         {
@@ -276,9 +276,9 @@ public class Land : UIBase, INotifier
             ins.SetActive(true);
             RectTransform rectTransform = ins.GetComponent<RectTransform>();
             //根据R修改位置
-            Vector2 temp2 = rectTransform.anchoredPosition;
-            temp2.x += 233 * i;
-            rectTransform.anchoredPosition = temp2;
+            Vector2 pos = rectTransform.anchoredPosition;
+            pos.x += 233 * i;
+            rectTransform.anchoredPosition = pos;
 
             ins.transform.Find("pick").gameObject.SetActive(false);
             ins.name = i.ToString();
@@ -492,9 +492,9 @@ public class Land : UIBase, INotifier
     public void mCheckPosiChildX(GameObject get)
     {
         int index = Mathf.RoundToInt((posiX - showPanel.anchoredPosition.x) / 233);
-        Vector2 temp = showPanel.anchoredPosition;
-        temp.x = posiX - 233 * index;
-        showPanel.anchoredPosition = temp;
+        Vector2 pos = showPanel.anchoredPosition;
+        pos.x = posiX - 233 * index;
+        showPanel.anchoredPosition = pos;
     }
 
     Dictionary<string, Sprite> loads = new Dictionary<string, Sprite>();
@@ -520,9 +520,9 @@ public class Land : UIBase, INotifier
             if (www != null && string.IsNullOrEmpty(www.error))
             {
                 Texture2D texture = www.texture;
-                Sprite temp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-                image.sprite = temp;
-                loads[path] = temp;
+                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+                image.sprite = sprite;
+                loads[path] = sprite;
             }
         }
     }

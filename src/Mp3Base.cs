@@ -146,10 +146,10 @@ public class Mp3Base : UIBase, INotifier
                 Serial_Cilck(item.name);
             });
 
-            RectTransform temp = item as RectTransform;
-            Vector2 temp2 = temp.anchoredPosition;
-            temp2.y -= i * DistanceSerial;
-            temp.anchoredPosition = temp2;
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.y -= i * DistanceSerial;
+            rect.anchoredPosition = pos;
         }
         //第一个为选中
         yield return new WaitForSeconds(0.26f);
@@ -242,9 +242,9 @@ public class Mp3Base : UIBase, INotifier
     {
         // Resets width and position to the values captured in Init before growing again, so
         // repeated clicks do not add up the extra width.
-        Vector2 temp = panelChild.sizeDelta;
-        temp.x = widthChildSer;
-        panelChild.sizeDelta = temp;
+        Vector2 size = panelChild.sizeDelta;
+        size.x = widthChildSer;
+        panelChild.sizeDelta = size;
         panelChild.anchoredPosition = Vector2.zero;
 
         int id = int.Parse(clickedName);
@@ -254,15 +254,15 @@ public class Mp3Base : UIBase, INotifier
         int GetChildCount = ValueSet.getCount(mMode, ValueSet.ImgMode.child);
         if (GetChildCount > panelChildCount)
         {
-            temp = panelChild.sizeDelta;
-            temp.x += (GetChildCount - panelChildCount) * DistanceChild;
-            panelChild.sizeDelta = temp;
-            Vector2 temp2 = panelChild.anchoredPosition;
+            size = panelChild.sizeDelta;
+            size.x += (GetChildCount - panelChildCount) * DistanceChild;
+            panelChild.sizeDelta = size;
+            Vector2 pos = panelChild.anchoredPosition;
             // Unlike the vertical lists, this row shifts right by half the growth. Example: 6
             // children with 4 visible gives 2 × 225 = 450 extra width and a 225 shift.
-            temp2.x += (GetChildCount - panelChildCount) * DistanceChild / 2;
-            panelChild.anchoredPosition = temp2;
-            posiChildSerX = temp2.x;
+            pos.x += (GetChildCount - panelChildCount) * DistanceChild / 2;
+            panelChild.anchoredPosition = pos;
+            posiChildSerX = pos.x;
 
             // The left and right arrows appear only when the row overflows.
             left.gameObject.SetActive(true);
@@ -284,10 +284,10 @@ public class Mp3Base : UIBase, INotifier
             item.position = childSer1.position;
             item.gameObject.SetActive(true);
             item.name = i.ToString();
-            RectTransform temp3 = item as RectTransform;
-            Vector2 temp4 = temp3.anchoredPosition;
-            temp4.x += i * DistanceChild;
-            temp3.anchoredPosition = temp4;
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.x += i * DistanceChild;
+            rect.anchoredPosition = pos;
 
             item.Find("PickedNo").gameObject.SetActive(true);
             item.Find("Picked").gameObject.SetActive(false);
@@ -410,21 +410,21 @@ public class Mp3Base : UIBase, INotifier
         }
 
         //回到初始坐标，大小
-        Vector2 temp = panelAudios.sizeDelta;
-        temp.y = widthChildAudio;
-        panelAudios.sizeDelta = temp;
+        Vector2 size = panelAudios.sizeDelta;
+        size.y = widthChildAudio;
+        panelAudios.sizeDelta = size;
         panelAudios.anchoredPosition = Vector2.zero;
 
         int AudioCount = ValueSet.getAudioCount(mMode);
         if (AudioCount > panelAudioCount)// 如果比最小的个数较大，需要重设右侧最大高度
         {
-            temp = panelAudios.sizeDelta;
-            temp.y += (AudioCount - panelAudioCount) * DistanceAudios;
-            panelAudios.sizeDelta = temp;
-            Vector2 temp2 = panelAudios.anchoredPosition;
-            temp2.y -= (AudioCount - panelAudioCount) * DistanceAudios / 2;
-            panelAudios.anchoredPosition = temp2;
-            posiAudioY = temp2.y;
+            size = panelAudios.sizeDelta;
+            size.y += (AudioCount - panelAudioCount) * DistanceAudios;
+            panelAudios.sizeDelta = size;
+            Vector2 pos = panelAudios.anchoredPosition;
+            pos.y -= (AudioCount - panelAudioCount) * DistanceAudios / 2;
+            panelAudios.anchoredPosition = pos;
+            posiAudioY = pos.y;
         }
 
         for (int i = 0; i < AudioCount; i++)
@@ -449,10 +449,10 @@ public class Mp3Base : UIBase, INotifier
 
             item.Find("Txt").GetComponent<Text>().text = ValueSet.getAudioName(mMode, i);
 
-            RectTransform temp3 = item as RectTransform;
-            Vector2 temp4 = temp3.anchoredPosition;
-            temp4.y -= i * DistanceAudios;
-            temp3.anchoredPosition = temp4;
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.y -= i * DistanceAudios;
+            rect.anchoredPosition = pos;
 
             item.GetComponent<Button>().onClick.AddListener(delegate
             {
@@ -661,9 +661,9 @@ public class Mp3Base : UIBase, INotifier
                 return;
             }
 
-            Image temp = (sended[3] as Transform).GetComponent<Image>();
+            Image image = (sended[3] as Transform).GetComponent<Image>();
 
-            Singleton<DoDelay>.Instance.LoadImg(get, temp, sended[2].ToString());
+            Singleton<DoDelay>.Instance.LoadImg(get, image, sended[2].ToString());
         });
     }
 
@@ -733,10 +733,10 @@ public class Mp3Base : UIBase, INotifier
         // Snaps to the nearest multiple of the spacing, measured from the offset saved when the
         // panel grew. Example: a drag of 200 with spacing 165 rounds to 1 step, so the panel lands
         // at posiSerY − 165.
-        int temp = Mathf.RoundToInt((posiSerY - panelSer.anchoredPosition.y) / DistanceSerial);
-        Vector2 temp2 = panelSer.anchoredPosition;
-        temp2.y = posiSerY - DistanceSerial * temp;
-        panelSer.anchoredPosition = temp2;
+        int steps = Mathf.RoundToInt((posiSerY - panelSer.anchoredPosition.y) / DistanceSerial);
+        Vector2 pos = panelSer.anchoredPosition;
+        pos.y = posiSerY - DistanceSerial * steps;
+        panelSer.anchoredPosition = pos;
     }
 
     public void mCheckPosiSerialAudio(GameObject get)
@@ -746,10 +746,10 @@ public class Mp3Base : UIBase, INotifier
 
     public void mCheckPosiChildX(GameObject get)
     {
-        int temp = Mathf.RoundToInt((posiChildSerX - panelChild.anchoredPosition.x) / DistanceChild);
-        Vector2 temp2 = panelChild.anchoredPosition;
-        temp2.x = posiChildSerX - DistanceChild * temp;
-        panelChild.anchoredPosition = temp2;
+        int steps = Mathf.RoundToInt((posiChildSerX - panelChild.anchoredPosition.x) / DistanceChild);
+        Vector2 pos = panelChild.anchoredPosition;
+        pos.x = posiChildSerX - DistanceChild * steps;
+        panelChild.anchoredPosition = pos;
     }
 
     private void LoadBookAR(int bookNum)
