@@ -119,23 +119,23 @@ public class ARBook : UIBase
     private void LoadBookAR(int bookNum)
     {
 
-        string setShowAR = "AR";
-        string renwuIndexPath = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "/AR/";
+        string sceneName = "AR";
+        string bundleFolder = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "/AR/";
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            // On iOS the index path has an extra "IOS" folder.
-            renwuIndexPath = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "IOS/AR//";
+            // On iOS the bundle folder has an extra "IOS" folder.
+            bundleFolder = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "IOS/AR//";
         }
 
-        string mapSoucePath = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "ar.unity3d";
-        string mapFilePath = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "arscene.unity3d";
+        string bundleName = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "ar.unity3d";
+        string sceneBundleName = ValueSet.mSeriAndEnery.mserials[0].energys[bookNum].ABPath + "arscene.unity3d";
 
-        // setShowAR is always "AR", and every path has text added, so all four checks pass here.
-        if (!string.IsNullOrEmpty(setShowAR) && !string.IsNullOrEmpty(renwuIndexPath) && !string.IsNullOrEmpty(mapSoucePath) && !string.IsNullOrEmpty(mapFilePath))
+        // sceneName is always "AR", and every path has text added, so all four checks pass here.
+        if (!string.IsNullOrEmpty(sceneName) && !string.IsNullOrEmpty(bundleFolder) && !string.IsNullOrEmpty(bundleName) && !string.IsNullOrEmpty(sceneBundleName))
         {
 
-            object[] send = { renwuIndexPath, mapSoucePath, mapFilePath, setShowAR };
-            Singleton<GameManager>.Instance.CheckExtractResource(renwuIndexPath, LoadLevel, send, true);
+            object[] send = { bundleFolder, bundleName, sceneBundleName, sceneName };
+            Singleton<GameManager>.Instance.CheckExtractResource(bundleFolder, LoadLevel, send, true);
         }
     }
 

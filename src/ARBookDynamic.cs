@@ -272,12 +272,12 @@ public class ARBookDynamic : UIBase
             bundlesDowndPath = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectAr].ars[ClickChild].ABABPath + "IOS/";
         }
         // The same key as GameManager's downloadProgress: the path already ends with "/".
-        string getAppKey = AppConst.WebUrl + bundlesDowndPath;
+        string progressKey = AppConst.WebUrl + bundlesDowndPath;
 
         #region 开始下载
         // A new download starts only when none is tracked under this key, so repeated taps do not
         // start the same download again.
-        if (!GameManager.Instance.downloadProgress.ContainsKey(getAppKey) && !string.IsNullOrEmpty(bundlesDowndPath))
+        if (!GameManager.Instance.downloadProgress.ContainsKey(progressKey) && !string.IsNullOrEmpty(bundlesDowndPath))
         {
             GameManager.Instance.CheckExtractResource(bundlesDowndPath, null, null, true);
         }

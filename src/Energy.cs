@@ -405,8 +405,8 @@ public class Energy : UIBase, INotifier
     private void childSerial_Click(string childName)
     {
         int i = 0;
-        int SerialName = ValueSet.SerialSelect;
-        int mseriesCount = ValueSet.mSeriAndEnery.mserials[SerialName].energys.Count;
+        int serial = ValueSet.SerialSelect;
+        int mseriesCount = ValueSet.mSeriAndEnery.mserials[serial].energys.Count;
         // An out-of-range index is clamped to the last item. With no items it becomes "-1" and no
         // tile matches.
         if (int.Parse(childName) >= mseriesCount)
@@ -421,23 +421,23 @@ public class Energy : UIBase, INotifier
             Image img = trans.GetComponent<Image>();
             if (i.ToString() == childName)
             {
-                ValueSet.SerialSelect = SerialName;
+                ValueSet.SerialSelect = serial;
                 ValueSet.ChildSerialSelect = i;
                 trans.Find("Picked").gameObject.SetActive(true);
                 trans.Find("PickedNo").gameObject.SetActive(false);
 
-                string folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "/";
+                string folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "/";
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "IOS/";
+                    folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "IOS/";
                 }
 
-                string fileName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + ".unity3d";
+                string fileName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + ".unity3d";
                 // Non-empty placeholder so the check below passes; the six-element array sends
                 // LoadPickedAndMain down the main-image branch.
                 string name = "-";
                 main.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[i].ChildSerilName;
-                string nameMain = ValueSet.mSeriAndEnery.mserials[SerialName].energys[i].ImageMain;
+                string nameMain = ValueSet.mSeriAndEnery.mserials[serial].energys[i].ImageMain;
                 if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(nameMain))
                 {
                     object[] sended = { folderName, fileName, name, img, nameMain, main };
@@ -449,13 +449,13 @@ public class Energy : UIBase, INotifier
                 trans.Find("Picked").gameObject.SetActive(false);
                 trans.Find("PickedNo").gameObject.SetActive(true);
 
-                string folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "/";
+                string folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "/";
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "IOS/";
+                    folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "IOS/";
                 }
-                string fileName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + ".unity3d";
-                string name = ValueSet.mSeriAndEnery.mserials[SerialName].energys[i].Image;
+                string fileName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + ".unity3d";
+                string name = ValueSet.mSeriAndEnery.mserials[serial].energys[i].Image;
                 if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
                 {
                     object[] sended = { folderName, fileName, name, img };
@@ -592,7 +592,7 @@ public class Energy : UIBase, INotifier
 
     private void main_Click()
     {
-        string SceneScript = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].Scence;
+        string sceneName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].Scence;
         string folderName0 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + "/";
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -600,9 +600,9 @@ public class Energy : UIBase, INotifier
         }
         string fileName0 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + ".unity3d";
         string fileName1 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + "scene.unity3d";
-        if (!string.IsNullOrEmpty(SceneScript) && !string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName0) && !string.IsNullOrEmpty(fileName1))
+        if (!string.IsNullOrEmpty(sceneName) && !string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName0) && !string.IsNullOrEmpty(fileName1))
         {
-            object[] send = { folderName0, fileName0, fileName1, SceneScript };
+            object[] send = { folderName0, fileName0, fileName1, sceneName };
             // Extraction is checked first; the scene loads in the callback.
             Singleton<GameManager>.Instance.CheckExtractResource(folderName0, LoadEnergLevel, send, true);
         }

@@ -85,14 +85,14 @@ public class Land : UIBase, INotifier
         ValueSet.ChildSerialSelectLand = int.Parse(getBtn.name);
         
         
-        string AssetName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath;
+        string PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            AssetName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath + "IOS";
+            PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath + "IOS";
         }
 
-        AssetName +="/";
-        if (!Singleton<GameManager>.Instance.CheckIsDowned(AssetName+""))
+        PathSub +="/";
+        if (!Singleton<GameManager>.Instance.CheckIsDowned(PathSub+""))
         {
             DownLoadRes(ValueSet.ChildSerialSelectLand);
         }
@@ -290,17 +290,17 @@ public class Land : UIBase, INotifier
             {
                 PathSub = ValueSet.mSeriAndEnery.mserials[i].ABABPath + "IOS/";
             }
-            string NameByt = ValueSet.mSeriAndEnery.mserials[i].ABABPath + ".unity3d";
+            string BundleName = ValueSet.mSeriAndEnery.mserials[i].ABABPath + ".unity3d";
             string NameInAssetBundle = ValueSet.mSeriAndEnery.mserials[i].ImageNewLand;
 
             if (!string.IsNullOrEmpty(PathSub)
-            && !string.IsNullOrEmpty(NameByt)
+            && !string.IsNullOrEmpty(BundleName)
             && !string.IsNullOrEmpty(NameInAssetBundle))
             {
                 object[] sended = new object[]
                 {
                     PathSub,
-                    NameByt,
+                    BundleName,
                     NameInAssetBundle,
                     rectTransform.GetComponent<Image>(),
                  };
@@ -332,23 +332,23 @@ public class Land : UIBase, INotifier
 
         ValueSet.SerialSelectLand = serialInt;
         Transform choose = null;
-        int siblingsCREW = ValueSet.mSeriAndEnery.mserials[serialInt].newlands.Count;
-        if (siblingsCREW == 2)
+        int landCount = ValueSet.mSeriAndEnery.mserials[serialInt].newlands.Count;
+        if (landCount == 2)
         {
             choose = Land2;
             showIsland(Land2);
         }
-        if (siblingsCREW == 4)
+        if (landCount == 4)
         {
             choose = Land4;
             showIsland(Land4);
         }
-        if (siblingsCREW == 6)
+        if (landCount == 6)
         {
             choose = Land6;
             showIsland(Land6);
         }
-        if (siblingsCREW == 8)
+        if (landCount == 8)
         {
             choose = Land8;
             showIsland(Land8);
@@ -444,16 +444,16 @@ public class Land : UIBase, INotifier
             {
                 PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath + "IOS/";
             }
-            string NameByt = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath+".unity3d";
+            string BundleName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath+".unity3d";
             string NameInAssetBundle = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[t].Image;
             if (!string.IsNullOrEmpty(PathSub)
-            && !string.IsNullOrEmpty(NameByt)
+            && !string.IsNullOrEmpty(BundleName)
             && !string.IsNullOrEmpty(NameInAssetBundle))
             {
                 object[] sended = new object[]
                 {
                     PathSub,
-                    NameByt,
+                    BundleName,
                     NameInAssetBundle,
                     getLargeSmall.GetComponent<Image>(),
                 };

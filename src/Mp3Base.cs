@@ -79,7 +79,7 @@ public class Mp3Base : UIBase, INotifier
     float posiAudioY;//右侧序列名称的位置
     float posiChildSerX;//下侧子序列的位置
     float widthChildSer;//下侧子序列的初始化宽度
-    float widthChildAudio;//右侧音频序列的初始化宽度
+    float heightAudios;//右侧音频序列的初始化高度
 
     //一页有声书的初始化是软固化，
     //需要定义唯一的模式来区分真正需要显示那个有声书的信息
@@ -338,21 +338,21 @@ public class Mp3Base : UIBase, INotifier
     protected virtual void MainClick()
     {
         int serial = ValueSet.getSelect(mMode);
-        int Childrens = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
+        int child = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
 
-        string pathAb = ValueSet.getAbPath(mMode, serial, Childrens, -1);
+        string pathAb = ValueSet.getAbPath(mMode, serial, child, -1);
         // Until the bundle is downloaded, the click only starts or continues the download and
         // shows a tip.
         if (!Singleton<GameManager>.Instance.CheckIsDowned(pathAb))
         {
             Singleton<MessageTip>.Instance.Show("资源下载中，灰色图标消失即可打开");
-            DownLoadRes(Childrens);
+            DownLoadRes(child);
             return;
         }
 
-        string dynaScene = ValueSet.getScene(mMode, serial, Childrens);
-        string pathDynaAb = ValueSet.getAbPath(mMode, serial, Childrens, -1);
-        string dynaBundle = ValueSet.getAbName(mMode, serial, Childrens, -1);
+        string dynaScene = ValueSet.getScene(mMode, serial, child);
+        string pathDynaAb = ValueSet.getAbPath(mMode, serial, child, -1);
+        string dynaBundle = ValueSet.getAbName(mMode, serial, child, -1);
         // The scene bundle name is the asset bundle name cut at the first dot plus
         // "scene.unity3d". For example, "abc.unity3d" becomes "abcscene.unity3d". A name with no
         // dot makes IndexOf return -1 and Substring throws.
@@ -411,7 +411,7 @@ public class Mp3Base : UIBase, INotifier
 
         //回到初始坐标，大小
         Vector2 size = panelAudios.sizeDelta;
-        size.y = widthChildAudio;
+        size.y = heightAudios;
         panelAudios.sizeDelta = size;
         panelAudios.anchoredPosition = Vector2.zero;
 
@@ -811,7 +811,7 @@ public class Mp3Base : UIBase, INotifier
         // Captures the panel sizes from the layout; the rebuild methods reset to these. Must run
         // before any rebuild.
         widthChildSer = panelChild.sizeDelta.x;
-        widthChildAudio = panelAudios.sizeDelta.y;
+        heightAudios = panelAudios.sizeDelta.y;
 
         // Registers for unlock replies for this mode only. OnDestroy unregisters the same ID.
         if (mMode == ValueSet.DynaMode.zhiying)
