@@ -94,9 +94,9 @@ public class AVSet : MonoBehaviour {
     /// </summary>
     string DealTime(float timeGet)
     {
-        float temp = timeGet / 1000f;
-        int fen = (int)(temp) / 60;
-        int miao = (int)(temp) % 60;
+        float seconds = timeGet / 1000f;
+        int fen = (int)(seconds) / 60;
+        int miao = (int)(seconds) % 60;
         return fen.ToString().PadLeft(2, '0') + ":" + miao.ToString().PadLeft(2, '0');
     }
 }

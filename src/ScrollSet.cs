@@ -5,8 +5,8 @@ public class ScrollSet : MonoBehaviour
 {
     [SerializeField] Scrollbar mshow;
     Scrollbar self;
-    float tempValueSelf;
-    float tempValue;
+    float lastSelfValue;
+    float lastShowValue;
 	// Use this for initialization
 	void Start ()
     {
@@ -18,17 +18,17 @@ public class ScrollSet : MonoBehaviour
     {
 		if (self != null)
         {
-            if (mshow.value != tempValue)
+            if (mshow.value != lastShowValue)
             {
                 self.value = mshow.value;
             }
-            if (tempValueSelf != self.value)
+            if (lastSelfValue != self.value)
             {
                 
                 mshow.value = self.value;
             }
-            tempValue = mshow.value;
-            tempValueSelf = self.value;
+            lastShowValue = mshow.value;
+            lastSelfValue = self.value;
         }
 	}
 }
