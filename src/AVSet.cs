@@ -85,8 +85,7 @@ public class AVSet : MonoBehaviour {
 
         time = mPlayer.Control.GetCurrentTimeMs();
 
-        var sliderGet = Mathf.Clamp(time / duration, 0, 1);
-        mSlider.value = sliderGet;
+        mSlider.value = Mathf.Clamp(time / duration, 0, 1);
         showTime.text = DealTime(time) + "/" + DealTime(duration);
     }
     /// <summary>

@@ -98,8 +98,7 @@ public class Energy : UIBase, INotifier
         int childCount = 0;
         for (int i = 0; i < GetChildCount; i++)
         {
-            var ischecked = ValueSet.mSeriAndEnery.mserials[i].isShowEnergy;
-            if (ischecked == false)
+            if (ValueSet.mSeriAndEnery.mserials[i].isShowEnergy == false)
             {
                 Transform item = GameObject.Instantiate(serial1, panelSer);
                 item.position = serial1.position;

@@ -158,8 +158,7 @@ public class LoginedMain : UIBase, INotifier, IResourceListener
                 // Family info is requested only for logged-in users with a family; the reply
                 // arrives as 813.
                 var mem = new Req_FamilyInfo() { userid = ValueSet.Temp_Login.IdGet };
-                var get = Serialization.Serialize(mem);
-                GameServerMgr.GetInstance().StartCorSend(get, 613);
+                GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(mem), 613);
                 GameServerMgr.GetInstance().RegisterNotifier(813, this);
             }
         }
@@ -394,8 +393,7 @@ public class LoginedMain : UIBase, INotifier, IResourceListener
 
     public void OnLoaded(string assetName, object asset)
     {
-        GameObject go = asset as GameObject;
-        People = Instantiate(go);
+        People = Instantiate(asset as GameObject);
         People.transform.SetParent(transform);
         peopleCamer = People.GetComponentInChildren<Camera>();
     }
