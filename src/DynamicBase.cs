@@ -457,7 +457,7 @@ public class DynamicBase : UIBase,INotifier
        
         foreach (Transform t in panelChild)
         {
-            if (((Object)t).name == childName)
+            if (t.name == childName)
             {
                 //变绿箭头转换
                 t.Find("PickedNo").gameObject.SetActive(false);
