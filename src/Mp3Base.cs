@@ -292,16 +292,14 @@ public class Mp3Base : UIBase, INotifier
             item.Find("PickedNo").gameObject.SetActive(true);
             item.Find("Picked").gameObject.SetActive(false);
 
-            string abpath = ValueSet.getAbPath(mMode, series, i, -1);
-
             item.Find("Fill").gameObject.SetActive(false);
 
             //设置标题
             item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, series, i);
             //设置图片
-            string abpath2 = ValueSet.getAbPath(mMode, series, i, -1);
+            string abpath = ValueSet.getAbPath(mMode, series, i, -1);
             string abName = ValueSet.getImgName(mMode, series, i, ValueSet.ImgMode.child);
-            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath2 + abName, item.GetComponent<Image>()));
+            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, item.GetComponent<Image>()));
 
             item.name = i.ToString();
             item.GetComponent<Button>().onClick.AddListener(delegate
