@@ -85,8 +85,7 @@ public class AVSet : MonoBehaviour {
 
         time = mPlayer.Control.GetCurrentTimeMs();
 
-        var sliderGet = Mathf.Clamp(time / duration, 0, 1);
-        mSlider.value = sliderGet;
+        mSlider.value = Mathf.Clamp(time / duration, 0, 1);
         showTime.text = DealTime(time) + "/" + DealTime(duration);
     }
     /// <summary>
@@ -94,9 +93,9 @@ public class AVSet : MonoBehaviour {
     /// </summary>
     string DealTime(float timeGet)
     {
-        float temp = timeGet / 1000f;
-        int fen = (int)(temp) / 60;
-        int miao = (int)(temp) % 60;
+        float seconds = timeGet / 1000f;
+        int fen = (int)(seconds) / 60;
+        int miao = (int)(seconds) % 60;
         return fen.ToString().PadLeft(2, '0') + ":" + miao.ToString().PadLeft(2, '0');
     }
 }

@@ -98,20 +98,19 @@ public class Energy : UIBase, INotifier
         int childCount = 0;
         for (int i = 0; i < GetChildCount; i++)
         {
-            var ischecked = ValueSet.mSeriAndEnery.mserials[i].isShowEnergy;
-            if (ischecked == false)
+            if (ValueSet.mSeriAndEnery.mserials[i].isShowEnergy == false)
             {
-                Transform getIns = GameObject.Instantiate(serial1, panelSer);
-                getIns.position = serial1.position;
-                getIns.gameObject.SetActive(true);
+                Transform item = GameObject.Instantiate(serial1, panelSer);
+                item.position = serial1.position;
+                item.gameObject.SetActive(true);
                 // The tile name is the index into mserials, not the row number, so clicks still
                 // map to the right serial when hidden serials are skipped.
-                getIns.name = i.ToString();
+                item.name = i.ToString();
 
-                getIns.Find("Pick").gameObject.SetActive(false);
-                getIns.Find("NoPick").gameObject.SetActive(true);
+                item.Find("Pick").gameObject.SetActive(false);
+                item.Find("NoPick").gameObject.SetActive(true);
 
-                getIns.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[i].Name;
+                item.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[i].Name;
 
                 string folderName0 = ValueSet.mSeriAndEnery.mserials[i].ABABPath + "/";
                 // On iOS, bundle folders end in "IOS/" instead of "/".
@@ -125,16 +124,16 @@ public class Energy : UIBase, INotifier
                 // when the folder, file and sprite names are all non-empty.
                 if (!string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
                 {
-                    object[] send = { folderName0, fileName, name, getIns };
+                    object[] send = { folderName0, fileName, name, item };
                     Singleton<DoDelay>.Instance.BeginCheckCallBack(folderName0, send, DealLoadedSerial);
                 }
 
-                getIns.GetComponent<Button>().onClick.AddListener(() =>
+                item.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    Serial_Cilck(getIns.name);
+                    Serial_Cilck(item.name);
                 });
 
-                RectTransform rtCopy = getIns as RectTransform;
+                RectTransform rtCopy = item as RectTransform;
                 Vector2 v2 = rtCopy.anchoredPosition;
 
                 // Rows are offset by the count of visible tiles, so hidden serials leave no gaps.
@@ -297,13 +296,13 @@ public class Energy : UIBase, INotifier
 
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform getIns = GameObject.Instantiate(childSer1, panelChild);
-            getIns.position = childSer1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
-            getIns.Find("Picked").gameObject.SetActive(false);
+            Transform item = GameObject.Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
+            item.Find("Picked").gameObject.SetActive(false);
 
-            RectTransform rtCopy = getIns as RectTransform;
+            RectTransform rtCopy = item as RectTransform;
             Vector2 v2 = rtCopy.anchoredPosition;
             v2.x += i * 225;
             rtCopy.anchoredPosition = v2;
@@ -311,11 +310,11 @@ public class Energy : UIBase, INotifier
             if (ValueSet.mSeriAndEnery.mserials[click].newlands.Count > i)
             {
                 bool isGetedMineral = ValueSet.mSeriAndEnery.mserials[click].newlands[i].isGetted;
-                getIns.Find("zuanshi").gameObject.SetActive(false);
+                item.Find("zuanshi").gameObject.SetActive(false);
             }
             else
             {
-                getIns.Find("zuanshi").gameObject.SetActive(false);
+                item.Find("zuanshi").gameObject.SetActive(false);
             }
             //检测下载item
             string folderName0 = ValueSet.mSeriAndEnery.mserials[click].energys[i].ABPath + "/";
@@ -324,12 +323,12 @@ public class Energy : UIBase, INotifier
                 folderName0 = ValueSet.mSeriAndEnery.mserials[click].energys[i].ABPath + "IOS/";
             }
             // A tile's Fill is hidden once its bundle folder is downloaded.
-            getIns.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + folderName0;
+            item.Find("Fill").GetComponent<FillSet>().UrlKey = AppConst.WebUrl + folderName0;
             if (Singleton<GameManager>.Instance.CheckIsDowned(folderName0))
             {
-                getIns.Find("Fill").gameObject.SetActive(false);
+                item.Find("Fill").gameObject.SetActive(false);
             }
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].energys[i].ChildSerilName;
+            item.Find("Name").GetComponent<Text>().text = ValueSet.mSeriAndEnery.mserials[click].energys[i].ChildSerilName;
             string folderName = ValueSet.mSeriAndEnery.mserials[click].ABABPath + "/";
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -339,13 +338,13 @@ public class Energy : UIBase, INotifier
             string name = ValueSet.mSeriAndEnery.mserials[click].energys[i].Image;
             if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
             {
-                object[] sended = { folderName, fileName, name, getIns };
+                object[] sended = { folderName, fileName, name, item };
                 Singleton<DoDelay>.Instance.BeginCheckCallBack(folderName, sended, DealLoaded);
             }
-            getIns.name = i.ToString();
-            getIns.GetComponent<Button>().onClick.AddListener(() =>
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(() =>
             {
-                SetJudgeChild(getIns.name);
+                SetJudgeChild(item.name);
             });
         }
         yield return new WaitForFixedUpdate();
@@ -405,8 +404,8 @@ public class Energy : UIBase, INotifier
     private void childSerial_Click(string childName)
     {
         int i = 0;
-        int SerialName = ValueSet.SerialSelect;
-        int mseriesCount = ValueSet.mSeriAndEnery.mserials[SerialName].energys.Count;
+        int serial = ValueSet.SerialSelect;
+        int mseriesCount = ValueSet.mSeriAndEnery.mserials[serial].energys.Count;
         // An out-of-range index is clamped to the last item. With no items it becomes "-1" and no
         // tile matches.
         if (int.Parse(childName) >= mseriesCount)
@@ -421,23 +420,23 @@ public class Energy : UIBase, INotifier
             Image img = trans.GetComponent<Image>();
             if (i.ToString() == childName)
             {
-                ValueSet.SerialSelect = SerialName;
+                ValueSet.SerialSelect = serial;
                 ValueSet.ChildSerialSelect = i;
                 trans.Find("Picked").gameObject.SetActive(true);
                 trans.Find("PickedNo").gameObject.SetActive(false);
 
-                string folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "/";
+                string folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "/";
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "IOS/";
+                    folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "IOS/";
                 }
 
-                string fileName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + ".unity3d";
+                string fileName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + ".unity3d";
                 // Non-empty placeholder so the check below passes; the six-element array sends
                 // LoadPickedAndMain down the main-image branch.
                 string name = "-";
                 main.GetComponentInChildren<Text>().text = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[i].ChildSerilName;
-                string nameMain = ValueSet.mSeriAndEnery.mserials[SerialName].energys[i].ImageMain;
+                string nameMain = ValueSet.mSeriAndEnery.mserials[serial].energys[i].ImageMain;
                 if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(nameMain))
                 {
                     object[] sended = { folderName, fileName, name, img, nameMain, main };
@@ -449,13 +448,13 @@ public class Energy : UIBase, INotifier
                 trans.Find("Picked").gameObject.SetActive(false);
                 trans.Find("PickedNo").gameObject.SetActive(true);
 
-                string folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "/";
+                string folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "/";
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    folderName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + "IOS/";
+                    folderName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + "IOS/";
                 }
-                string fileName = ValueSet.mSeriAndEnery.mserials[SerialName].ABABPath + ".unity3d";
-                string name = ValueSet.mSeriAndEnery.mserials[SerialName].energys[i].Image;
+                string fileName = ValueSet.mSeriAndEnery.mserials[serial].ABABPath + ".unity3d";
+                string name = ValueSet.mSeriAndEnery.mserials[serial].energys[i].Image;
                 if (!string.IsNullOrEmpty(folderName) && !string.IsNullOrEmpty(fileName) && !string.IsNullOrEmpty(name))
                 {
                     object[] sended = { folderName, fileName, name, img };
@@ -592,7 +591,7 @@ public class Energy : UIBase, INotifier
 
     private void main_Click()
     {
-        string SceneScript = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].Scence;
+        string sceneName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].Scence;
         string folderName0 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + "/";
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -600,9 +599,9 @@ public class Energy : UIBase, INotifier
         }
         string fileName0 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + ".unity3d";
         string fileName1 = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelect].energys[ValueSet.ChildSerialSelect].ABPath + "scene.unity3d";
-        if (!string.IsNullOrEmpty(SceneScript) && !string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName0) && !string.IsNullOrEmpty(fileName1))
+        if (!string.IsNullOrEmpty(sceneName) && !string.IsNullOrEmpty(folderName0) && !string.IsNullOrEmpty(fileName0) && !string.IsNullOrEmpty(fileName1))
         {
-            object[] send = { folderName0, fileName0, fileName1, SceneScript };
+            object[] send = { folderName0, fileName0, fileName1, sceneName };
             // Extraction is checked first; the scene loads in the callback.
             Singleton<GameManager>.Instance.CheckExtractResource(folderName0, LoadEnergLevel, send, true);
         }

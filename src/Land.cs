@@ -85,14 +85,14 @@ public class Land : UIBase, INotifier
         ValueSet.ChildSerialSelectLand = int.Parse(getBtn.name);
         
         
-        string AssetName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath;
+        string PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            AssetName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath + "IOS";
+            PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[ValueSet.ChildSerialSelectLand].ABPath + "IOS";
         }
 
-        AssetName +="/";
-        if (!Singleton<GameManager>.Instance.CheckIsDowned(AssetName+""))
+        PathSub +="/";
+        if (!Singleton<GameManager>.Instance.CheckIsDowned(PathSub+""))
         {
             DownLoadRes(ValueSet.ChildSerialSelectLand);
         }
@@ -264,11 +264,11 @@ public class Land : UIBase, INotifier
             showPanel.sizeDelta = new Vector2(panelX, showPanel.sizeDelta.y);
         }
  
-        Vector2 temp = showPanel.anchoredPosition;
-        temp.x = showPanel.sizeDelta.x/2;
-        showPanel.anchoredPosition = temp;
+        Vector2 panelPos = showPanel.anchoredPosition;
+        panelPos.x = showPanel.sizeDelta.x/2;
+        showPanel.anchoredPosition = panelPos;
 
-        posiX = temp.x;
+        posiX = panelPos.x;
 
         for (int i = 0; i < ValueSet.mSeriAndEnery.mserials.Count; i++)
         {
@@ -276,9 +276,9 @@ public class Land : UIBase, INotifier
             ins.SetActive(true);
             RectTransform rectTransform = ins.GetComponent<RectTransform>();
             //根据R修改位置
-            Vector2 temp2 = rectTransform.anchoredPosition;
-            temp2.x += 233 * i;
-            rectTransform.anchoredPosition = temp2;
+            Vector2 pos = rectTransform.anchoredPosition;
+            pos.x += 233 * i;
+            rectTransform.anchoredPosition = pos;
 
             ins.transform.Find("pick").gameObject.SetActive(false);
             ins.name = i.ToString();
@@ -290,17 +290,17 @@ public class Land : UIBase, INotifier
             {
                 PathSub = ValueSet.mSeriAndEnery.mserials[i].ABABPath + "IOS/";
             }
-            string NameByt = ValueSet.mSeriAndEnery.mserials[i].ABABPath + ".unity3d";
+            string BundleName = ValueSet.mSeriAndEnery.mserials[i].ABABPath + ".unity3d";
             string NameInAssetBundle = ValueSet.mSeriAndEnery.mserials[i].ImageNewLand;
 
             if (!string.IsNullOrEmpty(PathSub)
-            && !string.IsNullOrEmpty(NameByt)
+            && !string.IsNullOrEmpty(BundleName)
             && !string.IsNullOrEmpty(NameInAssetBundle))
             {
                 object[] sended = new object[]
                 {
                     PathSub,
-                    NameByt,
+                    BundleName,
                     NameInAssetBundle,
                     rectTransform.GetComponent<Image>(),
                  };
@@ -332,23 +332,23 @@ public class Land : UIBase, INotifier
 
         ValueSet.SerialSelectLand = serialInt;
         Transform choose = null;
-        int siblingsCREW = ValueSet.mSeriAndEnery.mserials[serialInt].newlands.Count;
-        if (siblingsCREW == 2)
+        int landCount = ValueSet.mSeriAndEnery.mserials[serialInt].newlands.Count;
+        if (landCount == 2)
         {
             choose = Land2;
             showIsland(Land2);
         }
-        if (siblingsCREW == 4)
+        if (landCount == 4)
         {
             choose = Land4;
             showIsland(Land4);
         }
-        if (siblingsCREW == 6)
+        if (landCount == 6)
         {
             choose = Land6;
             showIsland(Land6);
         }
-        if (siblingsCREW == 8)
+        if (landCount == 8)
         {
             choose = Land8;
             showIsland(Land8);
@@ -444,16 +444,16 @@ public class Land : UIBase, INotifier
             {
                 PathSub = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath + "IOS/";
             }
-            string NameByt = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath+".unity3d";
+            string BundleName = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].ABABPath+".unity3d";
             string NameInAssetBundle = ValueSet.mSeriAndEnery.mserials[ValueSet.SerialSelectLand].newlands[t].Image;
             if (!string.IsNullOrEmpty(PathSub)
-            && !string.IsNullOrEmpty(NameByt)
+            && !string.IsNullOrEmpty(BundleName)
             && !string.IsNullOrEmpty(NameInAssetBundle))
             {
                 object[] sended = new object[]
                 {
                     PathSub,
-                    NameByt,
+                    BundleName,
                     NameInAssetBundle,
                     getLargeSmall.GetComponent<Image>(),
                 };
@@ -492,9 +492,9 @@ public class Land : UIBase, INotifier
     public void mCheckPosiChildX(GameObject get)
     {
         int index = Mathf.RoundToInt((posiX - showPanel.anchoredPosition.x) / 233);
-        Vector2 temp = showPanel.anchoredPosition;
-        temp.x = posiX - 233 * index;
-        showPanel.anchoredPosition = temp;
+        Vector2 pos = showPanel.anchoredPosition;
+        pos.x = posiX - 233 * index;
+        showPanel.anchoredPosition = pos;
     }
 
     Dictionary<string, Sprite> loads = new Dictionary<string, Sprite>();
@@ -520,9 +520,9 @@ public class Land : UIBase, INotifier
             if (www != null && string.IsNullOrEmpty(www.error))
             {
                 Texture2D texture = www.texture;
-                Sprite temp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-                image.sprite = temp;
-                loads[path] = temp;
+                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+                image.sprite = sprite;
+                loads[path] = sprite;
             }
         }
     }

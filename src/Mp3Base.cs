@@ -79,7 +79,7 @@ public class Mp3Base : UIBase, INotifier
     float posiAudioY;//右侧序列名称的位置
     float posiChildSerX;//下侧子序列的位置
     float widthChildSer;//下侧子序列的初始化宽度
-    float widthChildAudio;//右侧音频序列的初始化宽度
+    float heightAudios;//右侧音频序列的初始化高度
 
     //一页有声书的初始化是软固化，
     //需要定义唯一的模式来区分真正需要显示那个有声书的信息
@@ -126,30 +126,30 @@ public class Mp3Base : UIBase, INotifier
 
         for (int i = 0; i < serCount; i++)
         {
-            Transform getIns = Instantiate(serial1, panelSer);
-            getIns.position = serial1.position;
-            getIns.gameObject.SetActive(true);
+            Transform item = Instantiate(serial1, panelSer);
+            item.position = serial1.position;
+            item.gameObject.SetActive(true);
             // The index is stored as the object's name and parsed back on click, so the selection
             // logic depends on names staying numeric.
-            getIns.name = i.ToString();
-            getIns.Find("Pick").gameObject.SetActive(false);
-            getIns.Find("NoPick").gameObject.SetActive(true);
+            item.name = i.ToString();
+            item.Find("Pick").gameObject.SetActive(false);
+            item.Find("NoPick").gameObject.SetActive(true);
             //设置标题
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, i, -1);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, i, -1);
             //设置图片
             string abpath = ValueSet.getAbPath(mMode, i, -1);
             string abName = ValueSet.getImgName(mMode, i, -1, ValueSet.ImgMode.serial);
-            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, getIns.GetComponent<Image>()));
+            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, item.GetComponent<Image>()));
             //添加按钮监听
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                Serial_Cilck(getIns.name);
+                Serial_Cilck(item.name);
             });
 
-            RectTransform temp = getIns as RectTransform;
-            Vector2 temp2 = temp.anchoredPosition;
-            temp2.y -= i * DistanceSerial;
-            temp.anchoredPosition = temp2;
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.y -= i * DistanceSerial;
+            rect.anchoredPosition = pos;
         }
         //第一个为选中
         yield return new WaitForSeconds(0.26f);
@@ -242,9 +242,9 @@ public class Mp3Base : UIBase, INotifier
     {
         // Resets width and position to the values captured in Init before growing again, so
         // repeated clicks do not add up the extra width.
-        Vector2 temp = panelChild.sizeDelta;
-        temp.x = widthChildSer;
-        panelChild.sizeDelta = temp;
+        Vector2 size = panelChild.sizeDelta;
+        size.x = widthChildSer;
+        panelChild.sizeDelta = size;
         panelChild.anchoredPosition = Vector2.zero;
 
         int id = int.Parse(clickedName);
@@ -254,15 +254,15 @@ public class Mp3Base : UIBase, INotifier
         int GetChildCount = ValueSet.getCount(mMode, ValueSet.ImgMode.child);
         if (GetChildCount > panelChildCount)
         {
-            temp = panelChild.sizeDelta;
-            temp.x += (GetChildCount - panelChildCount) * DistanceChild;
-            panelChild.sizeDelta = temp;
-            Vector2 temp2 = panelChild.anchoredPosition;
+            size = panelChild.sizeDelta;
+            size.x += (GetChildCount - panelChildCount) * DistanceChild;
+            panelChild.sizeDelta = size;
+            Vector2 pos = panelChild.anchoredPosition;
             // Unlike the vertical lists, this row shifts right by half the growth. Example: 6
             // children with 4 visible gives 2 × 225 = 450 extra width and a 225 shift.
-            temp2.x += (GetChildCount - panelChildCount) * DistanceChild / 2;
-            panelChild.anchoredPosition = temp2;
-            posiChildSerX = temp2.x;
+            pos.x += (GetChildCount - panelChildCount) * DistanceChild / 2;
+            panelChild.anchoredPosition = pos;
+            posiChildSerX = pos.x;
 
             // The left and right arrows appear only when the row overflows.
             left.gameObject.SetActive(true);
@@ -280,33 +280,31 @@ public class Mp3Base : UIBase, INotifier
         int series = ValueSet.getSelect(mMode);
         for (int i = 0; i < GetChildCount; i++)
         {
-            Transform getIns = Instantiate(childSer1, panelChild);
-            getIns.position = childSer1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
-            RectTransform temp3 = getIns as RectTransform;
-            Vector2 temp4 = temp3.anchoredPosition;
-            temp4.x += i * DistanceChild;
-            temp3.anchoredPosition = temp4;
+            Transform item = Instantiate(childSer1, panelChild);
+            item.position = childSer1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.x += i * DistanceChild;
+            rect.anchoredPosition = pos;
 
-            getIns.Find("PickedNo").gameObject.SetActive(true);
-            getIns.Find("Picked").gameObject.SetActive(false);
+            item.Find("PickedNo").gameObject.SetActive(true);
+            item.Find("Picked").gameObject.SetActive(false);
 
-            string abpath = ValueSet.getAbPath(mMode, series, i, -1);
-
-            getIns.Find("Fill").gameObject.SetActive(false);
+            item.Find("Fill").gameObject.SetActive(false);
 
             //设置标题
-            getIns.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, series, i);
+            item.Find("Name").GetComponent<Text>().text = ValueSet.getName(mMode, series, i);
             //设置图片
-            string abpath2 = ValueSet.getAbPath(mMode, series, i, -1);
+            string abpath = ValueSet.getAbPath(mMode, series, i, -1);
             string abName = ValueSet.getImgName(mMode, series, i, ValueSet.ImgMode.child);
-            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath2 + abName, getIns.GetComponent<Image>()));
+            StartCoroutine(ValueSet.LoadSpriteByWWW(abpath + abName, item.GetComponent<Image>()));
 
-            getIns.name = i.ToString();
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.name = i.ToString();
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                childSerial_Click(getIns.name);
+                childSerial_Click(item.name);
             });
         }
 
@@ -338,21 +336,21 @@ public class Mp3Base : UIBase, INotifier
     protected virtual void MainClick()
     {
         int serial = ValueSet.getSelect(mMode);
-        int Childrens = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
+        int child = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
 
-        string pathAb = ValueSet.getAbPath(mMode, serial, Childrens, -1);
+        string pathAb = ValueSet.getAbPath(mMode, serial, child, -1);
         // Until the bundle is downloaded, the click only starts or continues the download and
         // shows a tip.
         if (!Singleton<GameManager>.Instance.CheckIsDowned(pathAb))
         {
             Singleton<MessageTip>.Instance.Show("资源下载中，灰色图标消失即可打开");
-            DownLoadRes(Childrens);
+            DownLoadRes(child);
             return;
         }
 
-        string dynaScene = ValueSet.getScene(mMode, serial, Childrens);
-        string pathDynaAb = ValueSet.getAbPath(mMode, serial, Childrens, -1);
-        string dynaBundle = ValueSet.getAbName(mMode, serial, Childrens, -1);
+        string dynaScene = ValueSet.getScene(mMode, serial, child);
+        string pathDynaAb = ValueSet.getAbPath(mMode, serial, child, -1);
+        string dynaBundle = ValueSet.getAbName(mMode, serial, child, -1);
         // The scene bundle name is the asset bundle name cut at the first dot plus
         // "scene.unity3d". For example, "abc.unity3d" becomes "abcscene.unity3d". A name with no
         // dot makes IndexOf return -1 and Substring throws.
@@ -410,53 +408,53 @@ public class Mp3Base : UIBase, INotifier
         }
 
         //回到初始坐标，大小
-        Vector2 temp = panelAudios.sizeDelta;
-        temp.y = widthChildAudio;
-        panelAudios.sizeDelta = temp;
+        Vector2 size = panelAudios.sizeDelta;
+        size.y = heightAudios;
+        panelAudios.sizeDelta = size;
         panelAudios.anchoredPosition = Vector2.zero;
 
         int AudioCount = ValueSet.getAudioCount(mMode);
         if (AudioCount > panelAudioCount)// 如果比最小的个数较大，需要重设右侧最大高度
         {
-            temp = panelAudios.sizeDelta;
-            temp.y += (AudioCount - panelAudioCount) * DistanceAudios;
-            panelAudios.sizeDelta = temp;
-            Vector2 temp2 = panelAudios.anchoredPosition;
-            temp2.y -= (AudioCount - panelAudioCount) * DistanceAudios / 2;
-            panelAudios.anchoredPosition = temp2;
-            posiAudioY = temp2.y;
+            size = panelAudios.sizeDelta;
+            size.y += (AudioCount - panelAudioCount) * DistanceAudios;
+            panelAudios.sizeDelta = size;
+            Vector2 pos = panelAudios.anchoredPosition;
+            pos.y -= (AudioCount - panelAudioCount) * DistanceAudios / 2;
+            panelAudios.anchoredPosition = pos;
+            posiAudioY = pos.y;
         }
 
         for (int i = 0; i < AudioCount; i++)
         {
-            Transform getIns = Instantiate(audios1, panelAudios);
-            getIns.position = audios1.position;
-            getIns.gameObject.SetActive(true);
-            getIns.name = i.ToString();
+            Transform item = Instantiate(audios1, panelAudios);
+            item.position = audios1.position;
+            item.gameObject.SetActive(true);
+            item.name = i.ToString();
 
-            getIns.Find("Play").gameObject.SetActive(false);
+            item.Find("Play").gameObject.SetActive(false);
             int serial = ValueSet.getSelect(mMode);
             int child = ValueSet.getSelect(mMode, ValueSet.ImgMode.child);
 
             if (ValueSet.checkIslocked(mMode, serial, child, i))
             {
-                getIns.Find("Lock").gameObject.SetActive(true);
+                item.Find("Lock").gameObject.SetActive(true);
             }
             else
             {
-                getIns.Find("Lock").gameObject.SetActive(false);
+                item.Find("Lock").gameObject.SetActive(false);
             }
 
-            getIns.Find("Txt").GetComponent<Text>().text = ValueSet.getAudioName(mMode, i);
+            item.Find("Txt").GetComponent<Text>().text = ValueSet.getAudioName(mMode, i);
 
-            RectTransform temp3 = getIns as RectTransform;
-            Vector2 temp4 = temp3.anchoredPosition;
-            temp4.y -= i * DistanceAudios;
-            temp3.anchoredPosition = temp4;
+            RectTransform rect = item as RectTransform;
+            Vector2 pos = rect.anchoredPosition;
+            pos.y -= i * DistanceAudios;
+            rect.anchoredPosition = pos;
 
-            getIns.GetComponent<Button>().onClick.AddListener(delegate
+            item.GetComponent<Button>().onClick.AddListener(delegate
             {
-                ClickedAudio(getIns.name);
+                ClickedAudio(item.name);
             });
         }
 
@@ -661,9 +659,9 @@ public class Mp3Base : UIBase, INotifier
                 return;
             }
 
-            Image temp = (sended[3] as Transform).GetComponent<Image>();
+            Image image = (sended[3] as Transform).GetComponent<Image>();
 
-            Singleton<DoDelay>.Instance.LoadImg(get, temp, sended[2].ToString());
+            Singleton<DoDelay>.Instance.LoadImg(get, image, sended[2].ToString());
         });
     }
 
@@ -733,10 +731,10 @@ public class Mp3Base : UIBase, INotifier
         // Snaps to the nearest multiple of the spacing, measured from the offset saved when the
         // panel grew. Example: a drag of 200 with spacing 165 rounds to 1 step, so the panel lands
         // at posiSerY − 165.
-        int temp = Mathf.RoundToInt((posiSerY - panelSer.anchoredPosition.y) / DistanceSerial);
-        Vector2 temp2 = panelSer.anchoredPosition;
-        temp2.y = posiSerY - DistanceSerial * temp;
-        panelSer.anchoredPosition = temp2;
+        int steps = Mathf.RoundToInt((posiSerY - panelSer.anchoredPosition.y) / DistanceSerial);
+        Vector2 pos = panelSer.anchoredPosition;
+        pos.y = posiSerY - DistanceSerial * steps;
+        panelSer.anchoredPosition = pos;
     }
 
     public void mCheckPosiSerialAudio(GameObject get)
@@ -746,10 +744,10 @@ public class Mp3Base : UIBase, INotifier
 
     public void mCheckPosiChildX(GameObject get)
     {
-        int temp = Mathf.RoundToInt((posiChildSerX - panelChild.anchoredPosition.x) / DistanceChild);
-        Vector2 temp2 = panelChild.anchoredPosition;
-        temp2.x = posiChildSerX - DistanceChild * temp;
-        panelChild.anchoredPosition = temp2;
+        int steps = Mathf.RoundToInt((posiChildSerX - panelChild.anchoredPosition.x) / DistanceChild);
+        Vector2 pos = panelChild.anchoredPosition;
+        pos.x = posiChildSerX - DistanceChild * steps;
+        panelChild.anchoredPosition = pos;
     }
 
     private void LoadBookAR(int bookNum)
@@ -811,7 +809,7 @@ public class Mp3Base : UIBase, INotifier
         // Captures the panel sizes from the layout; the rebuild methods reset to these. Must run
         // before any rebuild.
         widthChildSer = panelChild.sizeDelta.x;
-        widthChildAudio = panelAudios.sizeDelta.y;
+        heightAudios = panelAudios.sizeDelta.y;
 
         // Registers for unlock replies for this mode only. OnDestroy unregisters the same ID.
         if (mMode == ValueSet.DynaMode.zhiying)
