@@ -31,7 +31,7 @@ public class Login : UIBase, INotifier
         mNext.onClick.AddListener(Login_Req);
 
         //监听网络函数
-        GameServerMgr.GetInstance().RegisterNotifier((uint)CmdID.TEACHSING_RES_LOGIN, this);
+        GameServerMgr.GetInstance().RegisterNotifier(CmdID.TEACHSING_RES_LOGIN, this);
 
 
     }
@@ -62,7 +62,7 @@ public class Login : UIBase, INotifier
         loginMsg.Pass = mPass.text;
         loginMsg.DeviceId = SystemInfo.deviceUniqueIdentifier;
         byte[] lobin = Serialization.Serialize(loginMsg);
-        GameServerMgr.GetInstance().StartCorSend(lobin, (uint)CmdID.TEACHSING_REQ_LOGIN);
+        GameServerMgr.GetInstance().StartCorSend(lobin, CmdID.TEACHSING_REQ_LOGIN);
     }
     //清理输入
     public override void ClearInput()
@@ -79,7 +79,7 @@ public class Login : UIBase, INotifier
             return;
         }
         //注销网络监听
-        GameServerMgr.GetInstance().UnregisterNotifier((uint)CmdID.TEACHSING_RES_LOGIN, this);
+        GameServerMgr.GetInstance().UnregisterNotifier(CmdID.TEACHSING_RES_LOGIN, this);
     }
     //返回页面编码
     public override string UIName()
