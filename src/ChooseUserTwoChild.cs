@@ -77,8 +77,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
                 set.userid = choiced = ValueSet.Temp_Login.IdGet;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
-                byte[] v = Serialization.Serialize(set);
-                GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
+                GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(set), (uint)CSEvt.Req_CharactorSetSure);
             });
         }
         else
@@ -87,8 +86,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
                 set.userid = choiced = ValueSet.Temp_Login.IdGet;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
-                byte[] v = Serialization.Serialize(set);
-                GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
+                GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(set), (uint)CSEvt.Req_CharactorSetSure);
             },()=> {
                 Singleton<MessageTip>.Instance.HideSlider();
             });
@@ -99,8 +97,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
         DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
         set.userid = choiced = ValueSet.Temp_Login.childs[childPosi].IdGet;
         set.DeviceId = SystemInfo.deviceUniqueIdentifier;
-        byte[] v = Serialization.Serialize(set);
-        GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorSetSure);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(set), (uint)CSEvt.Req_CharactorSetSure);
     }
     void Update()
     {
@@ -123,8 +120,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
                 DotaMsgData.Req_CharactorSetSure set = new DotaMsgData.Req_CharactorSetSure();
                 set.userid = choiced;
                 set.DeviceId = SystemInfo.deviceUniqueIdentifier;
-                byte[] v = Serialization.Serialize(set);
-                GameServerMgr.GetInstance().StartCorSend(v, (uint)CSEvt.Req_CharactorFrozenSure);
+                GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(set), (uint)CSEvt.Req_CharactorFrozenSure);
 
             });
         }

@@ -69,8 +69,7 @@ public class InfoInput2  : UIBase, INotifier
 
 
         Log.Debug(sendInfo.Area);
-        byte[] dates = Serialization.Serialize(sendInfo);
-        GameServerMgr.GetInstance().StartCorSend(dates, 602);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(sendInfo), 602);
     }
 
 

@@ -61,8 +61,7 @@ public class Login : UIBase, INotifier
         loginMsg.PhoneGet = mPhone.text;
         loginMsg.Pass = mPass.text;
         loginMsg.DeviceId = SystemInfo.deviceUniqueIdentifier;
-        byte[] lobin = Serialization.Serialize(loginMsg);
-        GameServerMgr.GetInstance().StartCorSend(lobin, CmdID.TEACHSING_REQ_LOGIN);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(loginMsg), CmdID.TEACHSING_REQ_LOGIN);
     }
     //清理输入
     public override void ClearInput()

@@ -57,8 +57,7 @@ public class LoginFoget : UIBase, INotifier
             {
                 phoneNum = mPhone.text,
             };
-            var get = Serialization.Serialize(mem);
-            GameServerMgr.GetInstance().StartCorSend(get, 604);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(mem), 604);
 
             // The timestamp is set before the reply arrives; failed replies reset it to -1 so the
             // user may retry at once.

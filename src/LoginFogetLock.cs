@@ -49,8 +49,7 @@ public class LoginFogetLock : UIBase, INotifier
                 PhoneGet = mPhone.text,
                 Pass = mPass.text
             };
-            var get = Serialization.Serialize(mem);
-            GameServerMgr.GetInstance().StartCorSend(get, 630);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(mem), 630);
         });
         GameServerMgr.GetInstance().RegisterNotifier(830, this);
     }

@@ -55,9 +55,7 @@ public class LoginSurePass : UIBase ,INotifier
             Pass = mPass.text
         };
 
-        var gets = Serialization.Serialize(tt);
-
-        GameServerMgr.GetInstance().StartCorSend(gets, 605);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(tt), 605);
     }
 
     public override void OnDestroy()
