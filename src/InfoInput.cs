@@ -16,15 +16,15 @@ public class InfoInput : UIBase, INotifier
     }
     void Start()
     {
-        Transform mBackGround = transform.Find("BackGround").Find("Panel");
-        mPhone = Methods.GetInputField(mBackGround, "Phone");
-        mCode = Methods.GetInputField(mBackGround, "Code");
-        mName = Methods.GetInputField(mBackGround, "Name");
-        mPass = Methods.GetInputField(mBackGround, "Pass");
-        mAgain = Methods.GetInputField(mBackGround, "Again");
-        mSure = Methods.GetButton(mBackGround, "Sure");
-        Child = Methods.GetButton(mBackGround, "Child");
-        mGuardian = Methods.GetButton(mBackGround, "Guardian");
+        Transform panel = transform.Find("BackGround").Find("Panel");
+        mPhone = Methods.GetInputField(panel, "Phone");
+        mCode = Methods.GetInputField(panel, "Code");
+        mName = Methods.GetInputField(panel, "Name");
+        mPass = Methods.GetInputField(panel, "Pass");
+        mAgain = Methods.GetInputField(panel, "Again");
+        mSure = Methods.GetButton(panel, "Sure");
+        Child = Methods.GetButton(panel, "Child");
+        mGuardian = Methods.GetButton(panel, "Guardian");
         Child.onClick.AddListener(() => { Child_Click(true); });
         mGuardian.onClick.AddListener(() => { mGuardian_Click(); mHead_Self.isChild = false; mHead_Self.gameObject.SetActive(true); });
         mSure.onClick.AddListener(mSure_Click);
@@ -72,8 +72,8 @@ public class InfoInput : UIBase, INotifier
         }
         Register_Req getReq = new Register_Req();
         getReq.phoneNum = mPhone.text;
-        byte[] getData_1 = YouKe.Data.Serialization.Serialize(getReq);
-        GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_Register);
+        byte[] sendData = YouKe.Data.Serialization.Serialize(getReq);
+        GameServerMgr.GetInstance().StartCorSend(sendData, (uint)Enum_NetCmdData.Req_Register);
         ValueSet.sendCodeTime = Time.time;
     }
     void mSure_Click()
@@ -104,8 +104,8 @@ public class InfoInput : UIBase, INotifier
         getReq.Charactor = YouKe.Data.StaticValue.Charactor.Icy.ToString();
         getReq.headSet =  ValueSet.Head_Self;
         Log.Debug(getReq.Area);
-        byte[] getData_1 = YouKe.Data.Serialization.Serialize(getReq);
-        GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_RegisterInfo);
+        byte[] sendData = YouKe.Data.Serialization.Serialize(getReq);
+        GameServerMgr.GetInstance().StartCorSend(sendData, (uint)Enum_NetCmdData.Req_RegisterInfo);
     }
     void mGuardian_Click()
     {
@@ -225,8 +225,8 @@ public class InfoInput : UIBase, INotifier
                 getReq.Pass = PlayerPrefs.GetString("prefeb_pass");
                 //服务器针对多客户端的问题
                 getReq.DeviceId = SystemInfo.deviceUniqueIdentifier;
-                byte[] getData_1 = YouKe.Data.Serialization.Serialize(getReq);
-                GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_PasswordLogin);
+                byte[] sendData = YouKe.Data.Serialization.Serialize(getReq);
+                GameServerMgr.GetInstance().StartCorSend(sendData, (uint)Enum_NetCmdData.Req_PasswordLogin);
                 ValueSet.sendCodeTime = -1;
             }
             else

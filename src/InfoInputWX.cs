@@ -17,11 +17,11 @@ public class InfoInputWX : UIBase, INotifier
     }
     void Start()
     {
-        Transform mBackGround = transform.Find("BackGround").Find("Panel");
-        mName = Methods.GetInputField(mBackGround, "Name");
-        mSure = Methods.GetButton(mBackGround, "Sure");
-        Child = Methods.GetButton(mBackGround, "Child");
-        mGuardian = Methods.GetButton(mBackGround, "Guardian");
+        Transform panel = transform.Find("BackGround").Find("Panel");
+        mName = Methods.GetInputField(panel, "Name");
+        mSure = Methods.GetButton(panel, "Sure");
+        Child = Methods.GetButton(panel, "Child");
+        mGuardian = Methods.GetButton(panel, "Guardian");
         Child.onClick.AddListener(() => { Child_Click(true); });
         mGuardian.onClick.AddListener(() => { mGuardian_Click(); mHead_Self.isChild = false; mHead_Self.gameObject.SetActive(true); });
         mSure.onClick.AddListener(mSure_Click);
@@ -66,8 +66,8 @@ public class InfoInputWX : UIBase, INotifier
         getReq.Charactor = YouKe.Data.StaticValue.Charactor.Icy.ToString();
         getReq.headSet = ValueSet.Head_Self;
         Log.Debug(getReq.Area);
-        byte[] getData_1 = YouKe.Data.Serialization.Serialize(getReq);
-        GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_RegisterInfo);
+        byte[] sendData = YouKe.Data.Serialization.Serialize(getReq);
+        GameServerMgr.GetInstance().StartCorSend(sendData, (uint)Enum_NetCmdData.Req_RegisterInfo);
     }
     void mGuardian_Click()
     {
@@ -166,8 +166,8 @@ public class InfoInputWX : UIBase, INotifier
                 getReq.wxID = PlayerPrefs.GetString("prefeb_wxid");
                 //服务器针对多客户端的问题
                 getReq.DeviceId = SystemInfo.deviceUniqueIdentifier;
-                byte[] getData_1 = YouKe.Data.Serialization.Serialize(getReq);
-                GameServerMgr.GetInstance().StartCorSend(getData_1, (uint)Enum_NetCmdData.Req_PasswordLogin);
+                byte[] sendData = YouKe.Data.Serialization.Serialize(getReq);
+                GameServerMgr.GetInstance().StartCorSend(sendData, (uint)Enum_NetCmdData.Req_PasswordLogin);
                Singleton<UIManager>.Instance.ShowUIPanel("UI/Login");
                 ValueSet.sendCodeTime = -1;
                

@@ -53,11 +53,11 @@ public class LoginFoget : UIBase, INotifier
                     return;
                 }
             }
-            Register_Req mem = new Register_Req()
+            Register_Req req = new Register_Req()
             {
                 phoneNum = mPhone.text,
             };
-            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(mem), 604);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 604);
 
             // The timestamp is set before the reply arrives; failed replies reset it to -1 so the
             // user may retry at once.

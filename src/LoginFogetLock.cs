@@ -44,12 +44,12 @@ public class LoginFogetLock : UIBase, INotifier
                 Singleton<MessageTip>.Instance.Show("请输入密码");
                 return;
             }
-            Login_Req mem = new Login_Req()
+            Login_Req req = new Login_Req()
             {
                 PhoneGet = mPhone.text,
                 Pass = mPass.text
             };
-            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(mem), 630);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 630);
         });
         GameServerMgr.GetInstance().RegisterNotifier(830, this);
     }

@@ -48,14 +48,14 @@ public class LoginSurePass : UIBase ,INotifier
             Singleton<MessageTip>.Instance.Show("两次输入的密码不一致");
             return;
         }
-        var tt = new Register_InfoReq()
+        var req = new Register_InfoReq()
         {
             PhoneGet = ValueSet.PhoneNumRegiter,
             CodeGet = mCode.text,
             Pass = mPass.text
         };
 
-        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(tt), 605);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 605);
     }
 
     public override void OnDestroy()

@@ -193,8 +193,8 @@ public class QQWX : MonoBehaviour, INotifier
             PlayerPrefs.SetString("prefeb_phoneNum", "");
             PlayerPrefs.SetString("prefeb_pass", "");
             msg.DeviceId = SystemInfo.deviceUniqueIdentifier;
-            byte[] send_2 = Serialization.Serialize(msg);
-            GameServerMgr.GetInstance().StartCorSend(send_2, CmdID.ReqLogin);
+            byte[] sendData = Serialization.Serialize(msg);
+            GameServerMgr.GetInstance().StartCorSend(sendData, CmdID.ReqLogin);
         }
     }
 
