@@ -50,9 +50,9 @@ public class BackSound : MonoBehaviour
     /// <summary>
     /// Changes only which sound plays next; the listener added in Start is not re-added.
     /// </summary>
-    public void setKind(btnKind getSet)
+    public void setKind(btnKind kind)
     {
-        mbtnKind = getSet;
+        mbtnKind = kind;
     }
 
     void Update()

@@ -36,39 +36,39 @@ public class Head_Choice : MonoBehaviour
             Back.gameObject.SetActive(false);
             this.gameObject.SetActive(false);
         });
-        foreach (Image get in heads)
+        foreach (Image head in heads)
         {
-            get.GetComponent<Button>().onClick.AddListener(() =>
+            head.GetComponent<Button>().onClick.AddListener(() =>
             {
-                Btn_Click(get);
+                Btn_Click(head);
             });
         }
     }
 
-    private void Btn_Click(Image get_Btn)
+    private void Btn_Click(Image picked)
     {
         // Selection writes the global Head_Self at once, before any confirmation.
-        ValueSet.Head_Self = get_Btn.name;
-         foreach (Image getButton in heads)
+        ValueSet.Head_Self = picked.name;
+         foreach (Image head in heads)
         {
-            if (getButton.transform.Find("Checked") != null)
+            if (head.transform.Find("Checked") != null)
             {
-                getButton.transform.Find("Checked").gameObject.SetActive(false);
+                head.transform.Find("Checked").gameObject.SetActive(false);
             }
-            if (getButton.transform.parent.Find(getButton.name + "Checked") != null)
+            if (head.transform.parent.Find(head.name + "Checked") != null)
             {
-                getButton.transform.parent.Find(getButton.name + "Checked").gameObject.SetActive(false);
+                head.transform.parent.Find(head.name + "Checked").gameObject.SetActive(false);
             }
         }
-        myHead.sprite = get_Btn.sprite;
+        myHead.sprite = picked.sprite;
 
-        if (get_Btn.transform.Find("Checked") != null)
+        if (picked.transform.Find("Checked") != null)
         {
-            get_Btn.transform.Find("Checked").gameObject.SetActive(true);
+            picked.transform.Find("Checked").gameObject.SetActive(true);
         }
-        else if (get_Btn.transform.parent.Find(get_Btn.name + "Checked") != null)
+        else if (picked.transform.parent.Find(picked.name + "Checked") != null)
         {
-            get_Btn.transform.parent.Find(get_Btn.name + "Checked").gameObject.SetActive(true);
+            picked.transform.parent.Find(picked.name + "Checked").gameObject.SetActive(true);
         }
     }
     private void OnEnable()
