@@ -96,8 +96,7 @@ public class ChangPass : UIBase, INotifier
         {
             case 828:
                 {
-                    var getRes = param1 as DotaMsgData.DefaultMsg;
-                    Res_ChangePass(getRes);
+                    Res_ChangePass(param1 as DotaMsgData.DefaultMsg);
                     break;
                 }
         }

@@ -234,14 +234,12 @@ public class ChildSetting : UIBase, INotifier
         {
             case 826:
                 {
-                    var getRes = param1 as DotaMsgData.DefaultMsg;
-                    Res_ChangRole(getRes);
+                    Res_ChangRole(param1 as DotaMsgData.DefaultMsg);
                     break;
                 }
             case 831:
                 {
-                    var getRes = param1 as DotaMsgData.DefaultMsg;
-                    Res_BindWX(getRes);
+                    Res_BindWX(param1 as DotaMsgData.DefaultMsg);
                     break;
                 }
         }

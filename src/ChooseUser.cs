@@ -163,8 +163,7 @@ public class ChooseUser : UIBase, INotifier
         {
             case 807:
                 {
-                    var getRes = param1 as DotaMsgData.DefaultMsg;
-                    Res_CharactorSet(getRes);
+                    Res_CharactorSet(param1 as DotaMsgData.DefaultMsg);
                     break;
                 }
         }

@@ -140,8 +140,7 @@ public class ChooseUserGuest : UIBase, INotifier
         {
             case 807:
                 {
-                    var getRes = param1 as DotaMsgData.DefaultMsg;
-                    Res_CharactorSet(getRes);
+                    Res_CharactorSet(param1 as DotaMsgData.DefaultMsg);
                     break;
                 }
         }

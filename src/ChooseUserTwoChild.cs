@@ -134,8 +134,7 @@ public class ChooseUserTwoChild : UIBase, INotifier
     {
         if (cmdId == (uint)SCEvt.Res_CharactorSet)
         {
-            DefaultMsg get = param1 as DefaultMsg;
-            Res_CharactorSet(get);
+            Res_CharactorSet(param1 as DefaultMsg);
         }
     }
 }

@@ -337,14 +337,12 @@ public class GurdiarSetting : UIBase, INotifier
                 {
                     // An 'as' cast gives null for an unexpected payload, and the handlers then
                     // throw on getRes.detail.
-                    DefaultMsg getMsg = param1 as DefaultMsg;
-                    Res_ChangRole(getMsg);
+                    Res_ChangRole(param1 as DefaultMsg);
                 }
                 break;
             case 831:
                 {
-                    DefaultMsg getMsg = param1 as DefaultMsg;
-                    Res_BindWX(getMsg);
+                    Res_BindWX(param1 as DefaultMsg);
                 }
                 break;
         }

@@ -170,12 +170,10 @@ public class InfoInput : UIBase, INotifier
     {
         switch (cmdId) {
             case (uint)Enum_NetCmdData.Res_ExistPhone:
-            Register_Res Dlg = param1 as Register_Res;
-            Res_isExistPhone(Dlg);
+            Res_isExistPhone(param1 as Register_Res);
             break;
         case (uint)Enum_NetCmdData.Res_RegisterInfo:
-            Register_InfoRes getResv = param1 as Register_InfoRes;
-            Req_RegisterRes(getResv);
+            Req_RegisterRes(param1 as Register_InfoRes);
             break;
         }
     }

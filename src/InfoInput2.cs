@@ -144,12 +144,10 @@ public class InfoInput2  : UIBase, INotifier
         switch (cmdId)
         {
             case 801:
-                DotaMsgData.Register_Res get = param1 as DotaMsgData.Register_Res;
-                Res_isExistPhone(get);
+                Res_isExistPhone(param1 as DotaMsgData.Register_Res);
                 break;
             case 802:
-                DotaMsgData.Register_InfoRes get2 = param1 as DotaMsgData.Register_InfoRes;
-                Req_RegisterRes(get2);
+                Req_RegisterRes(param1 as DotaMsgData.Register_InfoRes);
                 break;
         }
     }

@@ -100,8 +100,7 @@ public class Login : UIBase, INotifier
     {
         if (cmdId == (uint)CmdID.TEACHSING_RES_LOGIN)
         {
-            Res_Login responseMsg = param1 as Res_Login;
-            Req_DefaultRes(responseMsg);
+            Req_DefaultRes(param1 as Res_Login);
         }
     }
     //返回默认值

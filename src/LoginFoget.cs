@@ -89,8 +89,7 @@ public class LoginFoget : UIBase, INotifier
     {
         if (cmdId == 804)
         {
-            Register_Res get = param1 as Register_Res;
-            Res_isExistPhone(get);
+            Res_isExistPhone(param1 as Register_Res);
         }
     }
 

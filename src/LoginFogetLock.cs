@@ -78,8 +78,7 @@ public class LoginFogetLock : UIBase, INotifier
     {
         if (cmdId == 830)
         {
-            DefaultMsg get = param1 as DefaultMsg;
-            Res_ChangePassLockLogin(get);
+            Res_ChangePassLockLogin(param1 as DefaultMsg);
         }
     }
 

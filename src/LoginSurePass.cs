@@ -84,8 +84,7 @@ public class LoginSurePass : UIBase ,INotifier
             return;
         if (cmdId == 805)
         {
-            DefaultMsg get = param1 as DefaultMsg;
-            Res_ResetPassInfo(get);
+            Res_ResetPassInfo(param1 as DefaultMsg);
         }
     }
     void Res_ResetPassInfo(DefaultMsg get)

@@ -87,8 +87,7 @@ public class LoginSurePassLock : UIBase, INotifier
         {
             case 829u:
                 {
-                    DotaMsgData.DefaultMsg mMsg = param1 as DotaMsgData.DefaultMsg;
-                    Res_ResetPassInfo(mMsg);
+                    Res_ResetPassInfo(param1 as DotaMsgData.DefaultMsg);
                 }
                 break;
         }

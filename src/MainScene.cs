@@ -239,14 +239,12 @@ public class MainScene : UIBase, INotifier, IResourceListener
         {
             case 803u:
                 {
-                    DotaMsgData.Res_Login mMsg = param1 as DotaMsgData.Res_Login;
-                    Req_DefaultRes(mMsg);
+                    Req_DefaultRes(param1 as DotaMsgData.Res_Login);
                 }
                 break;
             case 808u:
                 {
-                    DotaMsgData.DefaultMsg mMsg = param1 as DotaMsgData.DefaultMsg;
-                    Res_CharactorSetSure(mMsg);
+                    Res_CharactorSetSure(param1 as DotaMsgData.DefaultMsg);
                 }
                 break;
             case 837u:

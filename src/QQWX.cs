@@ -204,8 +204,7 @@ public class QQWX : MonoBehaviour, INotifier
     {
         if ((CmdID)cmdId == CmdID.ResLoginWXID)
         {
-            var get = param1 as DefaultMsg;
-            Res_WXID(get);
+            Res_WXID(param1 as DefaultMsg);
 
         }
     }

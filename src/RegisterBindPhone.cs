@@ -143,8 +143,7 @@ public class RegisterBindPhone : UIBase, INotifier
         switch (cmdId)
         {
             case 801:
-                DotaMsgData.Register_Res get = param1 as DotaMsgData.Register_Res;
-                Res_isExistPhone(get);
+                Res_isExistPhone(param1 as DotaMsgData.Register_Res);
                 break;
             case 842:
                 DotaMsgData.DefaultMsg bindres = param1 as DotaMsgData.DefaultMsg;

@@ -98,8 +98,7 @@ public class RegisterPhone : UIBase, INotifier
         switch (cmdId)
         {
             case 801:
-                DotaMsgData.Register_Res get = param1 as DotaMsgData.Register_Res;
-                Res_isExistPhone(get);
+                Res_isExistPhone(param1 as DotaMsgData.Register_Res);
                 break;
         }
     }
