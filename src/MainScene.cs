@@ -107,7 +107,6 @@ public class MainScene : UIBase, INotifier, IResourceListener
         showCheck = checkBtn.transform.parent.parent.GetComponent<Image>();
         checkBtn.onClick.AddListener(CheckAgreeSet);
 
-        Transform mTr = transform.Find("BackGround");
         _Regiter.onClick.AddListener(_RegiterClick);
         _Login.onClick.AddListener(_LoginClick);
         backBtn.onClick.AddListener(backBtn_Click);
