@@ -31,7 +31,7 @@ public class Login : UIBase, INotifier
         mNext.onClick.AddListener(Login_Req);
 
         //监听网络函数
-        GameServerMgr.GetInstance().RegisterNotifier((uint)CmdID.TEACHSING_RES_LOGIN, this);
+        GameServerMgr.GetInstance().RegisterNotifier(CmdID.TEACHSING_RES_LOGIN, this);
 
 
     }
@@ -61,8 +61,7 @@ public class Login : UIBase, INotifier
         loginMsg.PhoneGet = mPhone.text;
         loginMsg.Pass = mPass.text;
         loginMsg.DeviceId = SystemInfo.deviceUniqueIdentifier;
-        byte[] lobin = Serialization.Serialize(loginMsg);
-        GameServerMgr.GetInstance().StartCorSend(lobin, (uint)CmdID.TEACHSING_REQ_LOGIN);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(loginMsg), CmdID.TEACHSING_REQ_LOGIN);
     }
     //清理输入
     public override void ClearInput()
@@ -79,7 +78,7 @@ public class Login : UIBase, INotifier
             return;
         }
         //注销网络监听
-        GameServerMgr.GetInstance().UnregisterNotifier((uint)CmdID.TEACHSING_RES_LOGIN, this);
+        GameServerMgr.GetInstance().UnregisterNotifier(CmdID.TEACHSING_RES_LOGIN, this);
     }
     //返回页面编码
     public override string UIName()
@@ -101,8 +100,7 @@ public class Login : UIBase, INotifier
     {
         if (cmdId == (uint)CmdID.TEACHSING_RES_LOGIN)
         {
-            Res_Login responseMsg = param1 as Res_Login;
-            Req_DefaultRes(responseMsg);
+            Req_DefaultRes(param1 as Res_Login);
         }
     }
     //返回默认值

@@ -53,12 +53,11 @@ public class LoginFoget : UIBase, INotifier
                     return;
                 }
             }
-            Register_Req mem = new Register_Req()
+            Register_Req req = new Register_Req()
             {
                 phoneNum = mPhone.text,
             };
-            var get = Serialization.Serialize(mem);
-            GameServerMgr.GetInstance().StartCorSend(get, 604);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 604);
 
             // The timestamp is set before the reply arrives; failed replies reset it to -1 so the
             // user may retry at once.
@@ -90,8 +89,7 @@ public class LoginFoget : UIBase, INotifier
     {
         if (cmdId == 804)
         {
-            Register_Res get = param1 as Register_Res;
-            Res_isExistPhone(get);
+            Res_isExistPhone(param1 as Register_Res);
         }
     }
 

@@ -44,13 +44,12 @@ public class LoginFogetLock : UIBase, INotifier
                 Singleton<MessageTip>.Instance.Show("请输入密码");
                 return;
             }
-            Login_Req mem = new Login_Req()
+            Login_Req req = new Login_Req()
             {
                 PhoneGet = mPhone.text,
                 Pass = mPass.text
             };
-            var get = Serialization.Serialize(mem);
-            GameServerMgr.GetInstance().StartCorSend(get, 630);
+            GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 630);
         });
         GameServerMgr.GetInstance().RegisterNotifier(830, this);
     }
@@ -79,8 +78,7 @@ public class LoginFogetLock : UIBase, INotifier
     {
         if (cmdId == 830)
         {
-            DefaultMsg get = param1 as DefaultMsg;
-            Res_ChangePassLockLogin(get);
+            Res_ChangePassLockLogin(param1 as DefaultMsg);
         }
     }
 

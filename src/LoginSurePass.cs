@@ -48,16 +48,14 @@ public class LoginSurePass : UIBase ,INotifier
             Singleton<MessageTip>.Instance.Show("两次输入的密码不一致");
             return;
         }
-        var tt = new Register_InfoReq()
+        var req = new Register_InfoReq()
         {
             PhoneGet = ValueSet.PhoneNumRegiter,
             CodeGet = mCode.text,
             Pass = mPass.text
         };
 
-        var gets = Serialization.Serialize(tt);
-
-        GameServerMgr.GetInstance().StartCorSend(gets, 605);
+        GameServerMgr.GetInstance().StartCorSend(Serialization.Serialize(req), 605);
     }
 
     public override void OnDestroy()
@@ -86,8 +84,7 @@ public class LoginSurePass : UIBase ,INotifier
             return;
         if (cmdId == 805)
         {
-            DefaultMsg get = param1 as DefaultMsg;
-            Res_ResetPassInfo(get);
+            Res_ResetPassInfo(param1 as DefaultMsg);
         }
     }
     void Res_ResetPassInfo(DefaultMsg get)

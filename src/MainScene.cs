@@ -107,7 +107,6 @@ public class MainScene : UIBase, INotifier, IResourceListener
         showCheck = checkBtn.transform.parent.parent.GetComponent<Image>();
         checkBtn.onClick.AddListener(CheckAgreeSet);
 
-        Transform mTr = transform.Find("BackGround");
         _Regiter.onClick.AddListener(_RegiterClick);
         _Login.onClick.AddListener(_LoginClick);
         backBtn.onClick.AddListener(backBtn_Click);
@@ -239,14 +238,12 @@ public class MainScene : UIBase, INotifier, IResourceListener
         {
             case 803u:
                 {
-                    DotaMsgData.Res_Login mMsg = param1 as DotaMsgData.Res_Login;
-                    Req_DefaultRes(mMsg);
+                    Req_DefaultRes(param1 as DotaMsgData.Res_Login);
                 }
                 break;
             case 808u:
                 {
-                    DotaMsgData.DefaultMsg mMsg = param1 as DotaMsgData.DefaultMsg;
-                    Res_CharactorSetSure(mMsg);
+                    Res_CharactorSetSure(param1 as DotaMsgData.DefaultMsg);
                 }
                 break;
             case 837u:
